@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BlacknessController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

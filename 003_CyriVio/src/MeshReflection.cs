@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MeshReflection : MonoBehaviour
+{
+	void Start ()
+    {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}
