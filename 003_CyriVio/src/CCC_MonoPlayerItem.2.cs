@@ -100,6 +100,7 @@ public class CCC_MonoPlayerItem<T> : CollectionCustomizationController<T> , IIte
                 if (sampleAutoContainer == null)
                 {
                     Debug.LogWarning("item w tablicy autocontainer jest nullem");
+                    i++;
                     continue;
                 }
 

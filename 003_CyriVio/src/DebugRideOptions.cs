@@ -1,3 +1,4 @@
+using GamePlay;
 using UnityEngine;
 using UnityEngine.UI;
 

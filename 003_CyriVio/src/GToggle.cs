@@ -54,18 +54,18 @@ public class EnumIndexer : System.Attribute
 /// Marks a GToggle field with the name of its AutoGToggleGroup and its enum value.
 /// </summary>
 [AttributeUsage(AttributeTargets.All)]
-public class AutoGToogleIndexer : System.Attribute
+public class AutoGToogleIndexerAttribute : System.Attribute
 {
     public int enumIndexer;
     public string owner;
-    public AutoGToogleIndexer(string owner, int enumValue)
+    public AutoGToogleIndexerAttribute(string owner, int enumValue)
     {
         this.enumIndexer = enumValue;
         this.owner = owner;
 
     }
     
-    public AutoGToogleIndexer(string owner, System.Enum enumValue)
+    public AutoGToogleIndexerAttribute(string owner, System.Enum enumValue)
     {
         // Unboxing to int only succeeds for int-based enums; other underlying types throw
         // InvalidCastException.
@@ -112,10 +112,10 @@ public class AutoGToogleGroupSetup : System.Attribute
         {
             if (f.FieldType == typeof(GToggle))
             {
-                var ti = f.GetCustomAttributes(typeof(AutoGToogleIndexer), true);
+                var ti = f.GetCustomAttributes(typeof(AutoGToogleIndexerAttribute), true);
                 if (ti.Length > 0)
                 {
-                    var t = (AutoGToogleIndexer)ti[0];
+                    var t = (AutoGToogleIndexerAttribute)ti[0];
                     AutoGToggleGroup or = owners[t.owner];
                     GToggle o=(GToggle)f.GetValue(target);
                     if (o == null)

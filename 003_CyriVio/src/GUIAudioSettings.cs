@@ -16,6 +16,9 @@ public class GUIAudioSettings : GUIPanel {
 	{
 		base.Start();
 		backButton.SetupOnPress(delegate {
+			if (ScenesController.isMainMenu)
+				GUIManager.instance.BackAction();
+			else
 			GUIPanelSingleton<GUIPause>.instance.SwitchToSettingsPanel(false);
 		});
 		// Volumes are stored as a fraction of the slider maximum: 7 on a slider with maximum 10

@@ -88,8 +88,8 @@ using UnityEngine.UI;
 
 		tryCustomizationButton.SetupOnPress(()=> { GamePlay.LoadSaveController.LoadRandom(); });
 		// The player's save is loaded before switching the garage state.
-		buttonCustomizeCar.SetupOnPress(() => { GamePlay.LoadSaveController.LoadPlayer(); GUIManager.instance.State = GUIManager.GUIstate.Garage; GUIGarageNew.instance.state = GUIGarageNew.State.CUSTOMIZECAR; },true);
-		buttonTakePhoto.SetupOnPress(() => { GamePlay.LoadSaveController.LoadPlayer(); GUIManager.instance.State = GUIManager.GUIstate.Garage; GUIGarageNew.instance.state = GUIGarageNew.State.TAKEPHOTO; },true);
+		buttonCustomizeCar.SetupOnPress(() => { GamePlay.LoadSaveController.LoadPlayer(); GUIManager.instance.OpenGarage(); },true);
+		buttonTakePhoto.SetupOnPress(() => { GamePlay.LoadSaveController.LoadPlayer(); GUIManager.instance.OpenGarage(); GUIGarage.instance.customizationType = GUIGarage.CustomizationType.NONE; },true);
 		buttonAddCash.SetupOnPress(()=> { Debug.Log("ADD CASH"); GUIManager.instance.OpenShop(); },true);
 	}
 

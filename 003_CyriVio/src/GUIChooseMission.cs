@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using BasicSerialization.Runtime;
 using System.Linq;
 using System;
 using GamePlay;

@@ -1,4 +1,3 @@
-using CyriVioTools.Time;
 using UnityEngine;
 using UnityEngine.UI;
 

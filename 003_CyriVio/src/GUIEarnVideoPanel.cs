@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectLevel;
 using UnityEngine.UI;
 using System;
 
@@ -210,7 +209,7 @@ public class GUIEarnVideoPanel : GUIPanel {
                             // between the Min and Max intervals.
                             if (earnLoop)
                             {
-                                this.InvokeUnscaled(TryLoad, UnityEngine.Random.Range(waitAfterChangedStateInterwal_Min, waitAfterChangedStateInterwal_Max));
+                                SchedulePoll(UnityEngine.Random.Range(waitAfterChangedStateInterwal_Min, waitAfterChangedStateInterwal_Max));
                             }
                         });
                         this.InvokeUnscaled(hide, hideTimeOnSuccess);
@@ -337,8 +336,20 @@ public class GUIEarnVideoPanel : GUIPanel {
         // returns early and ends the polling.
         if (waitForAdvert)
         {
-            gameObject.InvokeUnscaled(TryLoad, initialWaitInterwal);
+            SchedulePoll(initialWaitInterwal);
         }
+    }
+
+    /// <summary>
+    /// A poll runs only if the panel was not opened or closed since it was scheduled, so closing
+    /// stops the polling and each opening starts one chain.
+    /// </summary>
+    [NonSerialized]
+    int pollChain;
+    void SchedulePoll(float delay)
+    {
+        int chain = pollChain;
+        gameObject.InvokeUnscaled(() => { if (chain == pollChain) TryLoad(); }, delay);
     }
 
     void Setup()
@@ -355,7 +366,7 @@ public class GUIEarnVideoPanel : GUIPanel {
 
     [NonSerialized]
     bool isActive;
-    public override void Activate(bool instant)
+    public override void Activate(bool instant = false)
     {
         base.Activate(instant);
 
@@ -366,7 +377,7 @@ public class GUIEarnVideoPanel : GUIPanel {
             return;
         }
 
-        base.Activate(instant);
+        pollChain++;
 
         DeactivateAllMainPanels(true);
 
@@ -381,7 +392,7 @@ public class GUIEarnVideoPanel : GUIPanel {
 
         if (waitForAdvert)
         {
-            gameObject.InvokeUnscaled(TryLoad, initialWaitInterwal);
+            SchedulePoll(initialWaitInterwal);
         }
         else
         {
@@ -402,6 +413,7 @@ public class GUIEarnVideoPanel : GUIPanel {
             parentLayout.Deactivate(instant);
         }
 
+        pollChain++;
         isActive = false;
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DlibInterface;
 
 /// <summary>
 /// One row on the in-game friends page. GUIFriends reads m_isSelected when sending gifts, so the

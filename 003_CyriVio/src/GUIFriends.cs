@@ -4,9 +4,8 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using GamePlay;
-using CyriVio.MultiplatformSDK.FacebookPlatform;
-using DlibInterface;
-using VoidExt;
+using CyriVio.MultiplatformSDK;
+using static CyriVio.MultiplatformSDK.FacebookPlatform;
 
 
 
@@ -390,13 +389,13 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
     {
         // Last page index is floor(Count/size). With 10 friends and 4 per page that is 2, so Next
         // shows on pages 0 and 1.
-        m_friendsNext.gameObject.SetActive(m_friendsData != null && m_currentFriendsPage < Mathf.FloorToInt((float)m_friendsData.Count / (float)m_maxFriendsPerPage));
+        m_friendsNext.gameObject.SetActive(m_friendsData != null && m_currentFriendsPage < Mathf.FloorToInt((float)(m_friendsData.Count - 1) / (float)m_maxFriendsPerPage));
         m_friendsPrev.gameObject.SetActive(m_friendsData != null && m_currentFriendsPage > 0);
     }
 
     void FriendsNext()
     {
-        if ((m_friendsData != null) && (m_currentFriendsPage < Mathf.FloorToInt((float)m_friendsData.Count / (float)m_maxFriendsPerPage)))
+        if ((m_friendsData != null) && (m_currentFriendsPage < Mathf.FloorToInt((float)(m_friendsData.Count - 1) / (float)m_maxFriendsPerPage)))
         {
             ++m_currentFriendsPage;
             UpdateFriendsList();
@@ -496,13 +495,13 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
 
     void UpdateInvitableButtons()
     {
-        m_invitableNext.gameObject.SetActive(m_invitableFriends != null && m_currentInvitePage < Mathf.FloorToInt((float)m_invitableFriends.Friends.Count / (float)m_maxInvitesPerPage));
+        m_invitableNext.gameObject.SetActive(m_invitableFriends != null && m_currentInvitePage < Mathf.FloorToInt((float)(m_invitableFriends.Friends.Count - 1) / (float)m_maxInvitesPerPage));
         m_invitablePrev.gameObject.SetActive(m_invitableFriends != null && m_currentInvitePage > 0);
     }
 
     void InvitableNext()
     {
-        if ((m_invitableFriends != null) && (m_currentInvitePage < Mathf.FloorToInt((float)m_invitableFriends.Friends.Count / (float)m_maxInvitesPerPage)))
+        if ((m_invitableFriends != null) && (m_currentInvitePage < Mathf.FloorToInt((float)(m_invitableFriends.Friends.Count - 1) / (float)m_maxInvitesPerPage)))
         {
             ++m_currentInvitePage;
             UpdateInvitableFriendsList();
@@ -602,14 +601,14 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
     void UpdateGiftButtons()
     {
         List<RequestData> requestsToAccept = FacebookSocialUtil.requestsToAccept;
-        m_giftNext.gameObject.SetActive(requestsToAccept != null && m_currentGiftsPage < Mathf.FloorToInt((float)requestsToAccept.Count / (float)m_maxGiftsPerPage));
+        m_giftNext.gameObject.SetActive(requestsToAccept != null && m_currentGiftsPage < Mathf.FloorToInt((float)(requestsToAccept.Count - 1) / (float)m_maxGiftsPerPage));
         m_giftPrev.gameObject.SetActive(requestsToAccept != null && m_currentGiftsPage > 0);
     }
 
     void GiftsNext()
     {
         List<RequestData> requestsToAccept = FacebookSocialUtil.requestsToAccept;
-        if ((requestsToAccept != null) && (m_currentGiftsPage < Mathf.FloorToInt((float)requestsToAccept.Count / (float)m_maxGiftsPerPage)))
+        if ((requestsToAccept != null) && (m_currentGiftsPage < Mathf.FloorToInt((float)(requestsToAccept.Count - 1) / (float)m_maxGiftsPerPage)))
         {
             ++m_currentGiftsPage;
             UpdateGiftsList();

@@ -43,7 +43,7 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 	public object currentItem {
 		get {
 			switch (customizationType) {
-			case CustomizationType.BODY_PARTS:		return carEditRoot.currentEdited_MPI.actual;
+			case CustomizationType.BODY_PARTS:		return carEditRoot.currentEdited_MPI.actualObject;
 			case CustomizationType.PAINTWORK:		return carEditRoot.currentEdited_MPP.actual;
 			case CustomizationType.SELECTING_CAR:	return currentCar;
 			}
@@ -107,6 +107,8 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 	public GUIPanel panelStanceWorks;
 	[MainPanel]
 	public GUIPanel panelPerformace;
+	[MainPanel]
+	public GUICustomPaint panelCustomPaint;
 	
 	[Header("shared panels")]
 	public GUIPanel panelRotator;
@@ -332,6 +334,32 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 			((ILoadSaveRandom)currentController).Load(null);;
 			ItemPossesion_RefreshPanel((IPossesion)currentItem);
 		};
+	}
+	
+	/// <summary>
+	/// True while a part or paint picked over the car is being edited.
+	/// </summary>
+	public bool isFocusedOnItem {
+		get { return (_customizationType == CustomizationType.BODY_PARTS || _customizationType == CustomizationType.PAINTWORK) && currentController != null; }
+	}
+
+	/// <summary>
+	/// A paint was picked over the car: the paint screen opens with its grid and colour sliders on
+	/// that paint controller.
+	/// </summary>
+	public void OnPaintChanged(){
+		panelRotator.Deactivate();
+		DeactivateTip ("customize");
+		GUIOnCar.instance.UpdateSelectionOnButtons();
+		if(panelCustomPaint){
+			ActivateMainPanel (panelCustomPaint, false);
+			CarpaintsGrid grid = panelCustomPaint.GetComponentInChildren<CarpaintsGrid>(true);
+			if(grid){
+				grid.hvsController = panelCustomPaint.GetComponentInChildren<HSVController>(true);
+				grid.paintController = carEditRoot.currentEdited_MPP;
+			}
+		}
+		resetAction = ()=> ((ILoadSaveRandom)currentController).Load(null);
 	}
 	
 	public void ItemBuy(){

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CyriVio.MultiplatformSDK.FacebookPlatform;
+using static CyriVio.MultiplatformSDK.FacebookPlatform;
 
 /// <summary>
 /// One received gift with two collect buttons. The reward itself is granted in

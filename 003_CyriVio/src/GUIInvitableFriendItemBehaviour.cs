@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DlibInterface;
-using CyriVio.MultiplatformSDK.FacebookPlatform;
+using static CyriVio.MultiplatformSDK.FacebookPlatform;
 
 /// <summary>
 /// One row on the invitable-friends page. GUIFriends reads m_isSelected when sending invitations.

@@ -55,7 +55,7 @@ public class GUILevelInfo : GUIPanel
         }
         else
         {
-            if (level.careerMode == GamePlay.CareerMode.ZONETUTORIAL)
+            if (level.isTutorial)
             {
                 OnFreeStylePanel.Deactivate();
                 OnTutorialPanel.Activate();
@@ -121,7 +121,7 @@ public class GUILevelInfo : GUIPanel
     /// Only the lock panels are hidden here; the freestyle and tutorial panels are left as they
     /// are.
     /// </summary>
-    public override void Deactivate(bool instant)
+    public override void Deactivate(bool instant = false)
     {
         base.Deactivate(instant);
 

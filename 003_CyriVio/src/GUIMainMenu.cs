@@ -83,6 +83,14 @@ public class GUIMainMenu : GUIPanelSingleton<GUIMainMenu> {
         base.Activate(instant);
         SingletonBehaviour<CameraDollyController>.instance.AttachStart(-1);
     }
+    /// <summary>
+    /// Signs in to the platform's games services; their buttons show once signed in.
+    /// </summary>
+    public override void Start()
+    {
+        base.Start();
+        SocialManager.Authenticate(AfterLoginOnStart);
+    }
 	public void AfterLoginOnStart(bool loggedIn)
 	{
         buttonAchievements.gameObject.SetActive(loggedIn);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using TouchScript.Gestures;
-using TouchScript.Pointers;
 using GamePlay;
 using GamePlay.Customization.Controllers;
 
@@ -317,6 +315,7 @@ public class GUIManager : GUIRoot<GUIManager>
 
                     // Refreshes requests immediately and then every 600 seconds. The call goes by
                     // method name, so renaming RefreshRequests breaks it.
+                    CancelInvoke("RefreshRequests");
                     InvokeRepeating("RefreshRequests", 0, 10 * 60);
 
                     // Sprite 0 marks connected and sprite 1 marks disconnected.
@@ -327,6 +326,7 @@ public class GUIManager : GUIRoot<GUIManager>
         else
         {
             CyriVio.MultiplatformSDK.FacebookPlatform.Instance.DisconnectFromPlatform();
+            CancelInvoke("RefreshRequests");
             GUIPanelSingleton<GUIMainMenu>.instance.giftNotification.SetActive(false);
             GUIPanelSingleton<GUIMainMenu>.instance.facebookIcon.SpriteId = 1;
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
-using CyriVio.Attributes;
 
 /// <summary>
 /// Message feed panel. Each new message is shown briefly as a banner, stays in a scrollable list

@@ -151,10 +151,10 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
     public void DeployButtons()
     {
         int iter = 0;
-        switch(GUIPanelSingleton<GUICarCustomization>.instance.state)
+        switch(GUIPanelSingleton<GUIGarage>.instance.customizationType)
         {
-            case GUICarCustomization.State.BODY_PARTS:
-                foreach (var item in GUIPanelSingleton<GUICarCustomization>.instance.carEditRoot.ccc_monoPlayerItemList)
+            case GUIGarage.CustomizationType.BODY_PARTS:
+                foreach (var item in GUIPanelSingleton<GUIGarage>.instance.carEditRoot.ccc_monoPlayerItemList)
                 {
                     foreach (var anchor in item.sceneGuiAnchors)
 		                {
@@ -181,8 +181,8 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
                 }
             break;
 
-            case GUICarCustomization.State.PAINTWORK:
-                foreach (var paint in GUIPanelSingleton<GUICarCustomization>.instance.carEditRoot.ccc_paintAllItemList)
+            case GUIGarage.CustomizationType.PAINTWORK:
+                foreach (var paint in GUIPanelSingleton<GUIGarage>.instance.carEditRoot.ccc_paintAllItemList)
                 {
                     if (paint.sceneGuiAnchors != null)
                     {
@@ -241,7 +241,7 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
         foreach(GUI_OnCarButton btn in instance.allButtons)
         {
             // A button counts as selected when its controller is the one currently being edited.
-            btn.IsSelected = btn.targetController == GUIPanelSingleton<GUICarCustomization>.instance.currentController;
+            btn.IsSelected = btn.targetController == GUIPanelSingleton<GUIGarage>.instance.currentController;
         }
     }
 
@@ -306,9 +306,9 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
             circleAlpha = Mathf.MoveTowards(circleAlpha, circleAphaTarget, Time.unscaledDeltaTime);
         }
 
-        if (GUIPanelSingleton<GUICarCustomization>.instance !=null)
+        if (GUIPanelSingleton<GUIGarage>.instance !=null)
         {
-            indicatorAlpha = Mathf.MoveTowards(indicatorAlpha, (GUIPanelSingleton<GUICarCustomization>.instance.isFocusedOnItem) ? 1 : 0, Time.unscaledDeltaTime);
+            indicatorAlpha = Mathf.MoveTowards(indicatorAlpha, (GUIPanelSingleton<GUIGarage>.instance.isFocusedOnItem) ? 1 : 0, Time.unscaledDeltaTime);
         }
         else
         {

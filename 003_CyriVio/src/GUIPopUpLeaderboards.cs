@@ -22,10 +22,10 @@ public class GUIPopUpLeaderboards: GUIPanelSingleton<GUIPopUpLeaderboards>
     public GameObject leaderboardItemPrefab;
     public ScrollRect scroll;
 
-    [AutoGToogleIndexerAttribute("lb", (int)LeaderboardMode.GLOBAL)]
+    [AutoGToogleIndexer("lb", (int)LeaderboardMode.GLOBAL)]
     public GToggle globalToggle;
 
-    [AutoGToogleIndexerAttribute("lb", (int)LeaderboardMode.LOCAL)]
+    [AutoGToogleIndexer("lb", (int)LeaderboardMode.LOCAL)]
     public GToggle localToggle;
 
     [System.NonSerialized]

@@ -49,16 +49,16 @@ public class GUISeasonsList : GUIPanel {
 	public override void Awake()
 	{
 		base.Awake();
-		// TOURNAMENT, TOURNAMENTTUTORIAL and NULL leave icon_prefab unset, and SetupPanels builds
-		// no icons for those modes.
+		// NULL leaves icon_prefab unset, and SetupPanels builds
+		// no icons for that mode.
 		switch(careerMode)
 		{
 			case CareerMode.ZONE : icon_prefab =  GUIChooseMission.instance.icon_zone; break;
 			case CareerMode.TRACK : icon_prefab =  GUIChooseMission.instance.icon_track; break;
-			case CareerMode.TOURNAMENT : break;
+			case CareerMode.TOURNAMENT : icon_prefab =  GUIChooseMission.instance.icon_track; break;
 			case CareerMode.ZONETUTORIAL : icon_prefab =  GUIChooseMission.instance.icon_tutorial; break;
 			case CareerMode.TRACKTUTORIAL : icon_prefab =  GUIChooseMission.instance.icon_tutorial; break;
-			case CareerMode.TOURNAMENTTUTORIAL : break;
+			case CareerMode.TOURNAMENTTUTORIAL : icon_prefab =  GUIChooseMission.instance.icon_tutorial; break;
 			case CareerMode.FREESTYLE : icon_prefab =  GUIChooseMission.instance.icon_freestyle; break;
 			case CareerMode.NULL : break;
 		}
@@ -133,7 +133,7 @@ public class GUISeasonsList : GUIPanel {
 				icon.selected = false;
 			}
 		}
-		if(selectedIconNotFounded)
+		if(selectedIconNotFounded && allLevelIcons.Count > 0)
 		{
 			allLevelIcons[0].selected = true;
 			lastSelectedLevelIcon = allLevelIcons[0];
@@ -239,6 +239,10 @@ public class GUISeasonsList : GUIPanel {
 					SetupSeasonList(season);
 				}
 				break;
+			case CareerMode.ZONETUTORIAL: case CareerMode.TRACKTUTORIAL: case CareerMode.TOURNAMENTTUTORIAL:
+				SetupTutorialList();
+				break;
+			case CareerMode.TOURNAMENT:
 			case CareerMode.TRACK:// FREERIDE_TRACK
 				List<TracksSeason> tracksSeasons = LevelsManager.instance.trackSeasonManager.seasons;
 				foreach(TracksSeason season in tracksSeasons)

@@ -87,6 +87,10 @@ public class GUISettingsInGame : GUIPanelSingleton<GUISettingsInGame>
 	{
 		base.Start();
 		backButton.SetupOnPress(delegate {
+			// The main menu has no pause panel: there back leaves the settings.
+			if (ScenesController.isMainMenu)
+				GUIManager.instance.BackAction();
+			else
 			GUIPanelSingleton<GUIPause>.instance.SwitchToMainPanel(false);
 		});
     }

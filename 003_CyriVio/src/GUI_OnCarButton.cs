@@ -101,22 +101,22 @@ public class GUI_OnCarButton : MonoBehaviour
         {
             if (targetController is CCC_Paint)
             {
-                GUIPanelSingleton<GUICarCustomization>.instance.carEditRoot.currentEdited_MPP = (CCC_Paint)targetController;
+                GUIPanelSingleton<GUIGarage>.instance.carEditRoot.currentEdited_MPP = (CCC_Paint)targetController;
 
                 Action done = () =>
                 {
-                    GUIPanelSingleton<GUICarCustomization>.instance.OnPaintChanged();
+                    GUIPanelSingleton<GUIGarage>.instance.OnPaintChanged();
                 };
                 done();
                 
             }
             else
             {
-                GUIPanelSingleton<GUICarCustomization>.instance.carEditRoot.currentEdited_MPI = (CollectionCustomizationController)targetController;
+                GUIPanelSingleton<GUIGarage>.instance.carEditRoot.currentEdited_MPI = (CollectionCustomizationController)targetController;
 
                 Action done = () =>
                 {
-                    GUIPanelSingleton<GUICarCustomization>.instance.OnMPItemChanged();
+                    GUIPanelSingleton<GUIGarage>.instance.OnMPItemChanged();
                 };
                 done();
             }

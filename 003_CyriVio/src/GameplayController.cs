@@ -107,7 +107,8 @@ public class GameplayController {
 	public static void ExitGame(bool gamePlayInterrupted = false)
 	{
 		TimeController.state = TimeState.SUMMARYPAUSE;
-		SingletonBehaviour<GhostController>.instance.ClearGhost();
+		if (SingletonBehaviour<GhostController>.instance != null)
+			SingletonBehaviour<GhostController>.instance.ClearGhost();
         
         // A normal exit from the summary does not run OnRaceEnd again, so a finished race costs
         // one free ride.

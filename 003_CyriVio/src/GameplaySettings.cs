@@ -1,3 +1,4 @@
+using GamePlay;
 using UnityEngine;
 
 [ExecuteInEditMode]

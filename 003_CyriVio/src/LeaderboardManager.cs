@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServicesIoc;
 
 /// <summary>
 /// Caches leaderboard pages by key and fetches again when a page is missing or past its

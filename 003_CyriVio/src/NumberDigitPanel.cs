@@ -177,7 +177,6 @@ public class NumberDigitPanel : MonoBehaviour {
                             textDigits[k].text = num.ToString();
                             d = num > 0 ? k + 1 : d;
                         }
-                        k++;
                         j++;
                     }
                 }

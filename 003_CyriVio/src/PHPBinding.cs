@@ -151,7 +151,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
     /// </summary>
     public void FetchLeaderboard(int offset, int count, int? levelId, int trackId, string locale, string ids, ServerEventHandler callback, string userId = null)
     {
-        string hash = Md5Sum(offset + count + SecretKey);
+        string hash = Md5Sum(offset.ToString() + count.ToString() + SecretKey);
 
         WWWForm form = new WWWForm();
         form.AddField("Offset", offset);

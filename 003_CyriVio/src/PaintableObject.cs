@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GamePlay.Customization.Abstraction;
 using UnityEngine;
-using PlayerResources;
 
 [ExecuteInEditMode]
 [HierarchyWindowExtension.Icon("Assets/Editor Extensions/Hierarchy Window Extensions/Icons/paintable_object.psd", typeof(PaintableObject), 0)]

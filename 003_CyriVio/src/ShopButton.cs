@@ -2,11 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Components;
 using DG.Tweening;
-using com.spacepuppy.Geom;
-using com.spacepuppy.Scenario;
-using com.spacepuppy;
 
 public class ShopButton : MonoBehaviour
 {

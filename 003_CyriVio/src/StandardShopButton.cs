@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Components;
 using DG.Tweening;
-using com.spacepuppy.Geom;
-using com.spacepuppy.Scenario;
 
 public class StandardShopButton : ShopButton
 {

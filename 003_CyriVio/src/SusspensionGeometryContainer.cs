@@ -173,10 +173,10 @@ public class SusspensionGeometryProperties
 
     [Space(15)]
     [MinMaxRange(0.45f, 0.7f)]
-    public MinMaxRange wheelDiemeterRange = new MinMaxRange();
+    public MinMaxRange wheelDiemeterRange = new MinMaxRange() { rangeStart = 0.45f, rangeEnd = 0.7f };
     [Space(15)]
     [MinMaxRange(0, 30f)]
-    public MinMaxRange negativeCamberRange = new MinMaxRange();
+    public MinMaxRange negativeCamberRange = new MinMaxRange() { rangeEnd = 30f };
 
     public float minHeight = -0.065f;
     

@@ -285,7 +285,7 @@ namespace GamePlay
 					case CareerMode.TRACK:
 						// The target is the ghost's score when a ghost plays, otherwise the stored
 						// best total.
-						int currentResult =  SetGhost ?  SingletonBehaviour<GhostController>.instance.PlayerScore: _topResults[0];
+						int currentResult =  SetGhost && SingletonBehaviour<GhostController>.instance != null ?  SingletonBehaviour<GhostController>.instance.PlayerScore: _topResults[0];
 						SingletonBehaviour<CheckPointView>.instance.OponentScore = currentResult;
 						SingletonBehaviour<CheckPointView>.instance.MyRelativeScore = segmentScore - currentResult;
 						_hud.hudRanks.UpdateRank(gameplayScore+segmentScore, currentResult);
@@ -546,6 +546,7 @@ namespace GamePlay
             
 			segmentScore += localScore;
 
+			if (SingletonBehaviour<GhostController>.instance != null)
 			SingletonBehaviour<GhostController>.instance.RecordScore = (ushort)(gameplayScore+segmentScore);
 
 			_myTrackScore.Add(segmentScore);

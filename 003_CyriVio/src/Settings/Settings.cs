@@ -47,11 +47,11 @@ namespace Settings
 					QualitySettings.antiAliasing = 2;
 				else
 					QualitySettings.antiAliasing = 0;
-				// Handlers run before the flag is stored, so reading AntyAliasing inside one
-				// returns the previous value.
+				// The flag is stored before the handlers run, so reading AntyAliasing inside one
+				// returns the new value.
+				AiUtilities.Preffs.SetBool("antyaliasing",value);
 				if (onAntyaliasingChanged!= null)
 					onAntyaliasingChanged();
-				AiUtilities.Preffs.SetBool("antyaliasing",value);
 			}
 		}
 
@@ -191,6 +191,7 @@ namespace Settings
 				_musicVolume = Mathf.Clamp01(value);
 				// Music volume is pushed to the player immediately. Audio volume is only stored,
 				// so its users must read it themselves.
+				if (SingletonBehaviour<MusicPlayer>.instance != null)
 				SingletonBehaviour<MusicPlayer>.instance.SetVolume(_musicVolume);
 				PlayerPrefs.SetFloat(musicVolumePreff,_musicVolume);
 			}

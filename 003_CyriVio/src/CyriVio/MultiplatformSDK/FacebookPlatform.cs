@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Text;
 using Facebook.MiniJSON;
 using Facebook.Unity;
-using Phoenix.Newtonsoft.Json;
-using Phoenix.Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace CyriVio.MultiplatformSDK
 {
@@ -765,11 +765,11 @@ namespace CyriVio.MultiplatformSDK
             switch(status)
             {
                 case "completed":
-                    Payments.OnPurchaseSucceeded();
+                    Payments.OnPurchaseSucceeded(null);
                     Payments.OnPurchaseConsumed(platformId);
                     break;
                 case "initiated":
-                    Payments.OnPurchaseSucceeded();
+                    Payments.OnPurchaseSucceeded(null);
                     break;
                 default:
                     Payments.OnPurchaseFailed();

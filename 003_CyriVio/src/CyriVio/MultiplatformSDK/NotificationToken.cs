@@ -9,7 +9,7 @@ namespace CyriVio.MultiplatformSDK
     {
         public string DeviceId { get; set; }
         public string Platform { get; set; }
-        [Phoenix.Newtonsoft.Json.JsonIgnore]
+        [Newtonsoft.Json.JsonIgnore]
         public byte[] Token { get; set; }
         public string EncodedToken
         {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Threading;
-using Phoenix.Newtonsoft.Json;
+using Newtonsoft.Json;
 
 namespace CyriVio.MultiplatformSDK
 {
@@ -183,6 +183,7 @@ namespace CyriVio.MultiplatformSDK
             {
                 m_paymentsThread = new Thread(SendAllTransactionsOnThread);
                 m_paymentsThread.Name = "Payments";
+                m_paymentsThread.IsBackground = true;
                 m_paymentsThread.Start();
             }
         }
@@ -209,6 +210,8 @@ namespace CyriVio.MultiplatformSDK
         private static void SendTransactionsOnThread()
         {
             int tosterId = 0;
+            if (!ServerRequests.Initialized)
+                return;
 
             // Iterates over a snapshot of the keys, because consume callbacks can remove entries
             // during the pass.
@@ -278,9 +281,9 @@ namespace CyriVio.MultiplatformSDK
         {
             lock (m_transactionsNotConsumed)
             {
-                // Dictionary.Add throws if a transaction for the same platform id is already
+                // A transaction for the same platform id replaces the one already
                 // queued.
-                m_transactionsNotConsumed.Add(transaction.Product.PlatformId, transaction);
+                m_transactionsNotConsumed[transaction.Product.PlatformId] = transaction;
             }
         }
 

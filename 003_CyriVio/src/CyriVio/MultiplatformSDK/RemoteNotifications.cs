@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Phoenix.Newtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace CyriVio.MultiplatformSDK

@@ -1,10 +1,9 @@
-using SimpleJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using Phoenix.Newtonsoft.Json;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace CyriVio.MultiplatformSDK

@@ -1,9 +1,6 @@
-using Car;
 using GamePlay;
 using System.Collections.Generic;
-using PlayerResources;
 using UnityEngine;
-using PlayerResources.Extensions;
 using System;
 using VehiclePhysics;
 using VehiclePhysics.InternalTypes;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PlayerResources;
 using UnityEngine;
 
 namespace GamePlay.Items

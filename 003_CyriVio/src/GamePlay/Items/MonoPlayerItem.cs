@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PlayerResources.Extensions;
-using PlayerResources;
-using GamePlay.Customization.Upgrading;
-using GamePlay.Customization.Abstraction;
 using GamePlay.Customization.Controllers;
-using Services.LocalData;
 using I2.Loc;
-using ServicesIoc;
 
 namespace GamePlay.Items
 {

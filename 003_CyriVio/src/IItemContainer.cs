@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that holds a list of items.
+/// </summary>
+public interface IItemContainer
+{
+    int Count { get; }
+}

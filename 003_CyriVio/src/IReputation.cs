@@ -1,0 +1,7 @@
+/// <summary>
+/// An item that gives reputation when owned.
+/// </summary>
+public interface IReputation
+{
+    int reputation { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A season of zone levels.
+/// </summary>
+[System.Serializable]
+public class ZonesSeason : Season
+{
+}

@@ -1,0 +1,204 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    /// <summary>
+    /// The program's start: builds the main menu, runs frames, and takes one command a line from
+    /// standard input, as the touch screen and keyboard.
+    /// </summary>
+    public static class Program
+    {
+        const float SettleSeconds = 1f;
+
+        public static int Main()
+        {
+            Start();
+            Console.WriteLine("ready: tap PATH, press PATH, release PATH, key NAME, set PATH VALUE, wait SECONDS, show [PATH], quit");
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                Console.WriteLine("> " + line);
+                try
+                {
+                    if (!Execute(line))
+                        break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e);
+                }
+            }
+            PlayerPrefs.Save();
+            Console.WriteLine("bye");
+            return 0;
+        }
+
+        /// <summary>Points the game at the stand-ins, then loads the main menu and runs its first frames.</summary>
+        public static void Start()
+        {
+            SceneManager.SceneBuilder = Scenes.Build;
+            SceneManager.LoadScene(Scenes.MainMenu);
+            PlayerLoop.Run(SettleSeconds);
+        }
+
+        /// <summary>Runs one command; false ends the program.</summary>
+        public static bool Execute(string line)
+        {
+            int space = line.IndexOf(' ');
+            string verb = space < 0 ? line : line.Substring(0, space);
+            string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+            GameObject target;
+            switch (verb)
+            {
+                case "quit":
+                    Application.Quit();
+                    return false;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                        return Error("wait takes seconds");
+                    PlayerLoop.Run(seconds);
+                    Console.WriteLine("waited " + seconds + " s");
+                    return !Application.quitRequested;
+                case "show":
+                    var sb = new StringBuilder();
+                    if (arg.Length == 0)
+                        foreach (var root in PlayerLoop.RootObjects)
+                            Show(root.transform, 0, sb);
+                    else if ((target = Find(arg)) != null)
+                        Show(target.transform, 0, sb);
+                    else
+                        return true;
+                    Console.Write(sb);
+                    return true;
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(arg, true, out key))
+                        return Error("no key named " + arg);
+                    Input.PressKey(key);
+                    Console.WriteLine("pressed key " + key);
+                    return Settle();
+                case "tap":
+                case "press":
+                case "release":
+                    if ((target = FindActive(arg)) == null)
+                        return true;
+                    bool taken = verb == "tap" ? PointerInput.Click(target) : verb == "press" ? PointerInput.Press(target) : PointerInput.Release(target);
+                    if (!taken)
+                        return Error(arg + " takes no " + verb);
+                    Console.WriteLine(verb + " " + arg);
+                    return Settle();
+                case "set":
+                    int cut = arg.LastIndexOf(' ');
+                    if (cut < 0 || (target = FindActive(arg.Substring(0, cut))) == null)
+                        return cut < 0 ? Error("set takes PATH VALUE") : true;
+                    string value = arg.Substring(cut + 1);
+                    if (!Set(target, value))
+                        return Error(arg.Substring(0, cut) + " has no slider, input field or toggle that takes " + value);
+                    Console.WriteLine("set " + arg.Substring(0, cut) + " to " + value);
+                    return Settle();
+                default:
+                    return Error("unknown command " + verb);
+            }
+        }
+
+        static bool Settle()
+        {
+            PlayerLoop.Run(SettleSeconds);
+            return !Application.quitRequested;
+        }
+
+        static bool Error(string message)
+        {
+            Console.WriteLine("error: " + message);
+            return true;
+        }
+
+        static bool Set(GameObject target, string value)
+        {
+            float number;
+            bool isNumber = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+            var slider = target.GetComponent<Slider>();
+            if (slider != null && isNumber)
+            {
+                slider.value = number;
+                return true;
+            }
+            var input = target.GetComponent<InputField>();
+            if (input != null)
+            {
+                input.text = value;
+                input.onEndEdit.Invoke(value);
+                return true;
+            }
+            var toggle = target.GetComponent<Toggle>();
+            bool on;
+            if (toggle != null && bool.TryParse(value, out on))
+            {
+                toggle.isOn = on;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The object at a hierarchy path such as "GUI/Panel Main Menu/buttonGarage".</summary>
+        public static GameObject Find(string path)
+        {
+            var parts = path.Split('/');
+            var root = PlayerLoop.RootObjects.FirstOrDefault(r => r.name == parts[0]);
+            Transform t = root != null ? root.transform : null;
+            for (int i = 1; t != null && i < parts.Length; i++)
+                t = t.Find(parts[i]);
+            if (t == null)
+                Console.WriteLine("error: nothing at " + path);
+            return t != null ? t.gameObject : null;
+        }
+
+        static GameObject FindActive(string path)
+        {
+            var go = Find(path);
+            if (go != null && !go.activeInHierarchy)
+            {
+                Console.WriteLine("error: " + path + " is not shown");
+                return null;
+            }
+            return go;
+        }
+
+        static void Show(Transform t, int depth, StringBuilder sb)
+        {
+            var go = t.gameObject;
+            if (!go.activeInHierarchy || (go.hideFlags & HideFlags.HideInHierarchy) != 0)
+                return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            var text = go.GetComponent<Text>();
+            if (text != null)
+                sb.Append(" \"").Append(text.text).Append('"');
+            var slider = go.GetComponent<Slider>();
+            if (slider != null)
+                sb.Append(" slider=").Append(slider.value.ToString(CultureInfo.InvariantCulture));
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+                sb.Append(toggle.isOn ? " [on]" : " [off]");
+            var input = go.GetComponent<InputField>();
+            if (input != null)
+                sb.Append(" input=\"").Append(input.text).Append('"');
+            var button = go.GetComponent<Button>();
+            if (button != null && !button.interactable)
+                sb.Append(" (disabled)");
+            sb.AppendLine();
+            foreach (Transform child in t)
+                Show(child, depth + 1, sb);
+        }
+    }
+}
