@@ -82,7 +82,8 @@ namespace Player
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
                 return ScriptableObject.CreateInstance(type);
-            var obj = (Object)Activator.CreateInstance(type, true);
+            var ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
+            var obj = (Object)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
             obj.name = name;
             return obj;
         }

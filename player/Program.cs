@@ -46,6 +46,7 @@ namespace Player
         /// <summary>Points the game at the stand-ins, then loads the main menu and runs its first frames.</summary>
         public static void Start()
         {
+            Services.Start();
             SceneManager.SceneBuilder = Scenes.Build;
             SceneManager.LoadScene(Scenes.MainMenu);
             PlayerLoop.Run(SettleSeconds);

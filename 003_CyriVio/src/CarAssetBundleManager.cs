@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
-using Phoenix.Newtonsoft.Json;
+using Newtonsoft.Json;
 using AssetBundles;
 using GamePlay;
 using GamePlay.Customization.Controllers;

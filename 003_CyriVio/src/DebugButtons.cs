@@ -1,6 +1,5 @@
 using GamePlay;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>

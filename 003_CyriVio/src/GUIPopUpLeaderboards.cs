@@ -22,10 +22,10 @@ public class GUIPopUpLeaderboards: GUIPanelSingleton<GUIPopUpLeaderboards>
     public GameObject leaderboardItemPrefab;
     public ScrollRect scroll;
 
-    [AutoGToogleIndexer("lb", (int)LeaderboardMode.GLOBAL)]
+    [AutoGToogleIndexerAttribute("lb", (int)LeaderboardMode.GLOBAL)]
     public GToggle globalToggle;
 
-    [AutoGToogleIndexer("lb", (int)LeaderboardMode.LOCAL)]
+    [AutoGToogleIndexerAttribute("lb", (int)LeaderboardMode.LOCAL)]
     public GToggle localToggle;
 
     [System.NonSerialized]

@@ -1,6 +1,4 @@
 using System;
-using DigitalRuby.Tween;
-using DynamicScreenGrid;
 using UnityEngine;
 using UnityEngine.UI;
 using VehiclePhysics;
