@@ -17,7 +17,7 @@ namespace Player
     /// </summary>
     public static class Inspector
     {
-        const int MaxDepth = 4;
+        const int MaxDepth = 6;
 
         public static void FillScene(IEnumerable<GameObject> roots)
         {

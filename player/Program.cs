@@ -48,6 +48,7 @@ namespace Player
         {
             Services.Start();
             SceneManager.SceneBuilder = Scenes.Build;
+            SceneManager.BuildScenes = new System.Collections.Generic.List<string> { Scenes.MainMenu, Scenes.Loading, Scenes.Gameplay };
             SceneManager.LoadScene(Scenes.MainMenu);
             PlayerLoop.Run(SettleSeconds);
         }

@@ -12,10 +12,7 @@ public class CameraDollyController : SingletonBehaviour<CameraDollyController>
     /// </summary>
     public CameraDolly[] startCameras;
 
-    [System.NonSerialized]
-    public CameraDolly current;
-
-    public CameraFlowController flow
+    CameraFlowController flow
     {
         get
         {
@@ -30,7 +27,6 @@ public class CameraDollyController : SingletonBehaviour<CameraDollyController>
     /// </summary>
     public void Attach(CameraDolly dolly, float time)
     {
-        current = dolly;
         var f = flow;
         if (f != null && dolly != null)
             f.AtachNew(dolly, time);
