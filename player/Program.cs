@@ -20,7 +20,7 @@ namespace Player
         public static int Main()
         {
             Start();
-            Console.WriteLine("ready: tap PATH, press PATH, release PATH, key NAME, set PATH VALUE, wait SECONDS, show [PATH], quit");
+            Console.WriteLine("ready: tap PATH, press PATH, release PATH, key NAME, set PATH VALUE, wait SECONDS, show [PATH], debug NAME [VALUE], quit");
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
@@ -109,9 +109,38 @@ namespace Player
                         return Error(arg.Substring(0, cut) + " has no slider, input field or toggle that takes " + value);
                     Console.WriteLine("set " + arg.Substring(0, cut) + " to " + value);
                     return Settle();
+                case "debug":
+                    return Debug(arg);
                 default:
                     return Error("unknown command " + verb);
             }
+        }
+
+        /// <summary>
+        /// The debug console's part: calls an SROptions method, or sets (or prints) a property, by name.
+        /// </summary>
+        static bool Debug(string arg)
+        {
+            var parts = arg.Split(new[] { ' ' }, 2);
+            var type = typeof(SROptions);
+            var method = type.GetMethod(parts[0], Type.EmptyTypes);
+            var property = type.GetProperty(parts[0]);
+            if (method != null)
+            {
+                method.Invoke(SROptions.Current, null);
+                Console.WriteLine("debug: called " + parts[0]);
+            }
+            else if (property != null && parts.Length > 1)
+            {
+                var t = property.PropertyType;
+                property.SetValue(SROptions.Current, t.IsEnum ? Enum.Parse(t, parts[1]) : Convert.ChangeType(parts[1], t, CultureInfo.InvariantCulture));
+                Console.WriteLine("debug: " + parts[0] + " = " + property.GetValue(SROptions.Current));
+            }
+            else if (property != null)
+                Console.WriteLine("debug: " + parts[0] + " is " + property.GetValue(SROptions.Current));
+            else
+                return Error("no debug option named " + parts[0]);
+            return Settle();
         }
 
         static bool Settle()

@@ -1,17 +1,104 @@
 using System.Collections.Generic;
+using GamePlay;
 using UnityEngine;
+using UnityStandardAssets.Cameras;
+using VehiclePhysics;
 
 namespace Player
 {
     /// <summary>The loading scene and the race scene.</summary>
     public static class RaceScenes
     {
+        /// <summary>
+        /// The loading screen: the loader with its progress panel, the tap-to-continue message and
+        /// the full-screen button ("tap Loading/button"). The scene blink lives across scenes; it is
+        /// made here when none is alive.
+        /// </summary>
         public static void BuildLoading(List<GameObject> roots)
         {
+            if (Object.FindObjectOfType<GUIGlobalBlink>() == null)
+            {
+                GUIGlobalBlink.created = false;
+                roots.Add(Scenes.Ui(null, "GUIGlobalBlink", "CanvasGroup", "GUIGlobalBlink"));
+            }
+            var loading = Scenes.Ui(null, "Loading", "Canvas", "AsyncSceneLoader");
+            Scenes.Ui(loading, "panelLoading", "GUIPanel");
+            Scenes.Ui(loading, "tapToContinueMessage", "GUIPanel");
+            Scenes.Ui(loading, "button", "Button");
+            roots.Add(loading);
         }
 
+        /// <summary>
+        /// The race: the race's singletons, the track, the car and its camera, the HUD with its pads,
+        /// pause and summary panels, the bottom pop-ups, and last the scene controller, whose Awake
+        /// starts the race once everything else exists.
+        /// </summary>
         public static void BuildRace(List<GameObject> roots)
         {
+            foreach (var type in new[] { typeof(ScenesController), Scenes.Resolve("UnirateManager"), typeof(AdsManager), typeof(GameplaySettings), typeof(GlobalOptions), typeof(PointsCollector), typeof(CheckPointView), typeof(GhostController) })
+                roots.Add(new GameObject(type.Name, type));
+            var track = new GameObject("Track", typeof(TrackController), typeof(TrackManager));
+            roots.Add(track);
+            var assets = new GameObject("GlobalAssets", typeof(GlobalAssets));
+            assets.GetComponent<GlobalAssets>().TracksContainer = track.GetComponent<TrackManager>();
+            roots.Add(assets);
+            roots.Add(new GameObject("Car", typeof(VPVehicleController), typeof(VPStandartInput_DFII), typeof(Rigidbody)));
+            roots.Add(new GameObject("Camera", typeof(Camera), typeof(AutoCam)));
+            roots.Add(BuildHud());
+            var popUps = Scenes.Ui(null, "BottomPopUps", "Canvas", "GUIGameplayBottomPopUp");
+            popUps.GetComponent<GUIGameplayBottomPopUp>().warmUpPopUp = Scenes.Ui(popUps, "warmUpPopUp", "GUIBottomPopUp").GetComponent<GUIBottomPopUp>();
+            roots.Add(popUps);
+            var controller = new GameObject("GameplaySceneController", typeof(GameplaySceneController));
+            LevelsManager.instance.Load();
+            foreach (var season in LevelsManager.instance.zoneSeasonManager.seasons)
+                Maker(controller, season.seasonName);
+            foreach (var season in LevelsManager.instance.trackSeasonManager.seasons)
+                Maker(controller, season.seasonName);
+            roots.Add(controller);
+        }
+
+        static void Maker(GameObject controller, string season)
+        {
+            var maker = new GameObject(season, typeof(LevelsMaker));
+            maker.GetComponent<LevelsMaker>().seasonName = season;
+            maker.transform.SetParent(controller.transform, false);
+        }
+
+        /// <summary>
+        /// The HUD: GamePanel with the pads ("press HUD/GamePanel/Gas", Left, Right, Handbrake,
+        /// TimeShift), PausePanel (main and in-race settings with camera and audio), SummaryPanel
+        /// (score and time-shift offer); the rest of its parts are filled by the inspector.
+        /// </summary>
+        static GameObject BuildHud()
+        {
+            var hud = Scenes.Ui(null, "HUD", "Canvas", "HUDView");
+            var view = hud.GetComponent<HUDView>();
+            var game = Scenes.Ui(hud, "GamePanel", "GUIPanel");
+            view.GamePanel = game.GetComponent<GUIPanel>();
+            Scenes.Ui(game, "Gas", "MixedPad").GetComponent<MixedPad>().gas = 1;
+            foreach (var left in new[] { true, false })
+            {
+                var button = Scenes.Ui(game, left ? "Left" : "Right", "LeftRightButton");
+                button.GetComponent<LeftRightButton>().left = left;
+                Scenes.Ui(button, "Indicator", "Indicator");
+            }
+            Scenes.Ui(game, "Handbrake", "BoolInputButton").GetComponent<BoolInputButton>().type = BoolInputButtonType.HANDBRAKE;
+            Scenes.Ui(game, "TimeShift", "BoolInputButton").GetComponent<BoolInputButton>().type = BoolInputButtonType.TIMESHIFT;
+
+            var pause = Scenes.Ui(hud, "PausePanel", "GUIPause");
+            view.PausePanel = pause.GetComponent<GUIPause>();
+            var settings = Scenes.Ui(pause, "settingsPanel", "GUISettingsInGame");
+            Scenes.Ui(settings, "cameraSettingsPanel", "GUICameraSettings");
+            Scenes.Ui(settings, "audioSettingsPanel", "GUIAudioSettings");
+
+            var summary = Scenes.Ui(hud, "SummaryPanel", "GUISummary");
+            view.SummaryPanel = summary.GetComponent<GUISummary>();
+            Scenes.Ui(summary, "panelScore", "GUIScore");
+            Scenes.Ui(summary, "panelTimeShift", "GUISummaryTimeShift");
+
+            var bars = Scenes.Ui(hud, "hudBars", "HUDBars");
+            Scenes.Ui(bars, "lifeBarPanel", "HUDLifeBar");
+            return hud;
         }
     }
 }

@@ -30,7 +30,10 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 	private string m_assetBundleName = "cars";
 
 	[SerializeField]
-	private string m_serverName = "http://assets.example/public/game/assets/";
+	private string m_serverName = ServerName;
+
+	/// <summary>The setting the inspector value starts from: the asset server's address.</summary>
+	public static string ServerName = "http://assets.example/public/game/assets/";
 
 	[SerializeField]
 	private string m_fileName = "assets.txt";

@@ -39,10 +39,12 @@ public class EnumSlider : MonoBehaviour
         if (!awaked ||!Application.isPlaying)
         {
             slider = GetComponent<Slider>();
-            handleText = slider.handleRect.GetComponentInChildren<Text>();
+            // Inactive children too: a value may be set while the slider is hidden and has not
+            // woken yet (the steering screen hides the tilt slider in tilt-only mode).
+            handleText = slider.handleRect.GetComponentInChildren<Text>(true);
             RectTransform sliderArea = slider.handleRect.transform.parent.GetComponent<RectTransform>();
             backgroundLayoutGroup = transform.FindChild("Background").GetComponent<HorizontalLayoutGroup>();
-            texts = backgroundLayoutGroup.GetComponentsInChildren<Text>();
+            texts = backgroundLayoutGroup.GetComponentsInChildren<Text>(true);
             labelTransform = transform.FindChild("Label").GetComponent<RectTransform>();
             slider.minValue = 0;
             // The maximum is the label count minus one, so each label is one integer step.

@@ -109,6 +109,11 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 	public GUIPanel panelPerformace;
 	[MainPanel]
 	public GUICustomPaint panelCustomPaint;
+	/// <summary>
+	/// The car chooser (GUICarChooser): the garage's view while the rotator is on SELECTING_CAR.
+	/// </summary>
+	[MainPanel]
+	public GUICarChooser panelCarChooser;
 	
 	[Header("shared panels")]
 	public GUIPanel panelRotator;
@@ -213,8 +218,8 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 		case CustomizationType.SELECTING_CAR :
 			d = ()=>{
 				RefreshPossesionPanels(PossesionPanelState.POSSESION, false);
-				DeactivateAllMainPanels (false);
-				panelItemNavigation.Activate ();
+				ActivateMainPanel (panelCarChooser, false);
+				panelItemNavigation.Deactivate ();
 				panelRotator.Deactivate ();
 				
 				GUIOnCar.instance.Deactivate(false, false);

@@ -81,6 +81,9 @@ public class GUIMainMenu : GUIPanelSingleton<GUIMainMenu> {
     public override void Activate(bool instant = false)
     {
         base.Activate(instant);
+        // The main bar shows with the main menu, also when coming back from the quit pop-up that
+        // hid it; showing it starts its earn panels.
+        GUIPanelSingleton<GUIMainBar>.instance.Activate(instant);
         SingletonBehaviour<CameraDollyController>.instance.AttachStart(-1);
     }
     /// <summary>

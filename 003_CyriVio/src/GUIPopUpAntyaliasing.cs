@@ -7,8 +7,9 @@ public class GUIPopUpAntyaliasing : GUIPanelSingleton<GUIPopUpAntyaliasing>
   protected override void OnEnable()
   {
     base.OnEnable();
-    // Subscribed only while enabled; the text updates on changes, not on enable.
+    // Subscribed only while enabled; opening the pop-up after a toggle shows the new state too.
     Settings.GFXSettings.onAntyaliasingChanged += Refresh;
+    Refresh();
   }
 
   private void OnDisable()

@@ -62,6 +62,8 @@ public class GUIPopUpLeaderboards: GUIPanelSingleton<GUIPopUpLeaderboards>
         {
             LBManager.FetchLocalLeaderboard(0, 10, locale, OnLeaderboardFetched);
         };
+        // A pop-up hidden at load starts when first opened, after Activate selected its board.
+        modeGToogleGroup.Select((int)currentMode);
     }
 
     public override void Activate(bool instant = false)

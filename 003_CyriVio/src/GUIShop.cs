@@ -34,6 +34,8 @@ public class GUIShop : GUIPanelSingleton<GUIShop> {
 		foreach(GUIPanel panel in panels){
 			panel.InitAndHide();
 		}
+		// A shop hidden at load starts when first opened, after Activate showed its page.
+		activatePanel();
 	}
 
 	public override void Activate(bool instant = false) 

@@ -14,6 +14,8 @@ public class GlobalAssets : SingletonBehaviour<GlobalAssets>
     public Sprite lockedIcon;
     [SerializeField]
     Material m_defaultUICarpaintSample;
+    /// <summary>The material UI meshes drawn by hand (UiLineLink) render with.</summary>
+    public Material defaultUIMaterial;
 
     [Header("race")]
     public TrackManager TracksContainer;

@@ -18,14 +18,18 @@ public class GoogleIAP : SingletonBehaviour<GoogleIAP>
     public string androidPublicKey = string.Empty;
     public string buildVersion = "1";
 
-    PaymentsConfig m_config;
+    /// <summary>
+    /// One for the program, as Payments keeps the first config it gets: a menu loaded again
+    /// (after a race) finds the products with their prices.
+    /// </summary>
+    static PaymentsConfig m_config;
 
     /// <summary>
     /// Success handlers subscribed to Payments.ProductPurchased, by product key, while their
     /// purchase is under way. The handlers unsubscribe themselves on a purchase.
     /// </summary>
-    Dictionary<string, Action<string>> m_handlers = new Dictionary<string, Action<string>>();
-    string m_buying;
+    static Dictionary<string, Action<string>> m_handlers = new Dictionary<string, Action<string>>();
+    static string m_buying;
 
     /// <summary>
     /// The first call builds the products (the key is also the store id) and starts the servers'
@@ -71,7 +75,7 @@ public class GoogleIAP : SingletonBehaviour<GoogleIAP>
             Forget(m_buying);
     }
 
-    void Forget(string key)
+    static void Forget(string key)
     {
         Action<string> handler;
         if (key != null && m_handlers.TryGetValue(key, out handler))

@@ -50,9 +50,10 @@ public class ProxyPopulation : PerformaceControllers.PerformaceController
             default:
                 break;
         }
-        // Hides everything. CropPopulation shows the share again only when Update sees precent
-        // differ from the last applied value.
+        // Hides everything; forgetting the last applied value makes the next Update show the
+        // share again, even when the new level has the same percent.
         CroppAllPopulation();
+        _lastprecent = -1;
     }
 
     protected override void Awake()
