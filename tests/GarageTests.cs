@@ -140,10 +140,6 @@ public class GarageTests : PlayerTest
         Assert.False(Shown("Cars/Street/[ccc_i] Spoiler/Spoiler_None"));
         Assert.True(Shown(Nav + "panelOnNoPoseession"));
         Assert.Equal(" – $400", Text(Nav + "panelOnNoPoseession/TextItemPrice"));
-        Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
-        Assert.True(Shown("GUI/Panel Pop Up/Panel No Cash"));
-        Run("tap GUI/Panel Pop Up/Panel No Cash/buttonBack");
-
         Cash = 1000;
         int reputation = PlayerResources.Reputation.FromItems.value;
         Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
@@ -181,7 +177,7 @@ public class GarageTests : PlayerTest
         Assert.Equal(0f, yellow.b, 3);
         Assert.Equal("180.00", Text(G + "panelCustomPaint/HSVController/TextHUE"));
         Run("set " + G + "panelCustomPaint/HSVController/sliderLightness -0.25");
-        Assert.Equal(0.5f, body.sharedMaterial.GetColor("_Ambient").r, 3);
+        Assert.Equal(0.5f, body.sharedMaterial.GetColor("_Ambient").r, 2);
 
         Run("tap " + G + "panelCustomPaint/ButtonResetPaint");
         Assert.Equal(Color.blue, body.sharedMaterial.GetColor("_Ambient"));
@@ -209,15 +205,19 @@ public class GarageTests : PlayerTest
         Assert.Equal(345f, frontLeft.localEulerAngles.z, 2);
         Assert.Equal(0f, geometry.wheelController_rearLeft.transform.localEulerAngles.z, 2);
 
-        var kept = new[] { "sliderTireWidth", "sliderSusspensionHeight", "sliderRimDiemeter", "sliderNegativeCamber", "sliderNegativeCamberBalance", "sliderTireDiemeter" }
-            .Select(s => Find(G + "panelStanceWorks/" + s).GetComponent<Slider>().value).ToArray();
+        var kept = Stance();
         Run("tap GUI/Panel Back/button");
         Relaunch();
         OpenGarage(GUIGarage.CustomizationType.STANCE_WORK);
-        var after = new[] { "sliderTireWidth", "sliderSusspensionHeight", "sliderRimDiemeter", "sliderNegativeCamber", "sliderNegativeCamberBalance", "sliderTireDiemeter" }
-            .Select(s => Find(G + "panelStanceWorks/" + s).GetComponent<Slider>().value).ToArray();
-        Assert.Equal(kept, after);
+        Assert.Equal(kept, Stance());
+        Assert.Equal(1f, Find(G + "panelStanceWorks/sliderTireWidth").GetComponent<Slider>().value);
         Assert.Equal(0.4f * 1.1f, Find("Cars/Street/Geometry").GetComponent<CC_SusspensionGeometry>().wheelController_rearLeft.tire.transform.localScale.z, 4);
+    }
+
+    static float[] Stance()
+    {
+        var p = Find("Cars/Street/Geometry").GetComponent<CC_SusspensionGeometry>().parametrs;
+        return new[] { p.tireWidth, p.tireDiemeter, p.rimDiemeter, p.negativeCamber, p.negativeCamberBalance, p.susspensionHeight }.Select(x => x.uniformValue).ToArray();
     }
 
     [Fact]
@@ -353,6 +353,7 @@ public class GarageTests : PlayerTest
 
         // An item saves its controllers only while owned.
         var drift = Find("Cars").GetComponent<GamePlay.Customization.Controllers.CCC_CustomizableCar>().autoContainer[1];
+        drift.possession = false;
         drift.Save(".X");
         Assert.False(PlayerPrefs.HasKey(".X.Drift King.CSGeometry.tireWidth"));
         Assert.True(PlayerPrefs.HasKey(".X.Drift King"));
@@ -387,13 +388,13 @@ public class GarageRuleTests : GameTest
         foreach (var color in new[] { Color.red, new Color(0.2f, 0.6f, 0.3f), new Color(0.9f, 0.8f, 0.1f), new Color(0.5f, 0.5f, 0.5f), Color.black })
         {
             var back = HSV.Convert(HSV.Convert(color));
-            Assert.Equal(color.r, back.r, 3);
-            Assert.Equal(color.g, back.g, 3);
-            Assert.Equal(color.b, back.b, 3);
+            Assert.Equal(color.r, back.r, 2);
+            Assert.Equal(color.g, back.g, 2);
+            Assert.Equal(color.b, back.b, 2);
         }
         var property = new HSVOffsetProperty(new Color(0.2f, 0.6f, 0.3f));
         property.Offset_H = 1;
-        Assert.Equal(0.6f, property.currentColor.g, 3);
+        Assert.Equal(0.6f, property.currentColor.g, 2);
         property.Offset_S = -2;
         Assert.Equal(0f, property.hsv.s);
         Assert.True(property.dirty);

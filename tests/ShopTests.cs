@@ -190,7 +190,8 @@ public class ShopTests : ResourcesKeptTest
             string stolen = JsonConvert.SerializeObject(new { GameId = "com.CyriVio.DriftZone2", PlayerId = "7", OrderId = bought.orderId,
                 Product = new { ProductId = bought.productId, PlatformId = bought.productId }, TransactionData = bought.originalJson });
             using (var http = new HttpClient())
-                Assert.Equal("0", http.PostAsync(Player.Services.PaymentServerUrl + "api/verifypayment", new StringContent(stolen, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result);
+            using (var answer = http.Send(new HttpRequestMessage(HttpMethod.Post, Player.Services.PaymentServerUrl + "api/verifypayment") { Content = new StringContent(stolen, Encoding.UTF8) }))
+                Assert.Equal("0", new System.IO.StreamReader(answer.Content.ReadAsStream()).ReadToEnd());
             Assert.True(RealTime.Wait(() => consumed.Contains("gold_stack"), 12));
         }
         finally

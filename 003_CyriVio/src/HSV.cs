@@ -84,6 +84,8 @@ public struct HSV
             c1 = brightness + brightness * saturation;
             c3 = brightness - brightness * saturation;
         }
+        // A hue past a whole turn (an offset hue) is the same colour as its wrapped value.
+        hue = Mathf.Repeat(hue, 360f);
         // The sector is taken before hue wraps, so 330 degrees stays sector 5 with hue -0.5.
         int hueSection = Mathf.FloorToInt(hue / 60);
         if (300 <= hue)

@@ -1,7 +1,9 @@
 // Stand-in for the game's payment servers (the "toster" servers of CyriVio ServerRequests): the
 // main server's tosters.txt, a toster's server lists (api/gateways/{GameId}/{Platform}/{Build}) and
 // the purchase check (POST api/verifypayment answers "0" for a transaction of a product its starter
-// registered for the game, not seen before, and "1" otherwise). This one server plays every role.
+// registered for the game, not seen before, and "1" otherwise) and the push token store (POST
+// notifications/{GameId}/{PlayerId}/token/store keeps the player's last token). This one server
+// plays every role.
 using System.Collections.Generic;
 using System.Text;
 using System.Text.Json;
@@ -22,6 +24,9 @@ namespace StandInServers
 
         /// <summary>Every purchase check answered, in order.</summary>
         public readonly List<Check> Checks = new List<Check>();
+
+        /// <summary>The push token (its JSON) each player stored last, by "GameId/PlayerId".</summary>
+        public readonly Dictionary<string, string> PushTokens = new Dictionary<string, string>();
 
         /// <summary>Registers a game and the store ids of its products.</summary>
         public void AddGame(string gameId, params string[] storeIds)
@@ -53,6 +58,17 @@ namespace StandInServers
                     return Text("Unknown game", 404);
                 var lists = new Dictionary<string, string> { { "gateways", host }, { "tosters", host }, { "chats", host.Substring(7) + "|stand-in|muc.stand-in" } };
                 return Text(JsonSerializer.Serialize(lists));
+            }
+            if (parts.Length == 5 && parts[0] == "notifications" && parts[3] == "token" && parts[4] == "store" && r.Method == "POST")
+            {
+                if (!m_products.ContainsKey(parts[1]))
+                    return Text("Unknown game", 404);
+                string token = Encoding.UTF8.GetString(r.Body);
+                if (token.Length == 0)
+                    return Text("No token", 400);
+                lock (this)
+                    PushTokens[parts[1] + "/" + parts[2]] = token;
+                return Text("OK");
             }
             if (r.Path == "api/verifypayment" && r.Method == "POST")
             {

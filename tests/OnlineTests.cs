@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CyriVio.MultiplatformSDK;
+using DriftZone.IntegrationTests;
+using Facebook.Unity;
+using GamePlay;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class OnlineTests : ResourcesKeptTest
+{
+    const string Friends = "GUI/Panel Friends/loggedInHolder/";
+    const string Leaderboard = "GUI/Panel Pop Up/Panel Leaderboards/";
+
+    static StandInServers.GameServer Server { get { return Player.Services.GameServer; } }
+
+    public OnlineTests()
+    {
+        FacebookSocialUtil.requestsToAccept.Clear();
+        FacebookBackend.Requests.RemoveAll(r => r.ToId == "1001");
+    }
+
+    /// <summary>Calls a fetch of the scene's LeaderboardManager (a class internal to the game).</summary>
+    static void Board(string fetch, params object[] args)
+    {
+        var manager = Find("PHPBinding").GetComponent("LeaderboardManager");
+        manager.GetType().GetMethod(fetch).Invoke(manager, args);
+    }
+
+    static FacebookRequest Receive(string fromId, string fromName, string type)
+    {
+        var request = new FacebookRequest { Id = Guid.NewGuid().ToString("N"), FromId = fromId, FromName = fromName, ToId = "1001", Data = "{\"rt\":\"" + type + "\"}" };
+        FacebookBackend.Requests.Add(request);
+        return request;
+    }
+
+    static IEnumerable<FacebookRequest> Sent(string toId, string type)
+    {
+        return FacebookBackend.Requests.Where(r => r.FromId == "1001" && r.ToId == toId && r.Data == "{\"rt\":\"" + type + "\"}");
+    }
+
+    static object Field(object target, string name)
+    {
+        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    static string[] Texts(string holder, string child)
+    {
+        return Find(holder).GetComponentsInChildren<Transform>().Where(t => t.name == child).Select(t => t.GetComponent<Text>().text).ToArray();
+    }
+
+    static T Fetched<T>(Action<Action<T>> fetch) where T : class
+    {
+        T result = null;
+        fetch(r => result = r);
+        Assert.True(RealTime.Wait(() => result != null, 10));
+        return result;
+    }
+
+    [Fact]
+    public void TheFacebookButtonLogsInRegistersThePlayerAndLogsOut()
+    {
+        var levels = LevelsManager.instance;
+        levels.Load();
+        var all = levels.zoneSeasonManager.GetPureSeasons().Concat(levels.trackSeasonManager.GetPureSeasons()).SelectMany(s => s.pureLevels).ToList();
+        var best = all.Select(l => l.levelStatistic.BestScore).ToList();
+        Receive("1003", "Ken Slide", "gft");
+        FacebookSocialUtil.picture = null;
+        try
+        {
+            all.ForEach(l => l.levelStatistic.BestScore = 0);
+            all[0].levelStatistic.BestScore = 1200;
+            all[all.Count - 1].levelStatistic.BestScore = 800;
+            Run("tap GUI/Panel Main Menu/buttonFacebook");
+        }
+        finally
+        {
+            for (int i = 0; i < all.Count; i++)
+                all[i].levelStatistic.BestScore = best[i];
+        }
+        Assert.True(FacebookPlatform.Instance.IsConnected);
+        Assert.Equal("Player One", PlatformConnector.FullName);
+        Assert.Equal("en_US", PlatformConnector.FullLocale);
+        Assert.NotNull(FacebookSocialUtil.picture);
+        var user = Server.Users[FacebookSocialUtil.playerId];
+        Assert.Equal(new[] { "1001", "Player One", "en_US" }, new[] { user.FBId, user.Name, user.Country });
+        Assert.Equal(2000, user.Score);
+        var icon = Find("GUI/Panel Main Menu/buttonFacebook/facebookIcon");
+        Assert.Equal("facebook connected", icon.GetComponent<Image>().sprite.name);
+        Assert.True(GUIManager.instance.IsInvoking("RefreshRequests"));
+        Assert.True(Shown("GUI/Panel Main Menu/buttonFriends/giftNotification"));
+
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        Assert.False(FacebookPlatform.Instance.IsConnected);
+        Assert.Equal("facebook not connected", icon.GetComponent<Image>().sprite.name);
+        Assert.False(GUIManager.instance.IsInvoking("RefreshRequests"));
+        Assert.False(Shown("GUI/Panel Main Menu/buttonFriends/giftNotification"));
+    }
+
+    [Fact]
+    public void TheFriendsScreenListsFriendsWithScoresFlagsAndPicturesAPageAtATime()
+    {
+        Run("tap GUI/Panel Main Menu/buttonFriends");
+        Assert.True(Shown("GUI/Panel Friends/notLoggedInHolder"));
+        Assert.False(Shown("GUI/Panel Friends/loggedInHolder"));
+        Run("key Escape");
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        typeof(GUIFriends).GetField("m_maxFriendsPerPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GUIFriends.instance, 1);
+        Run("tap GUI/Panel Main Menu/buttonFriends");
+        string list = Friends + "friendsPanel/friendsListHolder";
+        Assert.Equal(new[] { "Anna Drift" }, Texts(list, "username"));
+        Assert.Equal(new[] { 18450.ToString("n0") }, Texts(list, "score"));
+        var row = Find(list + "/friendItemPrefab(Clone)");
+        Assert.Equal("PL", row.transform.Find("flag").GetComponent<Image>().overrideSprite.name);
+        Assert.Equal(64, row.transform.Find("userIcon").GetComponent<Image>().overrideSprite.texture.width);
+        Assert.False(Shown(Friends + "friendsPanel/friendsPrev"));
+        Run("tap " + Friends + "friendsPanel/friendsNext");
+        Assert.Equal(new[] { "Ken Slide" }, Texts(list, "username"));
+        Assert.Equal("JP", Find(list + "/friendItemPrefab(Clone)/flag").GetComponent<Image>().overrideSprite.name);
+        Assert.False(Shown(Friends + "friendsPanel/friendsNext"));
+        Run("tap " + Friends + "friendsPanel/friendsPrev");
+        Assert.Equal(new[] { "Anna Drift" }, Texts(list, "username"));
+    }
+
+    [Fact]
+    public void GiftsGoOutOnceADayInvitationsGoOutAndAReceivedGiftIsCollected()
+    {
+        int cash = PlayerResources.cash.value, reputation = PlayerResources.Reputation.DailyReputation.value;
+        int gifts = Sent("1002", "gft").Count(), invitations = Sent("1004", "inv").Count();
+        var received = Receive("1002", "Anna Drift", "gft");
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        Assert.True(Shown("GUI/Panel Main Menu/buttonFriends/giftNotification"));
+        Run("tap GUI/Panel Main Menu/buttonFriends");
+        string row = Friends + "friendsPanel/friendsListHolder/friendItemPrefab(Clone)";
+        for (int i = 0; i < 2; i++)
+        {
+            Run("tap " + row);
+            Run("tap " + Friends + "friendsPanel/sendGiftButton");
+        }
+        Assert.Equal(gifts + 1, Sent("1002", "gft").Count());
+        Assert.True(Shown(row + "/alreadyRequested"));
+
+        Run("tap " + Friends + "invitationsToggle");
+        Assert.False(Shown(Friends + "friendsPanel"));
+        Run("tap " + Friends + "invitationsPanel/invitableFriendsHolder/invitableFriendItemPrefab(Clone)");
+        Run("tap " + Friends + "invitationsPanel/inviteButton");
+        Assert.Equal(invitations + 1, Sent("1004", "inv").Count());
+        Assert.True(Shown(Friends + "invitationsPanel/invitableFriendsHolder/invitableFriendItemPrefab(Clone)/alreadyInvited"));
+
+        Run("tap " + Friends + "giftsToggle");
+        Assert.Equal(FacebookSocialUtil.requestsToAccept.Count.ToString(), Find(Friends + "giftsToggle/giftToCollectIndicator/giftsToCollect").GetComponent<Text>().text);
+        var gift = Find(Friends + "giftsPanel/giftsHolder/giftsItemPrefab(Clone)");
+        Assert.Equal("Anna Drift", gift.transform.Find("userName").GetComponent<Text>().text);
+        int waiting = FacebookSocialUtil.requestsToAccept.Count;
+        Run("tap " + Friends + "giftsPanel/giftsHolder/giftsItemPrefab(Clone)/buttonCash");
+        Assert.Equal(waiting - 1, FacebookSocialUtil.requestsToAccept.Count);
+        Assert.Equal(cash + 50, PlayerResources.cash.value);
+        Assert.Equal(reputation + 10, PlayerResources.Reputation.DailyReputation.value);
+        Assert.Equal(gifts + 1, Sent("1002", "gft").Count());
+        Assert.DoesNotContain(received, FacebookBackend.Requests);
+    }
+
+    /// <summary>
+    /// A gift from a friend not sent to today is returned and rewarded; an invitation gift is
+    /// rewarded without a return gift; a received invitation is answered with an invitation gift
+    /// and deleted, as is a request of an unknown kind; the time-shift reward refills time shift.
+    /// </summary>
+    [Fact]
+    public void GiftRewardKindsAndTheThrottlePerFriend()
+    {
+        FacebookSocialUtil.SaveSendRequestDate("1002");
+        Assert.False(FacebookSocialUtil.CanSendRequest("1002", 1));
+        Assert.True(FacebookSocialUtil.CanSendRequest("1003", 1));
+        PlayerPrefs.SetString("FBR-1004", DateTime.Now.AddDays(-10).ToBinary().ToString());
+        Assert.False(FacebookSocialUtil.CanSendRequest("1004", FacebookSocialUtil.delayBetweenInvitesInDays));
+        Assert.True(FacebookSocialUtil.CanSendRequest("1004", 1));
+        Assert.False(PlayerPrefs.HasKey("FBR-1004"));
+
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        var fromKen = Receive("1003", "Ken Slide", "gft");
+        var invitationGift = Receive("1002", "Anna Drift", "igf");
+        var invitation = Receive("1003", "Ken Slide", "inv");
+        var unknown = Receive("1002", "Anna Drift", "xyz");
+        GUIManager.instance.RefreshRequests();
+        Assert.Contains(FacebookBackend.Requests, r => r.FromId == "1001" && r.ToId == "1003" && r.Data.Contains("igf"));
+        Assert.DoesNotContain(invitation, FacebookBackend.Requests);
+        Assert.DoesNotContain(unknown, FacebookBackend.Requests);
+        var collected = new List<string>();
+        var gifts = FacebookSocialUtil.requestsToAccept.Where(r => r.Id == fromKen.Id || r.Id == invitationGift.Id).ToList();
+        Assert.Equal(2, gifts.Count);
+
+        int cash = PlayerResources.cash.value;
+        PlayerResources.timeShift.maxTimeInSec = 10;
+        PlayerResources.timeShift.SetTime(0);
+        int kenGifts = Sent("1003", "gft").Count(), annaGifts = Sent("1002", "gft").Count();
+        foreach (var gift in gifts)
+            FacebookSocialUtil.ProcessRequest(gift, FacebookSocialUtil.RewardChoice.TimeShift);
+        Assert.Equal(2f * 2, PlayerResources.timeShift.timeLeftInSec, 3);
+        Assert.Equal(cash, PlayerResources.cash.value);
+        Assert.Equal(kenGifts + 1, Sent("1003", "gft").Count());
+        Assert.Equal(annaGifts, Sent("1002", "gft").Count());
+        Assert.DoesNotContain(FacebookSocialUtil.requestsToAccept, r => gifts.Contains(r));
+        Assert.DoesNotContain(fromKen, FacebookBackend.Requests);
+        Assert.DoesNotContain(invitationGift, FacebookBackend.Requests);
+    }
+
+    [Fact]
+    public void TheLeaderboardPopUpShowsTheTopPlayersGloballyAndLocallyAndKeepsAPageUntilItExpires()
+    {
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        Run("tap GUI/Panel Main Menu/buttonFriends");
+        Run("tap GUI/Panel Friends/buttonLeaderboards");
+        string items = Leaderboard + "scroll/itemsHolder";
+        var names = Texts(items, "username");
+        var scores = Texts(items, "score").Select(s => int.Parse(s, System.Globalization.NumberStyles.Number)).ToList();
+        Assert.InRange(names.Length, 7, 10);
+        Assert.Equal(new[] { "Max Power", "Anna Drift" }, names.Take(2));
+        Assert.Contains("Player One", names);
+        Assert.Equal(scores.OrderByDescending(s => s), scores);
+        Assert.Equal(Enumerable.Range(1, names.Length).Select(i => i.ToString()), Texts(items, "position"));
+
+        Run("tap " + Leaderboard + "localToggle");
+        var local = Texts(items, "username");
+        Assert.Contains("Player One", local);
+        Assert.DoesNotContain("Anna Drift", local);
+        Assert.All(Find(items).GetComponentsInChildren<Transform>().Where(t => t.name == "flag"), f => Assert.Equal("US", f.GetComponent<Image>().overrideSprite.name));
+
+        var page = Fetched<LeaderboardData>(done => Board("FetchGlobalLeaderboard", 0, 10, done));
+        Assert.Same(page, Fetched<LeaderboardData>(done => Board("FetchGlobalLeaderboard", 0, 10, done)));
+        page.validityEndTime = DateTime.UtcNow.AddSeconds(-1);
+        var fresh = Fetched<LeaderboardData>(done => Board("FetchGlobalLeaderboard", 0, 10, done));
+        Assert.NotSame(page, fresh);
+        Assert.Equal(page.Count, fresh.Count);
+    }
+
+    [Fact]
+    public void TheOpponentSearchFindsARiderNearTheScoreAndBringsTheGhost()
+    {
+        int ken = Server.Users.Values.First(u => u.FBId == "1003").Id;
+        var results = new List<IntegrationTest.Result>();
+        Action<IntegrationTest.Result> onFinished = results.Add;
+        IntegrationTest.Finished += onFinished;
+        try
+        {
+            foreach (int spread in new[] { 500, 10 })
+            {
+                var go = new GameObject("GetOponentForMultiplayerTest");
+                go.SetActive(false);
+                var test = go.AddComponent<GetOponentForMultiplayerTest>();
+                foreach (var value in new Dictionary<string, object> { { "m_php", PHPBinding.instance }, { "m_id", 0 }, { "m_score", 4000 }, { "m_spread", spread }, { "m_level", Level.LevelType.Fuji }, { "m_track", 1 } })
+                    typeof(GetOponentForMultiplayerTest).GetField(value.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(test, value.Value);
+                go.SetActive(true);
+                Assert.True(RealTime.Wait(() => results.Any(r => r.TestObject == go), 10));
+            }
+        }
+        finally
+        {
+            IntegrationTest.Finished -= onFinished;
+        }
+        Assert.Equal(new[] { true, false }, results.Select(r => r.Passed));
+
+        var opponent = Fetched<BoardUser>(done => PHPBinding.instance.FetchOponent("0", 4000, 500, 0, 1, done, ratio => { }));
+        Assert.Equal(new object[] { ken, "Ken Slide", 3900 }, new object[] { opponent.Id, opponent.Name, opponent.Score });
+        var ghosts = new GameObject("Ghost").AddComponent<GhostController>();
+        var loaded = Fetched<byte[]>(done => PHPBinding.instance.GetLevelGhost(opponent.Id.ToString(), 0, 1, done));
+        ghosts.LoadGhost(loaded);
+        Assert.Equal(3, ghosts.GetComponents<GhostData>()[1].Count);
+    }
+
+    [Fact]
+    public void BoardLinesParseAndTheServerAcceptsTheRequestHashesButAFailedCallReturnsNothing()
+    {
+        var user = BoardUser.Parse("7|1002|Anna|The|Drifter|18450|pl_PL|\r");
+        Assert.Equal(new object[] { 7, "1002", "Anna|The|Drifter", 18450, "pl_PL", null }, new object[] { user.Id, user.FBId, user.Name, user.Score, user.Country, user.PictureUrl });
+        Assert.Equal("http://x/p", BoardUser.Parse("1|2|Bo|5|US|http://x/p").PictureUrl);
+        foreach (string bad in new[] { null, "", "1|2|Bo|5|US", "x|2|Bo|5|US|", "1|2|Bo|five|US|" })
+            Assert.Null(BoardUser.Parse(bad));
+        var board = LeaderboardData.Parse("60\n1|2|Bo|50|US|\n\n3|4|Al|40|PL|\n");
+        Assert.Equal(2, board.Count);
+        Assert.Equal("Al", board[1].Name);
+        Assert.InRange((board.validityEndTime - DateTime.UtcNow).TotalSeconds, 55, 60);
+        foreach (string bad in new[] { null, "", "soon\n1|2|Bo|50|US|", "-5\n", "60\n1|2|Bo|50|US|\nbroken" })
+            Assert.Null(LeaderboardData.Parse(bad));
+        Assert.Equal(0, LeaderboardData.Parse("0").Count);
+
+        var php = PHPBinding.instance;
+        Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", php.Md5Sum(string.Empty));
+        // Offset and count go into the hash joined as text ("23"), as the server checks them.
+        var part = Fetched<string>(done => php.FetchLeaderboard(2, 3, null, 0, null, null, (ok, text, data) => done(ok ? text : "failed: " + text)));
+        Assert.Equal(3, LeaderboardData.Parse(part).Count);
+        string key = Server.SecretKey;
+        try
+        {
+            Server.SecretKey = "changed";
+            var failed = Fetched<string>(done => php.FetchUser("1", null, (ok, text, data) => done(ok ? "ok" : text)));
+            Assert.Contains("403", failed);
+            bool called = false;
+            Board("FetchLocalLeaderboard", 0, 10, "PL", (Action<LeaderboardData>)(data => called = true));
+            RealTime.Wait(() => called, 1);
+            Assert.False(called);
+        }
+        finally
+        {
+            Server.SecretKey = key;
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System.Linq;
+using PerformaceControllers;
+using Settings;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GraphicsQualityTests : GameTest
+{
+    [Fact]
+    public void AQualityChangeReachesEveryPerformaceController()
+    {
+        GFXSettings.quality = GFXSettings.Quality.ULTRA;
+        var scenery = new GameObject("scenery");
+        for (int i = 0; i < 40; i++)
+            new GameObject("tree" + i).transform.SetParent(scenery.transform);
+        scenery.AddComponent<ProxyPopulation>();
+        var camera = new GameObject("camera", typeof(Camera), typeof(FlareLayer));
+        camera.AddComponent<OverlayScreenEffectPerformaceController>();
+        System.Func<int> shown = () => scenery.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+        PlayerLoop.RunFrame();
+        Assert.Equal(40, shown());
+
+        GFXSettings.quality = GFXSettings.Quality.LOW;
+        PlayerLoop.RunFrame();
+        Assert.InRange(shown(), 1, 5);
+        Assert.False(camera.GetComponent<FlareLayer>().enabled);
+
+        GFXSettings.quality = GFXSettings.Quality.MID;
+        PlayerLoop.RunFrame();
+        int mid = shown();
+        Assert.InRange(mid, 10, 30);
+        Assert.True(camera.GetComponent<FlareLayer>().enabled);
+        // AUTO keeps MID's share: the children hidden by the change are shown again.
+        GFXSettings.quality = GFXSettings.Quality.AUTO;
+        PlayerLoop.RunFrame();
+        Assert.Equal(mid, shown());
+    }
+
+    [Fact]
+    public void TheStoredAntiAliasingIsAppliedAtStart()
+    {
+        GFXSettings.AntyAliasing = true;
+        Restart();
+        QualitySettings.antiAliasing = 0;
+        new GameObject("application").AddComponent<GlobalPerformaceController>();
+        Assert.Equal(2, QualitySettings.antiAliasing);
+    }
+}
+
+public class DebugCommandTests : PlayerTest
+{
+    [Fact]
+    public void TheDebugCommandCallsSROptionsByName()
+    {
+        Run("debug AdCash");
+        Assert.Equal("100100", Find("GUI/Panel Main Bar/textCash").GetComponent<Text>().text);
+        Run("debug Count 5");
+        Assert.Equal(5, SROptions.Current.Count);
+        Assert.True(Player.Program.Execute("debug NoSuchOption"));
+    }
+
+    [Fact]
+    public void DownloadedCarsJoinTheCarChooser()
+    {
+        var chooser = GUIManager.instance.carChooser;
+        int before = chooser.autoContainer.Count;
+        Run("debug DownloadAssetBundles");
+        Assert.True(PlayerLoop.RunUntil(() => chooser.autoContainer.Count == before + 2, 20f));
+        Assert.Contains(chooser.autoContainer, car => car.name.StartsWith("Drift King"));
+    }
+}
+
+public class MessageTests : PlayerTest
+{
+    [Fact]
+    public void MessagesShowAsABannerAndStayUnreadUntilTheListOpens()
+    {
+        GUIMessage.AddMessage("Welcome back");
+        GUIMessage.AddMessage("Gift received");
+        var panel = "GUI/Panel Main Bar/messagePanel/";
+        Assert.Equal("2", Find(panel + "indicatorValue").GetComponent<Text>().text);
+        Assert.Equal(2, Find(panel + "messagesHolder").transform.childCount);
+        Run("wait 6");
+        Assert.Equal("Welcome back", Find(panel + "newestMessage").GetComponent<Text>().text);
+
+        Run("tap " + panel + "guiFold/button");
+        Assert.Equal("0", Find(panel + "indicatorValue").GetComponent<Text>().text);
+        Run("tap " + panel + "clearMessages");
+        Assert.Equal(0, Find(panel + "messagesHolder").transform.childCount);
+        Assert.True(Shown(panel + "noMessages"));
+    }
+}
+
+public class MaterialPresetTests : GameTest
+{
+    [Fact]
+    public void TheChangerAppliesTheLibraryPresetAndItsTextureOverrides()
+    {
+        var material = new Material(Shader.Find("Standard"));
+        var library = new GameObject("library").AddComponent<MaterialPropertyBlockLibrary>();
+        Resources.Add("MaterialPropertyBlockLibrary", library);
+        var preset = new MaterialPropertyBlockPreset();
+        preset.SetColor("_Color", Color.red);
+        preset.SetTexture("_MainTex", new Texture2D(2, 2) { name = "preset" });
+        library.AddOrUpdatePropertyBlockForMaterial(material, 7, preset);
+
+        var car = new GameObject("car");
+        car.SetActive(false);
+        car.AddComponent<MeshRenderer>().sharedMaterial = material;
+        var changer = car.AddComponent<MaterialPropertyBlockChanger>();
+        changer.m_presetId = 7;
+        var decal = new Texture2D(2, 2) { name = "decal" };
+        changer.m_texturePropertyBlock.SetTexture("_MainTex", decal);
+        car.SetActive(true);
+
+        var block = new MaterialPropertyBlock();
+        car.GetComponent<MeshRenderer>().GetPropertyBlock(block);
+        Assert.Equal(Color.red, block.GetColor("_Color"));
+        Assert.Same(decal, block.GetTexture("_MainTex"));
+    }
+}
