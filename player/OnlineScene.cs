@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using StandInServers;
 using UnityEngine;
@@ -40,33 +39,12 @@ namespace Player
 
         public static void Build(List<GameObject> roots, GameObject shop, GameObject friends, GameObject leaderboards)
         {
-            EnsureMenuCamera(roots);
             BuildShop(shop);
             BuildFriends(friends, leaderboards);
             BuildLeaderboards(leaderboards);
             BuildMainMenu(friends.transform.parent.Find("Panel Main Menu").gameObject);
             SetFlags(roots);
             SeedServers();
-        }
-
-        /// <summary>The menu camera that the shop and friends screens turn off while they cover the
-        /// garage (MenuCameraControler), unless the scene has one.</summary>
-        static void EnsureMenuCamera(List<GameObject> roots)
-        {
-            if (roots.Any(r => r.GetComponentInChildren<MenuCameraControler>(true) != null))
-                return;
-            var main = roots.SelectMany(r => r.GetComponentsInChildren<Camera>(true)).FirstOrDefault(c => c.CompareTag("MainCamera"));
-            if (main == null)
-            {
-                var go = new GameObject("Main Camera", typeof(Camera), typeof(CameraFlowController)) { tag = "MainCamera" };
-                roots.Add(go);
-                main = go.GetComponent<Camera>();
-            }
-            if (main.GetComponent<CameraFlowController>() == null)
-                main.gameObject.AddComponent<CameraFlowController>();
-            var world = new GameObject("worldUiCamera", typeof(Camera));
-            world.transform.SetParent(main.transform, false);
-            main.gameObject.AddComponent<MenuCameraControler>().worldUiCamera = world.GetComponent<Camera>();
         }
 
         static void BuildShop(GameObject shop)
@@ -147,10 +125,10 @@ namespace Player
             var item = row.GetComponent("GUIGiftItemBehaviour");
             Ui(row, "text", "Text");
             Ui(row, "userName", "Text");
-            Set(item, "m_button", Ui(row, "buttonCash", "Button").GetComponent<Button>());
-            Set(item, "m_buttonLabel", Ui(Find(row, "buttonCash"), "label", "Text").GetComponent<Text>());
-            Set(item, "m_button2", Ui(row, "buttonTimeShift", "Button").GetComponent<Button>());
-            Set(item, "m_button2Label", Ui(Find(row, "buttonTimeShift"), "label", "Text").GetComponent<Text>());
+            Scenes.Set(item, "m_button", Ui(row, "buttonCash", "Button").GetComponent<Button>());
+            Scenes.Set(item, "m_buttonLabel", Ui(Find(row, "buttonCash"), "label", "Text").GetComponent<Text>());
+            Scenes.Set(item, "m_button2", Ui(row, "buttonTimeShift", "Button").GetComponent<Button>());
+            Scenes.Set(item, "m_button2Label", Ui(Find(row, "buttonTimeShift"), "label", "Text").GetComponent<Text>());
             prefabs.SetActive(false);
         }
 
@@ -159,10 +137,10 @@ namespace Player
         {
             var row = Ui(parent, name, "Button", "Image", component);
             var item = row.GetComponent(component);
-            Set(item, "m_button", row.GetComponent<Button>());
-            Set(item, "m_background", row.GetComponent<Image>());
-            Set(item, "m_baseColor", Color.white);
-            Set(item, "m_selectColor", new Color(1f, 0.8f, 0.2f));
+            Scenes.Set(item, "m_button", row.GetComponent<Button>());
+            Scenes.Set(item, "m_background", row.GetComponent<Image>());
+            Scenes.Set(item, "m_baseColor", Color.white);
+            Scenes.Set(item, "m_selectColor", new Color(1f, 0.8f, 0.2f));
             Ui(row, "userIcon", "Image");
             Ui(row, "username", "Text");
             return row;
@@ -275,12 +253,6 @@ namespace Player
             var sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
             sprite.name = name;
             return sprite;
-        }
-
-        /// <summary>Sets a serialized field of a game component, as the inspector did.</summary>
-        static void Set(Component component, string field, object value)
-        {
-            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Player
         public static int Main()
         {
             Start();
-            Console.WriteLine("ready: tap PATH, press PATH, release PATH, key NAME, set PATH VALUE, wait SECONDS, show [PATH], debug NAME [VALUE], quit");
+            Console.WriteLine("ready: tap PATH, press PATH, release PATH, key NAME, set PATH VALUE, drag PATH DX DY, wait SECONDS, show [PATH], debug NAME [VALUE], quit");
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
@@ -108,6 +108,18 @@ namespace Player
                     if (!Set(target, value))
                         return Error(arg.Substring(0, cut) + " has no slider, input field or toggle that takes " + value);
                     Console.WriteLine("set " + arg.Substring(0, cut) + " to " + value);
+                    return Settle();
+                case "drag":
+                    var words = arg.Split(' ');
+                    float dx, dy;
+                    if (words.Length < 3 || !float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+                        return Error("drag takes PATH DX DY");
+                    string dragPath = string.Join(" ", words, 0, words.Length - 2);
+                    if ((target = FindActive(dragPath)) == null)
+                        return true;
+                    if (!PointerInput.Drag(target, new Vector2(dx, dy)))
+                        return Error(dragPath + " takes no drag");
+                    Console.WriteLine("dragged " + dragPath + " by " + dx + ", " + dy);
                     return Settle();
                 case "debug":
                     return Debug(arg);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GamePlay;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandardAssets.Cameras;
 using VehiclePhysics;
 
@@ -22,7 +23,9 @@ namespace Player
                 roots.Add(Scenes.Ui(null, "GUIGlobalBlink", "CanvasGroup", "GUIGlobalBlink"));
             }
             var loading = Scenes.Ui(null, "Loading", "Canvas", "AsyncSceneLoader");
-            Scenes.Ui(loading, "panelLoading", "GUIPanel");
+            var bar = Scenes.Ui(Scenes.Ui(loading, "panelLoading", "GUIPanel"), "progress", "ProgressBar").GetComponent<ProgressBar>();
+            bar.isSceneLoader = true;
+            bar.percentText = Scenes.Ui(bar.gameObject, "percentText", "Text").GetComponent<Text>();
             Scenes.Ui(loading, "tapToContinueMessage", "GUIPanel");
             Scenes.Ui(loading, "button", "Button");
             roots.Add(loading);
@@ -93,12 +96,34 @@ namespace Player
 
             var summary = Scenes.Ui(hud, "SummaryPanel", "GUISummary");
             view.SummaryPanel = summary.GetComponent<GUISummary>();
-            Scenes.Ui(summary, "panelScore", "GUIScore");
+            ScoreBar(Scenes.Ui(summary, "panelScore", "GUIScore"));
             Scenes.Ui(summary, "panelTimeShift", "GUISummaryTimeShift");
 
             var bars = Scenes.Ui(hud, "hudBars", "HUDBars");
             Scenes.Ui(bars, "lifeBarPanel", "HUDLifeBar");
+
+            // The clock: hundredths of a second in eight slots, the highest first ("01:23.45").
+            var clock = Scenes.Ui(hud, "_timeDigitPanel", "NumberDigitPanel").GetComponent<NumberDigitPanel>();
+            clock.isTime = true;
+            clock.secTenths = 2;
+            var digits = new Text[8];
+            for (int i = digits.Length - 1; i >= 0; i--)
+                digits[i] = Scenes.Ui(clock.gameObject, "digit" + i, "Text").GetComponent<Text>();
+            clock.textDigits = digits;
             return hud;
+        }
+
+        /// <summary>
+        /// A ScoreBar under owner: the main bar, and the first star (cloned for the others) placed on
+        /// it, narrow so that its fill shows 100% once the main bar has reached it.
+        /// </summary>
+        public static void ScoreBar(GameObject owner)
+        {
+            var scoreBar = Scenes.Ui(owner, "scoreBar", "ScoreBar").GetComponent<global::ScoreBar>();
+            scoreBar.mainBar = Scenes.Ui(scoreBar.gameObject, "mainBar", "ProgressBar").GetComponent<ProgressBar>();
+            scoreBar.star1 = Scenes.Ui(scoreBar.gameObject, "star", "ProgressedStar").GetComponent<ProgressedStar>();
+            scoreBar.star1.mainProgressBar = scoreBar.mainBar;
+            scoreBar.star1.recTransform.sizeDelta = new Vector2(0.01f, 1);
         }
     }
 }

@@ -16,7 +16,9 @@ public class GarageTests : PlayerTest
     const string Rims = G + "Panel On Car/OnCarButton0", Spoiler = G + "Panel On Car/OnCarButton1", Plate = G + "Panel On Car/OnCarButton2";
 
     static CustomizableCar Car { get { return DriveCustomizationRoot.playerCustomization.currentCustomizableCar; } }
-    static int Cash { get { return PlayerResources.cash.value; } set { PlayerResources.cash.value = value; } }
+    static int Cash { get { return PlayerResources.cash.value; } }
+    /// <summary>The debug console's cash: 100000 more.</summary>
+    const string AddCash = "debug AdCash";
     static string Text(string path) { return Find(path).GetComponent<Text>().text; }
 
     static void Rotator(GUIGarage.CustomizationType option)
@@ -40,13 +42,20 @@ public class GarageTests : PlayerTest
         Player.Program.Start();
     }
 
+    // The cash and the reputation from items are cached in statics: each test starts and ends with a new player's.
+    public GarageTests() { NewPlayersResources(); }
+
     public override void Dispose()
     {
-        // The cash and the reputation from items are cached in statics: give the next test a new player's.
         PlayerPrefs.DeleteAll();
+        NewPlayersResources();
+        base.Dispose();
+    }
+
+    static void NewPlayersResources()
+    {
         PlayerResources.cash.Load("softCurrency");
         PlayerResources.Reputation.FromItems.Inicialize();
-        base.Dispose();
     }
 
     [Fact]
@@ -100,7 +109,7 @@ public class GarageTests : PlayerTest
         Assert.True(Shown("GUI/Panel Shop"));
         Assert.False(Shown("GUI/Panel Garage"));
 
-        Cash = 2000;
+        Run(AddCash);
         int reputation = PlayerResources.Reputation.FromItems.value;
         Run("key Escape");
         Assert.True(Shown("GUI/Panel Garage"));
@@ -109,8 +118,8 @@ public class GarageTests : PlayerTest
         Run("tap " + Chooser + "bottomPanel/buttonBuyCar");
         Assert.Equal("Rally", Car.name);
         Assert.True(Car.possession);
-        Assert.Equal(500, Cash);
-        Assert.Equal("500", Text("GUI/Panel Main Bar/textCash"));
+        Assert.Equal(100100 - 1500, Cash);
+        Assert.Equal("98600", Text("GUI/Panel Main Bar/textCash"));
         Assert.Equal(reputation + 1, PlayerResources.Reputation.FromItems.value);
         Assert.False(Shown(Chooser + "locker"));
         Assert.False(Shown(Chooser + "bottomPanel/buttonBuyCar"));
@@ -122,7 +131,7 @@ public class GarageTests : PlayerTest
         Relaunch();
         Assert.Equal("Rally", Car.name);
         Assert.True(Car.possession);
-        Assert.Equal(500, Cash);
+        Assert.Equal(100100 - 1500, Cash);
     }
 
     [Fact]
@@ -140,10 +149,10 @@ public class GarageTests : PlayerTest
         Assert.False(Shown("Cars/Street/[ccc_i] Spoiler/Spoiler_None"));
         Assert.True(Shown(Nav + "panelOnNoPoseession"));
         Assert.Equal(" – $400", Text(Nav + "panelOnNoPoseession/TextItemPrice"));
-        Cash = 1000;
+        Run(AddCash);
         int reputation = PlayerResources.Reputation.FromItems.value;
         Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
-        Assert.Equal(600, Cash);
+        Assert.Equal(100100 - 400, Cash);
         Assert.True(Shown(Nav + "panelOnPossesion"));
         Assert.Equal(reputation + 1, PlayerResources.Reputation.FromItems.value);
 
@@ -232,16 +241,16 @@ public class GarageTests : PlayerTest
         Assert.Single(Find("Cars/Street/PlateAnchor").transform.Cast<Transform>());
         // Column 2 of an atlas whose cells are a quarter wide.
         Assert.Equal(new Vector2(0.5f, 0), plate.GetComponent<MeshRenderer>().sharedMaterial.GetTextureOffset("_MainTex"));
-        Cash = 400;
+        Run(AddCash);
         Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
-        Assert.Equal(100, Cash);
+        Assert.Equal(100100 - 300, Cash);
         Assert.True(plate.GetComponent<LicensePlate>().possession);
     }
 
     [Fact]
     public void TheSetupIsKeptAfterARestartAndTryingARandomOneIsUndoneOnLeaving()
     {
-        Cash = 2000;
+        Run(AddCash);
         OpenGarage();
         Run("tap " + Spoiler);
         Run("tap " + Nav + "ButtonItemNext");
@@ -346,7 +355,7 @@ public class GarageTests : PlayerTest
         Assert.Equal(1, spoiler.preffId);
         Assert.NotEqual(1, LoadSaveController.GetInt(key, -1));
         Assert.False(LoadSaveController.GetPossesion(key + ".Spoiler_Duckbill", false));
-        Cash = 1000;
+        Run(AddCash);
         Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
         Assert.Equal(1, LoadSaveController.GetInt(key, -1));
         Assert.True(LoadSaveController.GetPossesion(key + ".Spoiler_Duckbill", false));

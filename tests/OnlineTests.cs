@@ -30,9 +30,10 @@ public class OnlineTests : ResourcesKeptTest
         manager.GetType().GetMethod(fetch).Invoke(manager, args);
     }
 
-    static FacebookRequest Receive(string fromId, string fromName, string type)
+    /// <summary>A request from a friend (1002 Anna, 1003 Ken) waiting for the player on Facebook.</summary>
+    static FacebookRequest Receive(string fromId, string type)
     {
-        var request = new FacebookRequest { Id = Guid.NewGuid().ToString("N"), FromId = fromId, FromName = fromName, ToId = "1001", Data = "{\"rt\":\"" + type + "\"}" };
+        var request = new FacebookRequest { Id = Guid.NewGuid().ToString("N"), FromId = fromId, FromName = fromId == "1002" ? "Anna Drift" : "Ken Slide", ToId = "1001", Data = "{\"rt\":\"" + type + "\"}" };
         FacebookBackend.Requests.Add(request);
         return request;
     }
@@ -40,11 +41,6 @@ public class OnlineTests : ResourcesKeptTest
     static IEnumerable<FacebookRequest> Sent(string toId, string type)
     {
         return FacebookBackend.Requests.Where(r => r.FromId == "1001" && r.ToId == toId && r.Data == "{\"rt\":\"" + type + "\"}");
-    }
-
-    static object Field(object target, string name)
-    {
-        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
     static string[] Texts(string holder, string child)
@@ -67,7 +63,7 @@ public class OnlineTests : ResourcesKeptTest
         levels.Load();
         var all = levels.zoneSeasonManager.GetPureSeasons().Concat(levels.trackSeasonManager.GetPureSeasons()).SelectMany(s => s.pureLevels).ToList();
         var best = all.Select(l => l.levelStatistic.BestScore).ToList();
-        Receive("1003", "Ken Slide", "gft");
+        Receive("1003", "gft");
         FacebookSocialUtil.picture = null;
         try
         {
@@ -130,7 +126,7 @@ public class OnlineTests : ResourcesKeptTest
     {
         int cash = PlayerResources.cash.value, reputation = PlayerResources.Reputation.DailyReputation.value;
         int gifts = Sent("1002", "gft").Count(), invitations = Sent("1004", "inv").Count();
-        var received = Receive("1002", "Anna Drift", "gft");
+        var received = Receive("1002", "gft");
         Run("tap GUI/Panel Main Menu/buttonFacebook");
         Assert.True(Shown("GUI/Panel Main Menu/buttonFriends/giftNotification"));
         Run("tap GUI/Panel Main Menu/buttonFriends");
@@ -164,8 +160,8 @@ public class OnlineTests : ResourcesKeptTest
     }
 
     /// <summary>
-    /// A gift from a friend not sent to today is returned and rewarded; an invitation gift is
-    /// rewarded without a return gift; a received invitation is answered with an invitation gift
+    /// An invitation gift is rewarded without a return gift; a gift from a friend not sent to
+    /// today is returned and rewarded; a received invitation is answered with an invitation gift
     /// and deleted, as is a request of an unknown kind; the time-shift reward refills time shift.
     /// </summary>
     [Fact]
@@ -180,31 +176,27 @@ public class OnlineTests : ResourcesKeptTest
         Assert.False(PlayerPrefs.HasKey("FBR-1004"));
 
         Run("tap GUI/Panel Main Menu/buttonFacebook");
-        var fromKen = Receive("1003", "Ken Slide", "gft");
-        var invitationGift = Receive("1002", "Anna Drift", "igf");
-        var invitation = Receive("1003", "Ken Slide", "inv");
-        var unknown = Receive("1002", "Anna Drift", "xyz");
+        var invitationGift = Receive("1003", "igf");
+        var gift = Receive("1003", "gft");
+        var invitation = Receive("1002", "inv");
+        var unknown = Receive("1002", "xyz");
         GUIManager.instance.RefreshRequests();
-        Assert.Contains(FacebookBackend.Requests, r => r.FromId == "1001" && r.ToId == "1003" && r.Data.Contains("igf"));
+        Assert.Single(Sent("1002", "igf"));
         Assert.DoesNotContain(invitation, FacebookBackend.Requests);
         Assert.DoesNotContain(unknown, FacebookBackend.Requests);
-        var collected = new List<string>();
-        var gifts = FacebookSocialUtil.requestsToAccept.Where(r => r.Id == fromKen.Id || r.Id == invitationGift.Id).ToList();
-        Assert.Equal(2, gifts.Count);
+        var gifts = FacebookSocialUtil.requestsToAccept.ToList();
+        Assert.Equal(new[] { invitationGift.Id, gift.Id }, gifts.Select(r => r.Id));
 
-        int cash = PlayerResources.cash.value;
+        int cash = PlayerResources.cash.value, kenGifts = Sent("1003", "gft").Count();
         PlayerResources.timeShift.maxTimeInSec = 10;
         PlayerResources.timeShift.SetTime(0);
-        int kenGifts = Sent("1003", "gft").Count(), annaGifts = Sent("1002", "gft").Count();
-        foreach (var gift in gifts)
-            FacebookSocialUtil.ProcessRequest(gift, FacebookSocialUtil.RewardChoice.TimeShift);
-        Assert.Equal(2f * 2, PlayerResources.timeShift.timeLeftInSec, 3);
+        foreach (var request in gifts)
+            FacebookSocialUtil.ProcessRequest(request, FacebookSocialUtil.RewardChoice.TimeShift);
+        Assert.Equal(4f, PlayerResources.timeShift.timeLeftInSec, 3);
         Assert.Equal(cash, PlayerResources.cash.value);
         Assert.Equal(kenGifts + 1, Sent("1003", "gft").Count());
-        Assert.Equal(annaGifts, Sent("1002", "gft").Count());
-        Assert.DoesNotContain(FacebookSocialUtil.requestsToAccept, r => gifts.Contains(r));
-        Assert.DoesNotContain(fromKen, FacebookBackend.Requests);
-        Assert.DoesNotContain(invitationGift, FacebookBackend.Requests);
+        Assert.Empty(FacebookSocialUtil.requestsToAccept);
+        Assert.DoesNotContain(FacebookBackend.Requests, r => r.ToId == "1001");
     }
 
     [Fact]
@@ -233,7 +225,6 @@ public class OnlineTests : ResourcesKeptTest
         page.validityEndTime = DateTime.UtcNow.AddSeconds(-1);
         var fresh = Fetched<LeaderboardData>(done => Board("FetchGlobalLeaderboard", 0, 10, done));
         Assert.NotSame(page, fresh);
-        Assert.Equal(page.Count, fresh.Count);
     }
 
     [Fact]

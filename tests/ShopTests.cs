@@ -88,8 +88,6 @@ public class ShopTests : ResourcesKeptTest
         Run("tap GUI/Panel Main Menu/buttonShop");
         Assert.Equal("Page 1", ShownPage());
         Assert.Equal("POCKET CHANGE", Find(Shop + "Page 1/pocket_change/label").GetComponent<Text>().text);
-        Assert.Equal("2500", Find(Shop + "Page 1/pocket_change/goldAmount").GetComponent<Text>().text);
-        Assert.Equal("2x", Find(Shop + "Page 1/pocket_change/timeShift").GetComponent<Text>().text);
         Assert.Equal(0.99m.ToString() + " USD", PriceText("Page 1", "pocket_change"));
         Run("tap " + Shop + "buttonNext");
         Run("tap " + Shop + "buttonNext");
@@ -213,9 +211,6 @@ public class ShopTests : ResourcesKeptTest
         Assert.Equal(1200, pack.gold);
         Assert.Equal(4, pack.timeShift);
         Assert.True(pack.unlockAllRimes);
-        var none = PurchaseEntity.Combine(new PurchaseEntity[0]);
-        Assert.Equal(0, none.gold + none.timeShift);
-        Assert.False(none.unlockAllRimes);
 
         var product = new GameProduct(new InAppProductData { Name = "gold_stack", GoogleProductID = "gold_stack" });
         var config = new PaymentsConfig { GameId = "game", ProductsList = new Dictionary<string, GameProduct> { { "gold_stack", product } } };

@@ -11,6 +11,15 @@ public class GUISummaryTimeShift : GUIPanel
 	public Button exitButton;
 	public GameObject[] hideOnSuccess = new GameObject[0];
 
+	/// <summary>
+	/// The offer looks for an advert as it opens.
+	/// </summary>
+	public override void Activate(bool instant = false)
+	{
+		base.Activate(instant);
+		earnPanel.Activate(instant);
+	}
+
 	public void HideObjectsOnSucces()
 	{
 		foreach (GameObject item in hideOnSuccess)

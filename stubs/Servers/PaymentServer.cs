@@ -68,6 +68,7 @@ namespace StandInServers
                     return Text("No token", 400);
                 lock (this)
                     PushTokens[parts[1] + "/" + parts[2]] = token;
+                UnityEngine.Debug.Log("Toster: push token stored for player " + parts[2] + ": " + token);
                 return Text("OK");
             }
             if (r.Path == "api/verifypayment" && r.Method == "POST")
