@@ -19,7 +19,6 @@ public class GarageTests : PlayerTest
     static int Cash { get { return PlayerResources.cash.value; } }
     /// <summary>The debug console's cash: 100000 more.</summary>
     const string AddCash = "debug AdCash";
-    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
 
     static void Rotator(GUIGarage.CustomizationType option)
     {
@@ -34,29 +33,6 @@ public class GarageTests : PlayerTest
             Rotator(option);
     }
 
-    /// <summary>Quits and starts the program again on the same preferences.</summary>
-    static void Relaunch()
-    {
-        Restart();
-        PlayerLoop.Reset();
-        Player.Program.Start();
-    }
-
-    // The cash and the reputation from items are cached in statics: each test starts and ends with a new player's.
-    public GarageTests() { NewPlayersResources(); }
-
-    public override void Dispose()
-    {
-        PlayerPrefs.DeleteAll();
-        NewPlayersResources();
-        base.Dispose();
-    }
-
-    static void NewPlayersResources()
-    {
-        PlayerResources.cash.Load("softCurrency");
-        PlayerResources.Reputation.FromItems.Inicialize();
-    }
 
     [Fact]
     public void TheChooserStepsTheCarsInMenuOrderWithLockPriceReputationAndPower()
@@ -128,7 +104,7 @@ public class GarageTests : PlayerTest
         Run("tap " + Chooser + "bottomPanel/buttonCustomizeCar");
         Assert.Equal(GUIGarage.CustomizationType.BODY_PARTS, GUIGarage.instance.customizationType);
         Run("tap GUI/Panel Back/button");
-        Relaunch();
+        RestartProgram();
         Assert.Equal("Rally", Car.name);
         Assert.True(Car.possession);
         Assert.Equal(100100 - 1500, Cash);
@@ -216,7 +192,7 @@ public class GarageTests : PlayerTest
 
         var kept = Stance();
         Run("tap GUI/Panel Back/button");
-        Relaunch();
+        RestartProgram();
         OpenGarage(GUIGarage.CustomizationType.STANCE_WORK);
         Assert.Equal(kept, Stance());
         Assert.Equal(1f, Find(G + "panelStanceWorks/sliderTireWidth").GetComponent<Slider>().value);
@@ -269,7 +245,7 @@ public class GarageTests : PlayerTest
         Run("set " + G + "panelStanceWorks/sliderTireDiemeter 0.75");
         Run("tap GUI/Panel Back/button");
 
-        Relaunch();
+        RestartProgram();
         AssertSetup();
 
         // The try button gives a locked car a random setup; leaving brings back the player's own.
@@ -281,7 +257,7 @@ public class GarageTests : PlayerTest
         Assert.NotEqual(0, rally.ccc_monoPlayerItemList.Sum(c => c.preffId) + rally.ccc_paintAllItemList.Sum(c => c.preffId));
         Run("tap GUI/Panel Back/button");
         AssertSetup();
-        Relaunch();
+        RestartProgram();
         AssertSetup();
     }
 

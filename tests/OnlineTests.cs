@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class OnlineTests : ResourcesKeptTest
+public class OnlineTests : PlayerTest
 {
     const string Friends = "GUI/Panel Friends/loggedInHolder/";
     const string Leaderboard = "GUI/Panel Pop Up/Panel Leaderboards/";

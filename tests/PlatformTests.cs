@@ -37,7 +37,7 @@ public class PlatformTests : FreshProgramTest
     public void WhileNotSignedInTheButtonsHideAndNothingReachesThePlatform()
     {
         PlayerLoop.Reset();
-        FreshStatics.Reload();
+        NewProcess();
         Activity.googleAccountAvailable = false;
         Player.Program.Start();
         Assert.False(SocialManager.Authenticated);
@@ -119,7 +119,7 @@ public class PlatformTests : FreshProgramTest
     }
 }
 
-public class PlatformRulesTests : FreshTest
+public class PlatformRulesTests : GameTest
 {
     class Platform : LocalNotificationsProxy.IPlatformLocalNotifications
     {

@@ -17,8 +17,6 @@ public abstract class RideTest : PlayerTest
     protected const string Chooser = "GUI/Panel Ride/Choose Mission/", Pads = "HUD/GamePanel/";
     protected readonly List<GameplayState> states = new List<GameplayState>();
     readonly Action<GameplayState> listener;
-    // A field initializer runs before PlayerTest's constructor starts the program.
-    readonly bool newProcess = NewProcess();
 
     protected RideTest()
     {
@@ -30,36 +28,6 @@ public abstract class RideTest : PlayerTest
     {
         GameplayController.onGameplayStateChanged -= listener;
         base.Dispose();
-        NewProcess();
-    }
-
-    static bool NewProcess()
-    {
-        const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(LevelsManager).GetField("_instance", hidden).SetValue(null, null);
-        typeof(PlayerResources.Reputation).GetField("_inicialized", hidden).SetValue(null, false);
-        typeof(PlayerResources.Reputation.FromItems).GetField("_value", hidden).SetValue(null, -1);
-        PlayerResources.Reputation.DailyReputation.OnChange = PlayerResources.Reputation.FromItems.OnChange = PlayerResources.Reputation.FromLevels.OnChange = null;
-        var timeShift = typeof(PlayerResources).GetField("_timeShift", hidden);
-        if (timeShift.GetValue(null) is GamePlay.Resources.TimeShift old)
-            TimeController.OnUpdate -= old.Update;
-        timeShift.SetValue(null, null);
-        typeof(PlayerResources).GetField("_cash", hidden).SetValue(null, null);
-        typeof(GameplayController).GetField("_gameplayState", hidden).SetValue(null, GameplayState.STARTGAME);
-        typeof(LifeController).GetField("_lifeState", hidden).SetValue(null, LifeState.NOLIFE);
-        ScenesController.sceneToLoad = ScenesController.mainMenuScene;
-        TimeController.state = TimeState.NORMAL;
-        TimeController.timeShiftValue = false;
-        return true;
-    }
-
-    /// <summary>The program closed on its preferences and started again.</summary>
-    protected static void RestartProgram()
-    {
-        PlayerLoop.Reset();
-        Restart();
-        NewProcess();
-        Player.Program.Start();
     }
 
     protected static Level Level(bool track, int season, int index)
@@ -96,10 +64,6 @@ public abstract class RideTest : PlayerTest
         Run("release " + Pads + "Handbrake");
     }
 
-    protected static string Text(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
 }
 
 public class RaceTests : RideTest
@@ -137,7 +101,7 @@ public class RaceTests : RideTest
         Race("toggleZones", "panelZones", "zone_Spring_1");
         // Without a ghost controller the points still count.
         Object.DestroyImmediate(GameObject.Find("GhostController"));
-        var car = GameObject.Find("Car").transform;
+        var car = PlayerCar.gameObject.transform;
         Run("press " + Pads + "Gas");
         Assert.True(car.position.z > 1);
         Assert.NotEqual("0", Text("HUD/hudTachometer/speedText"));
@@ -338,7 +302,7 @@ public class RaceTests : RideTest
 
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
         Assert.Equal("Ghost", Text("HUD/hudRanks/rivalName"));
-        Assert.NotNull(GameObject.Find("Ghost"));
+        Assert.NotNull(GameObject.Find("Car_gfx_ghost"));
         Run("wait 6");
         Assert.Equal(score, SingletonBehaviour<GhostController>.instance.PlayerScore);
         Assert.Equal(score.ToString(), Text("HUD/hudRanks/rivalScore"));

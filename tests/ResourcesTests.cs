@@ -8,82 +8,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// The game's static state of the player's resources, the settings, the ads' and rating's plug-ins
-/// and the platform SDK, as a new process has it: each static field back to its initial value
-/// (the SDK's modules bound to a new communicator, with its listener object).
-/// </summary>
-static class FreshStatics
+/// <summary>The program started as the player starts it, with the screen readers the resource tests use.</summary>
+public abstract class FreshProgramTest : PlayerTest
 {
-    const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-    public static void Reload()
-    {
-        var timeShift = (TimeShift)typeof(PlayerResources).GetField("_timeShift", Static).GetValue(null);
-        if (timeShift != null)
-            TimeController.OnUpdate -= timeShift.Update;
-        if (PlayerResources.Reputation.inicialized)
-            TimeController.OnUpdate -= PlayerResources.Reputation.DailyReputation.Update;
-        QualitySettings.antiAliasing = 0;
-        var sdk = new[] { typeof(PlatformConnector), typeof(PlatformAchievements), typeof(PlatformLeaderboard), typeof(RemoteNotifications), typeof(NativeAlert) };
-        foreach (var type in sdk.Concat(new[] { typeof(PlayerResources), typeof(Settings.GFXSettings), typeof(Settings.StearingSettings), typeof(Settings.Audio),
-            typeof(I2.Loc.LocalizationManager), typeof(UniRate), typeof(AndroidSDKCommunicator), typeof(LocalNotifications), typeof(IndependetSingletonBehaviour<PushWooshManager>) }))
-            Reset(type);
-        typeof(PlayerResources.Reputation.FromItems).GetField("_value", Static).SetValue(null, -1);
-        var communicator = (AndroidSDKCommunicator)typeof(AndroidSDKCommunicator).GetProperty("Instance", Static).GetValue(null);
-        UnityEngine.Object.DontDestroyOnLoad(communicator.gameObject);
-        foreach (var f in sdk.SelectMany(t => t.GetFields(Static)))
-            if (f.FieldType.IsInstanceOfType(communicator))
-                f.SetValue(null, communicator);
-    }
-
-    static void Reset(Type type)
-    {
-        foreach (var f in type.GetFields(Static))
-            if (!f.IsLiteral && !f.IsInitOnly)
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        foreach (var nested in type.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
-            if (!nested.IsGenericTypeDefinition)
-                Reset(nested);
-    }
-}
-
-/// <summary>A new player's preferences and a new process's static state, before and after the test.</summary>
-public abstract class FreshTest : GameTest
-{
-    protected FreshTest()
-    {
-        FreshStatics.Reload();
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        FreshStatics.Reload();
-    }
-}
-
-/// <summary>The program started as the player starts it, on a new player and a new process.</summary>
-public abstract class FreshProgramTest : FreshTest
-{
-    protected FreshProgramTest()
-    {
-        Player.Program.Start();
-    }
-
-    /// <summary>Quits and starts the program again on the same preferences.</summary>
-    protected static void Relaunch()
-    {
-        Restart();
-        PlayerLoop.Reset();
-        FreshStatics.Reload();
-        Player.Program.Start();
-    }
-
-    protected static GameObject Find(string path) { return Player.Program.Find(path); }
-    protected static void Run(string command) { Assert.True(Player.Program.Execute(command)); }
-    protected static bool Shown(string path) { return Find(path).activeInHierarchy; }
-    protected static string Text(string path) { return Find(path).GetComponent<Text>().text; }
     /// <summary>The shown Texts below path, in order, joined.</summary>
     protected static string Texts(string path) { return string.Concat(Find(path).GetComponentsInChildren<Text>().Select(t => t.text)); }
 
@@ -105,7 +32,7 @@ public class ResourcesTests : FreshProgramTest
         PlayerResources.cash.SetValue(40);
         PlayerResources.cash.SetValue(40);
         Assert.Equal(2, changes);
-        Relaunch();
+        RestartProgram();
         Assert.Equal("40", Text(Bar + "textCash"));
     }
 
@@ -131,7 +58,7 @@ public class ResourcesTests : FreshProgramTest
         timeShift.SetTime(0.5f);
         timeShift.Save(timeShift.path);
         AiUtilities.Preffs.SetTime("LOL", DateTime.Now.AddHours(-1));
-        Relaunch();
+        RestartProgram();
         Assert.Equal(0.7f, PlayerResources.timeShift.uniformValue, 3);
         PlayerResources.timeShift.SetMaxTimeShift();
         PlayerLoop.RunFrame();
@@ -156,7 +83,7 @@ public class ResourcesTests : FreshProgramTest
         Assert.Equal((PlayerResources.Reputation.FromLevels.value + 157).ToString(), Text(rep + "repOverall"));
 
         AiUtilities.Preffs.SetTime("LREP", DateTime.Now.AddDays(-1));
-        Relaunch();
+        RestartProgram();
         Assert.Equal(50, PlayerResources.Reputation.DailyReputation.value);
         Assert.Equal(PlayerResources.Reputation.FromLevels.value + 57, PlayerResources.Reputation.overallValue);
     }
@@ -196,7 +123,7 @@ public class ResourcesTests : FreshProgramTest
         Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal("antyaliasing on", Text("GUI/Panel Pop Up/Panel Antyaliasing/text"));
 
-        Relaunch();
+        RestartProgram();
         Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal(1, Find(Bar + "antyaliasingIcon").GetComponent<SpriteSwap>().SpriteId);
         Assert.Equal("Polish", I2.Loc.LocalizationManager.CurrentLanguage);
@@ -230,7 +157,7 @@ public class ResourcesTests : FreshProgramTest
     }
 }
 
-public class ResourceRulesTests : FreshTest
+public class ResourceRulesTests : GameTest
 {
     [Fact]
     public void StarsAndReputationComeFromTheScoreThresholds()

@@ -32,34 +32,7 @@ static class RealTime
     }
 }
 
-/// <summary>
-/// A started program whose test puts the player's resources back afterwards: the game keeps cash,
-/// time shift and daily reputation in static objects that outlive the test's preferences.
-/// </summary>
-public abstract class ResourcesKeptTest : PlayerTest
-{
-    readonly int cash, maxTime;
-    readonly float time, reputation;
-
-    protected ResourcesKeptTest()
-    {
-        cash = PlayerResources.cash.value;
-        maxTime = PlayerResources.timeShift.maxTimeInSec;
-        time = PlayerResources.timeShift.uniformValue;
-        reputation = PlayerResources.Reputation.DailyReputation.floatValue;
-    }
-
-    public override void Dispose()
-    {
-        PlayerResources.cash.value = cash;
-        PlayerResources.timeShift.maxTimeInSec = maxTime;
-        PlayerResources.timeShift.SetTime(time);
-        PlayerResources.Reputation.DailyReputation.Increase(Mathf.RoundToInt(reputation - PlayerResources.Reputation.DailyReputation.floatValue));
-        base.Dispose();
-    }
-}
-
-public class ShopTests : ResourcesKeptTest
+public class ShopTests : PlayerTest
 {
     const string Shop = "GUI/Panel Shop/";
 
