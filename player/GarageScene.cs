@@ -7,6 +7,8 @@ using GamePlay.Customization.Controllers;
 using GamePlay.Items;
 using UnityEngine;
 using UnityEngine.UI;
+using VehiclePhysics;
+using VehiclePhysics.InternalTypes;
 
 namespace Player
 {
@@ -28,20 +30,34 @@ namespace Player
 
         public static void Build(List<GameObject> roots, GameObject gui, GameObject garage)
         {
-            rimsContainer = null;
-            prefabs = new GameObject("Garage Prefabs").transform;
-            prefabs.gameObject.SetActive(false);
-            roots.Add(prefabs.gameObject);
+            BuildPrefabs(roots);
             BuildAssets(roots);
             BuildCameras(roots);
             roots.Add(BuildCars());
             BuildScreen(garage);
         }
 
+        /// <summary>
+        /// The "Cars" root with the three cars, their DriveCustomizationRoot (which loads the player's
+        /// choices in Awake) and the prefabs and plates they use; the race scene holds them too, and
+        /// CarCacheManager copies the chosen car from them. roots must hold the scene's GlobalAssets.
+        /// </summary>
+        public static GameObject BuildCars(List<GameObject> roots)
+        {
+            BuildPrefabs(roots);
+            var cars = BuildCars();
+            roots.Add(cars);
+            return cars;
+        }
+
         // ---- assets: plates, icons, paint sample ----
 
-        static void BuildAssets(List<GameObject> roots)
+        static void BuildPrefabs(List<GameObject> roots)
         {
+            rimsContainer = null;
+            prefabs = new GameObject("Garage Prefabs").transform;
+            prefabs.gameObject.SetActive(false);
+            roots.Add(prefabs.gameObject);
             var assets = roots.Find(r => r.GetComponent<GlobalAssets>() != null).GetComponent<GlobalAssets>();
             plates = ScriptableObject.CreateInstance<C_LicensePlate>();
             plates.name = "License Plates";
@@ -64,6 +80,11 @@ namespace Player
                 plates.items.Add(plate);
             }
             assets.licensePlates = plates;
+        }
+
+        static void BuildAssets(List<GameObject> roots)
+        {
+            var assets = roots.Find(r => r.GetComponent<GlobalAssets>() != null).GetComponent<GlobalAssets>();
             assets.ghostMaterial = new Material((Shader)null) { name = "ghost" };
             assets.itemIcon = Icon("item");
             assets.paintIcon = Icon("paint");
@@ -134,12 +155,13 @@ namespace Player
             car.customedOrderInMenu = order;
             car.peekRpmTorque = torque;
             go.AddComponent<EditItemRoot>();
-            // What the race scene would copy; kept out of the menu's frames.
+            // What the race copies (InstantiatePoorCar): the vehicle of each ride mode with its
+            // input and two axles of wheel colliders, and the shadows; kept out of the frames.
             var physics = Child(go.transform, "Physics");
             physics.SetActive(false);
-            Child(physics.transform, "vehicleController");
-            Child(physics.transform, "vehicleControllerArcade");
-            Child(physics.transform, "shadowGroup");
+            car.vehicleController = Vehicle(physics.transform, "vehicleController");
+            car.vehicleControllerArcade = Vehicle(physics.transform, "vehicleControllerArcade");
+            car.shadowGroup = Child(physics.transform, "shadowGroup");
 
             var susspension = Child(go.transform, "Susspension");
             var body = Child(susspension.transform, "Body");
@@ -223,6 +245,25 @@ namespace Player
             foreach (var item in go.GetComponentsInChildren<MonoPlayerItem>(true))
                 FillLists(item);
             return car;
+        }
+
+        static VPVehicleController Vehicle(Transform parent, string name)
+        {
+            var go = Child(parent, name);
+            go.AddComponent<Rigidbody>();
+            var vehicle = go.AddComponent<VPVehicleController>();
+            go.AddComponent<VPStandartInput_DFII>();
+            vehicle.axles = new[] { Axle(go.transform, "Front"), Axle(go.transform, "Rear") };
+            return vehicle;
+        }
+
+        static VPAxle Axle(Transform vehicle, string name)
+        {
+            return new VPAxle
+            {
+                leftWheel = Child(vehicle, "WheelCollider_" + name + "Left").AddComponent<VPWheelCollider>(),
+                rightWheel = Child(vehicle, "WheelCollider_" + name + "Right").AddComponent<VPWheelCollider>()
+            };
         }
 
         static C_MonoPlayerItem RimsContainer()

@@ -3,7 +3,6 @@ using GamePlay;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Cameras;
-using VehiclePhysics;
 
 namespace Player
 {
@@ -32,7 +31,9 @@ namespace Player
         }
 
         /// <summary>
-        /// The race: the race's singletons, the track, the car and its camera, the HUD with its pads,
+        /// The race: the race's singletons, the track, the garage's cars (their DriveCustomizationRoot
+        /// loads the player's choices; CarCacheManager copies the chosen car, with its parts, paint
+        /// and physics, into the race car "Car_psyhics") and the camera, the HUD with its pads,
         /// pause and summary panels, the bottom pop-ups, and last the scene controller, whose Awake
         /// starts the race once everything else exists.
         /// </summary>
@@ -45,7 +46,7 @@ namespace Player
             var assets = new GameObject("GlobalAssets", typeof(GlobalAssets));
             assets.GetComponent<GlobalAssets>().TracksContainer = track.GetComponent<TrackManager>();
             roots.Add(assets);
-            roots.Add(new GameObject("Car", typeof(VPVehicleController), typeof(VPStandartInput_DFII), typeof(Rigidbody)));
+            GarageScene.BuildCars(roots);
             roots.Add(new GameObject("Camera", typeof(Camera), typeof(AutoCam)));
             roots.Add(BuildHud());
             var popUps = Scenes.Ui(null, "BottomPopUps", "Canvas", "GUIGameplayBottomPopUp");

@@ -310,6 +310,36 @@ public class RaceTests : RideTest
     }
 
     [Fact]
+    public void TheRaceCarIsThePlayersChosenCarWithItsPartsAndPaint()
+    {
+        // In the garage: buy the Rally and the deep-dish rims for it.
+        const string G = "GUI/Panel Garage/", Nav = G + "panelItemNavigation/";
+        Run("tap GUI/Panel Main Menu/buttonGarage");
+        Run("debug AdCash");
+        Run("tap " + G + "panelRotator/rotator/content/Slot0/Holder/Button");
+        Run("tap " + G + "panelCarChooser/navigationPanel/buttonNextCar");
+        Run("tap " + G + "panelCarChooser/bottomPanel/buttonBuyCar");
+        Run("tap " + G + "panelCarChooser/bottomPanel/buttonCustomizeCar");
+        Run("tap " + G + "Panel On Car/OnCarButton0");
+        Run("tap " + Nav + "ButtonItemPrevious");
+        Run("tap " + Nav + "panelOnNoPoseession/ButtonItemBuy");
+        RestartProgram();
+
+        Race("toggleZones", "panelZones", "zone_Spring_1");
+        var car = PlayerCar.gameObject.transform;
+        Assert.Equal("Car_psyhics", car.name);
+        var body = car.Find("Body");
+        Assert.Equal("Rally body", body.GetComponent<MeshFilter>().sharedMesh.name);
+        Assert.Equal(Color.blue, body.GetComponent<MeshRenderer>().sharedMaterial.GetColor("_Ambient"));
+        foreach (var wheel in new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" })
+            Assert.NotNull(car.Find("Wheel_" + wheel + "/Rim_Anchor/Rim_Deep_Dish"));
+        Assert.Equal(380, PlayerCar.vehicleControler.engine.peakRpmTorque);
+        Run("press " + Pads + "Gas");
+        Assert.True(PlayerCar.RigInfo.speedKMPH > 10);
+        Assert.True(Vector3.Distance(car.position, GameObject.Find("Track").transform.position) > 1);
+    }
+
+    [Fact]
     public void TimeFormulasTheClockAndStateListeners()
     {
         var clock = new GameObject("clock").AddComponent<NumberDigitPanel>();
