@@ -405,6 +405,7 @@ namespace Player
             custom.TextHUE = Scenes.Ui(hsv.gameObject, "TextHUE", "Text").GetComponent<Text>();
             custom.TextSaturation = Scenes.Ui(hsv.gameObject, "TextSaturation", "Text").GetComponent<Text>();
             custom.TextBrightness = Scenes.Ui(hsv.gameObject, "TextBrightness", "Text").GetComponent<Text>();
+            custom.TextHUE.text = custom.TextSaturation.text = custom.TextBrightness.text = "0.00";
             return Scenes.Ui(panel, "ButtonReturn", "Button").GetComponent<Button>();
         }
 

@@ -37,6 +37,24 @@ namespace Player
         /// pause and summary panels, the bottom pop-ups, and last the scene controller, whose Awake
         /// starts the race once everything else exists.
         /// </summary>
+        /// <summary>The track's ground: its skid marks, dust and sparks, sized by the graphics quality.</summary>
+        public static GameObject BuildGround()
+        {
+            var ground = new GameObject("Ground", typeof(VehiclePhysics.VPGroundMaterialManager));
+            var material = new VehiclePhysics.GroundMaterial
+            {
+                marksRenderer = new GameObject("Skid Marks", typeof(VehiclePhysics.GroundMarksRenderer)).GetComponent<VehiclePhysics.GroundMarksRenderer>(),
+                particleEmitter = new GameObject("Dust", typeof(VehiclePhysics.GroundParticleEmitter)).GetComponent<VehiclePhysics.GroundParticleEmitter>()
+            };
+            material.marksRenderer.transform.SetParent(ground.transform, false);
+            material.particleEmitter.transform.SetParent(ground.transform, false);
+            ground.GetComponent<VehiclePhysics.VPGroundMaterialManager>().groundMaterials = new[] { material };
+            var sparks = new GameObject("Sparks", typeof(ParticleSystem), typeof(SparkPatticleEmitter));
+            sparks.transform.SetParent(ground.transform, false);
+            ground.AddComponent<PerformaceControllers.GroundMaterialPerformaceController>().sparkPatticleEmitter = sparks.GetComponent<SparkPatticleEmitter>();
+            return ground;
+        }
+
         public static void BuildRace(List<GameObject> roots)
         {
             foreach (var type in new[] { typeof(ScenesController), Scenes.Resolve("UnirateManager"), typeof(AdsManager), typeof(GameplaySettings), typeof(GlobalOptions), typeof(PointsCollector), typeof(CheckPointView), typeof(GhostController) })
@@ -47,7 +65,14 @@ namespace Player
             assets.GetComponent<GlobalAssets>().TracksContainer = track.GetComponent<TrackManager>();
             roots.Add(assets);
             GarageScene.BuildCars(roots);
-            roots.Add(new GameObject("Camera", typeof(Camera), typeof(AutoCam)));
+            roots.Add(new GameObject("Camera", typeof(Camera), typeof(AutoCam), typeof(FlareLayer), typeof(PerformaceControllers.OverlayScreenEffectPerformaceController)));
+            // The roadside props, shown by the graphics quality's share (ProxyPopulation).
+            var scenery = new GameObject("Scenery");
+            for (int i = 0; i < 20; i++)
+                new GameObject("Prop " + i).transform.SetParent(scenery.transform, false);
+            scenery.AddComponent<ProxyPopulation>();
+            roots.Add(scenery);
+            roots.Add(BuildGround());
             roots.Add(BuildHud());
             var popUps = Scenes.Ui(null, "BottomPopUps", "Canvas", "GUIGameplayBottomPopUp");
             popUps.GetComponent<GUIGameplayBottomPopUp>().warmUpPopUp = Scenes.Ui(popUps, "warmUpPopUp", "GUIBottomPopUp").GetComponent<GUIBottomPopUp>();

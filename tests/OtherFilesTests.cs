@@ -17,6 +17,11 @@ public class GraphicsQualityTests : GameTest
         scenery.AddComponent<ProxyPopulation>();
         var camera = new GameObject("camera", typeof(Camera), typeof(FlareLayer));
         camera.AddComponent<OverlayScreenEffectPerformaceController>();
+        PlayerLoop.BeginLoad();
+        var ground = Player.RaceScenes.BuildGround();
+        PlayerLoop.EndLoad();
+        var marks = ground.GetComponentInChildren<VehiclePhysics.GroundMarksRenderer>(true);
+        var dust = ground.GetComponentInChildren<VehiclePhysics.GroundParticleEmitter>(true);
         System.Func<int> shown = () => scenery.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
         PlayerLoop.RunFrame();
         Assert.Equal(40, shown());
@@ -25,12 +30,17 @@ public class GraphicsQualityTests : GameTest
         PlayerLoop.RunFrame();
         Assert.InRange(shown(), 1, 5);
         Assert.False(camera.GetComponent<FlareLayer>().enabled);
+        Assert.False(marks.gameObject.activeSelf);
+        Assert.False(dust.gameObject.activeSelf);
 
         GFXSettings.quality = GFXSettings.Quality.MID;
         PlayerLoop.RunFrame();
         int mid = shown();
         Assert.InRange(mid, 10, 30);
         Assert.True(camera.GetComponent<FlareLayer>().enabled);
+        Assert.True(marks.gameObject.activeSelf);
+        Assert.Equal(10, marks.maxMarks);
+        Assert.Equal(15, dust.emissionRate);
         // AUTO keeps MID's share: the children hidden by the change are shown again.
         GFXSettings.quality = GFXSettings.Quality.AUTO;
         PlayerLoop.RunFrame();
