@@ -50,8 +50,6 @@ public class GUIMainBar : GUIPanelSingleton<GUIMainBar>
 		// Stored once in Awake, before OnEnable, so the same delegate is added and removed.
 		OnChangedCash = () => { UpdateCashText(GamePlay.PlayerResources.cash.value); };
 
-		// The stored choice is applied at start, as the toggle applies it.
-		QualitySettings.antiAliasing = Settings.GFXSettings.AntyAliasing ? 2 : 0;
 		aliasing = QualitySettings.antiAliasing > 0;
 
 		SetupEarnCoins();
