@@ -5,21 +5,20 @@ using UnityEngine;
 /// </summary>
 public class GameplayPsychicsSettings : SingletonBehaviour<GameplayPsychicsSettings>
 {
+	[AutoPlayerPreff("gps_maxDriftAngle", 60f)]
 	public float maxDriftAngle = 60f;
+	[AutoPlayerPreff("gps_arcadeSpin", 1f)]
 	public float arcade_spinLimiterForce = 1f;
+	[AutoPlayerPreff("gps_proSpin", 1f)]
 	public float pro_spinLimiterForce = 1f;
 
 	void Awake()
 	{
-		maxDriftAngle = PlayerPrefs.GetFloat("gps_maxDriftAngle", maxDriftAngle);
-		arcade_spinLimiterForce = PlayerPrefs.GetFloat("gps_arcadeSpin", arcade_spinLimiterForce);
-		pro_spinLimiterForce = PlayerPrefs.GetFloat("gps_proSpin", pro_spinLimiterForce);
+		this.LoadPrefs();
 	}
 
 	public void Save()
 	{
-		PlayerPrefs.SetFloat("gps_maxDriftAngle", maxDriftAngle);
-		PlayerPrefs.SetFloat("gps_arcadeSpin", arcade_spinLimiterForce);
-		PlayerPrefs.SetFloat("gps_proSpin", pro_spinLimiterForce);
+		this.SavePrefs();
 	}
 }
