@@ -59,6 +59,8 @@ namespace Player
         {
             foreach (var type in new[] { typeof(ScenesController), Scenes.Resolve("UnirateManager"), typeof(AdsManager), typeof(GameplaySettings), typeof(GlobalOptions), typeof(PointsCollector), typeof(CheckPointView), typeof(GhostController) })
                 roots.Add(new GameObject(type.Name, type));
+            // The game server's binding, beside the GhostController that it hands the fetched ghosts to.
+            roots[roots.Count - 1].AddComponent<PHPBinding>().ServerAddresses.Add(Services.GameServerUrl);
             var track = new GameObject("Track", typeof(TrackController), typeof(TrackManager));
             roots.Add(track);
             var assets = new GameObject("GlobalAssets", typeof(GlobalAssets));

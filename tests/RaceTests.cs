@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using GamePlay;
 using UnityEngine;
@@ -179,18 +180,17 @@ public class RaceTests : RideTest
     public void AFinishedRacePaysByStarsSavesTheBestUsesARideAndContinueGoesToTheMenu()
     {
         var level = Level(true, 0, 0);
-        level.starsInfo.stars = new[] { 1, 2, 100000 };
         level.freeRides = 2;
         int cash = PlayerResources.cash.value;
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
         Drift();
         int score = Points.segmentScore;
-        Assert.True(score >= 2);
+        Assert.InRange(score, level.starsInfo.stars[0], level.starsInfo.stars[1] - 1);
         Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
         Run("wait 2");
         Assert.Equal(score.ToString(), Text("HUD/SummaryPanel/panelScore/scoreValue"));
-        Assert.Equal("$200", Text("HUD/SummaryPanel/panelScore/coinRewardValue"));
-        Assert.Equal(cash + 200, PlayerResources.cash.value);
+        Assert.Equal("$100", Text("HUD/SummaryPanel/panelScore/coinRewardValue"));
+        Assert.Equal(cash + 100, PlayerResources.cash.value);
         Assert.Equal("100%", Text("HUD/SummaryPanel/panelScore/scoreBar/star/percentText"));
         Assert.Equal(1, level.freeRidesAmount);
 
@@ -201,8 +201,27 @@ public class RaceTests : RideTest
         Restart();
         var saved = LevelStatistic.Load(level.preffName);
         Assert.Equal(score, saved.BestScore);
-        Assert.Equal(1, saved.NumberOfStarsAchieved[2]);
-        Assert.Equal(1, saved.NumberOfRewardsByStar[2]);
+        Assert.Equal(1, saved.NumberOfStarsAchieved[1]);
+        Assert.Equal(1, saved.NumberOfRewardsByStar[1]);
+    }
+
+    [Fact]
+    public void ALoggedInRacesBestReachesTheServersLevelBoard()
+    {
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        Race("toggleTracks", "panelTracks", "track_Fuji_1");
+        Drift();
+        int score = Points.segmentScore;
+        Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
+        Run("wait 2");
+        Run("tap HUD/SummaryPanel/continueButton");
+        Run("wait 2");
+
+        var manager = Find("PHPBinding").GetComponent("LeaderboardManager");
+        LeaderboardData board = null;
+        manager.GetType().GetMethod("FetchGlobalLeaderboardForLevel").Invoke(manager, new object[] { 0, 10, (int)GamePlay.Level.LevelType.Fuji, 1, (Action<LeaderboardData>)(b => board = b) });
+        Assert.True(RealTime.Wait(() => board != null, 10));
+        Assert.Contains(Enumerable.Range(0, board.Count).Select(i => board[i]), u => u.Name == "Player One" && u.Score == score);
     }
 
     [Fact]

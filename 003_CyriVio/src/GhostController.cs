@@ -85,8 +85,8 @@ public class GhostController : SingletonBehaviour<GhostController>
 	}
 
 	/// <summary>
-	/// Ends the recording; a high score keeps it as the level's ghost (and sends it when the game
-	/// server is there).
+	/// Ends the recording; a high score keeps it as the level's ghost (and sends it under the
+	/// player's game-server id when the server knows the player).
 	/// </summary>
 	public void StopRecord(int score, bool isHighScore)
 	{
@@ -96,10 +96,7 @@ public class GhostController : SingletonBehaviour<GhostController>
 		playing = false;
 		AddFrame();
 		if (isHighScore && level != null)
-		{
-			PHPBinding server = SingletonBehaviour<PHPBinding>.instance;
-			recording.Save(server != null ? server.UserId.ToString() : "0", (int)level.levelType, level.priority, score, string.Empty, server != null);
-		}
+			recording.Save(FacebookSocialUtil.playerId.ToString(), (int)level.levelType, level.priority, score, string.Empty, FacebookSocialUtil.playerId != 0);
 	}
 
 	public void ClearGhost()

@@ -53,8 +53,9 @@ namespace GamePlay {
 		}
 
 		/// <summary>
-		/// One level per reputation threshold; the n-th level's stars, reputation and coins are n times
-		/// the first's.
+		/// One level per reputation threshold; the n-th level's reputation and coins are n times the
+		/// first's. A lap of the track gives at most 500 (20 points of 25), so the stars stay below that:
+		/// the first is one plain drift, the third close to a perfect lap.
 		/// </summary>
 		static T Fill<T>(T season, string name, bool enabled, CareerMode mode, Level.LevelType type, params int[] reputationsToUnlock) where T : Season {
 			season.seasonName = name;
@@ -62,7 +63,7 @@ namespace GamePlay {
 			for (int i = 0; i < reputationsToUnlock.Length; i++) {
 				int n = i + 1;
 				Level level = new Level { mode = mode, levelType = type, seasonName = name, priority = n, reputationToUnlock = reputationsToUnlock[i], perfectTime = 50 + 10 * n, LevelHandicap = 0.1f * i };
-				level.starsInfo.stars = new int[] { 1000 * n, 2000 * n, 3000 * n };
+				level.starsInfo.stars = new int[] { 5 * n, 100 * n, 400 + 20 * n };
 				level.starsInfo.reputations = new int[] { 10 * n, 20 * n, 50 * n };
 				level.coinRewards = new int[] { 0, 100 * n, 200 * n, 400 * n };
 				season.pureLevels.Add(level);
