@@ -77,7 +77,19 @@ public class DebugCommandTests : PlayerTest
         int before = chooser.autoContainer.Count;
         Run("debug DownloadAssetBundles");
         Assert.True(PlayerLoop.RunUntil(() => chooser.autoContainer.Count == before + 2, 20f));
-        Assert.Contains(chooser.autoContainer, car => car.name.StartsWith("Drift King"));
+
+        // Next steps through every car once in menu order, the downloaded ones last, each with its price and power.
+        Run("tap GUI/Panel Main Menu/buttonGarage");
+        Run("tap GUI/Panel Garage/panelRotator/rotator/content/Slot0/Holder/Button");
+        var seen = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < before + 2; i++)
+        {
+            var car = DriveCustomizationRoot.playerCustomization.currentCustomizableCar;
+            seen.Add(car.name + " " + Find("GUI/Panel Garage/panelCarChooser/carStatsInfo/hoursePowerValue").GetComponent<Text>().text + " " + car.Price.value);
+            Run("tap GUI/Panel Garage/panelCarChooser/navigationPanel/buttonNextCar");
+        }
+        Assert.Equal(new[] { "Street 211 50", "Rally 267 1500", "Drift King 316 3000", "Coupe(Clone) 281 2000", "Roadster(Clone) 365 4500" }, seen);
+        Assert.Equal("Street", DriveCustomizationRoot.playerCustomization.currentCustomizableCar.name);
     }
 }
 
