@@ -155,7 +155,7 @@ public class AdsTests : FreshProgramTest
         var level = LevelsManager.instance.zoneSeasonManager.seasons[1].pureLevels[0];
         LevelsManager.instance.currentLevel = level;
         UniRate.Instance.eventsUntilPrompt = 1;
-        foreach (var race in new[] { Tuple.Create(1500, 0, false), Tuple.Create(2500, 1, false), Tuple.Create(3000, 2, true) })
+        foreach (var race in new[] { Tuple.Create(50, 0, false), Tuple.Create(200, 1, false), Tuple.Create(420, 2, true) })
         {
             level.levelStatistic.LastScore = race.Item1;
             Rate("LogEvent");

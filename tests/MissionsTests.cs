@@ -100,18 +100,18 @@ public class MissionsTests : RideTest
     {
         Choose("toggleTracks", "panelTracks", "track_Fuji_1");
         var level = Level(false, 0, 0);
-        level.levelStatistic.BestScore = 2500;
+        level.levelStatistic.BestScore = 250;
         level.Save();
         RestartProgram();
         Run("tap GUI/Panel Main Menu/buttonRide");
         Assert.True(Shown(Chooser + "panelTracks/content/track_Fuji_1/selectedPanel"));
         Run("tap " + Chooser + "toggleZones");
         const string icon = Chooser + "panelZones/content/zone_Spring_1/";
-        Assert.Equal("2500", Text(icon + "bestScore"));
+        Assert.Equal("250", Text(icon + "bestScore"));
         Assert.True(Shown(icon + "star2"));
         Assert.False(Shown(icon + "star3"));
         Run("tap " + icon.TrimEnd('/'));
-        Assert.Equal("2500", Text(Info + "OnUnlockedPanel/scoreText"));
+        Assert.Equal("250", Text(Info + "OnUnlockedPanel/scoreText"));
         Assert.Equal("+20", Text(Info + "OnUnlockedPanel/ernedRepInformation/repText"));
         Assert.Equal(20, PlayerResources.Reputation.FromLevels.value);
         Assert.Equal("20/300", Text(Chooser + "panelZones/content/seasonEndList(Clone)/reputationText"));
