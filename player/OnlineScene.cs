@@ -225,10 +225,13 @@ namespace Player
             return stream.ToArray();
         }
 
+        /// <summary>The panel fades in and out: its GTweenController drives the alpha tween of its CanvasGroup.</summary>
         static void Tweened(GameObject panel)
         {
             if (panel.GetComponent<GTweenController>() == null)
                 panel.AddComponent<GTweenController>();
+            panel.AddComponent<CanvasGroup>();
+            panel.AddComponent<GTweenAlpha>();
         }
 
         static GameObject Ui(GameObject parent, string name, params string[] components)

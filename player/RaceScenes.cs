@@ -97,7 +97,7 @@ namespace Player
 
         /// <summary>
         /// The HUD: GamePanel with the pads ("press HUD/GamePanel/Gas", Left, Right, Handbrake,
-        /// TimeShift), PausePanel (main and in-race settings with camera and audio), SummaryPanel
+        /// TimeShift), PausePanel (main and the settings, as the menu's with the camera tab), SummaryPanel
         /// (score and time-shift offer); the rest of its parts are filled by the inspector.
         /// </summary>
         static GameObject BuildHud()
@@ -118,9 +118,7 @@ namespace Player
 
             var pause = Scenes.Ui(hud, "PausePanel", "GUIPause");
             view.PausePanel = pause.GetComponent<GUIPause>();
-            var settings = Scenes.Ui(pause, "settingsPanel", "GUISettingsInGame");
-            Scenes.Ui(settings, "cameraSettingsPanel", "GUICameraSettings");
-            Scenes.Ui(settings, "audioSettingsPanel", "GUIAudioSettings");
+            SettingsScene.BuildSettings(pause);
 
             var summary = Scenes.Ui(hud, "SummaryPanel", "GUISummary");
             view.SummaryPanel = summary.GetComponent<GUISummary>();

@@ -20,7 +20,8 @@ namespace Player
             if (music != null)
                 Set(music.GetComponent(musicType), "m_audioSource", music.AddComponent<AudioSource>());
             BuildMainBar(mainBar.GetComponent<GUIMainBar>());
-            BuildSettings(settings);
+            // The camera settings move the race camera: the tab is the race's pause screen's only.
+            BuildSettings(settings).TCameraSettings.gameObject.SetActive(false);
         }
 
         static void BuildMainBar(GUIMainBar bar)
@@ -120,7 +121,8 @@ namespace Player
             Scenes.Ui(parent, name, "Button", "DebugOptionButton").GetComponent<DebugOptionButton>().type = type;
         }
 
-        static void BuildSettings(GameObject settings)
+        /// <summary>The settings panel with its tabs' panels, as the menu's settings screen and the race's pause screen hold it.</summary>
+        public static GUISettingsInGame BuildSettings(GameObject settings)
         {
             var inGame = Scenes.Ui(settings, "settingsPanel", "GUISettingsInGame").GetComponent<GUISettingsInGame>();
             var go = inGame.gameObject;
@@ -130,9 +132,7 @@ namespace Player
             camera.cameraTilt = NumberSlider(camera.gameObject, "cameraTilt", 10);
             camera.cameraHeight = NumberSlider(camera.gameObject, "cameraHeight", 10);
             camera.cameraZoom = NumberSlider(camera.gameObject, "cameraZoom", 10);
-            // The camera settings move the race camera: the tab is the race's pause screen's only.
             inGame.TCameraSettings = Scenes.Ui(go, "TCameraSettings", "GToggle").GetComponent<GToggle>();
-            inGame.TCameraSettings.gameObject.SetActive(false);
 
             var audio = Scenes.Ui(go, "audioSettingsPanel", "GUIAudioSettings").GetComponent<GUIAudioSettings>();
             inGame.audioSettingsPanel = audio;
@@ -152,6 +152,7 @@ namespace Player
             steering.accelerationSensitivitySlider = NumberSlider(steering.gameObject, "accelerationSensitivitySlider", 20, "GUIPanel");
 
             inGame.languageSettingsPanel = Scenes.Ui(go, "languageSettingsPanel", "LanguageSettings").GetComponent<GUIPanel>();
+            return inGame;
         }
 
         static Slider NumberSlider(GameObject parent, string name, float max, params string[] more)

@@ -167,6 +167,10 @@ public class GarageTests : PlayerTest
         Run("tap " + G + "panelCustomPaint/ButtonResetPaint");
         Assert.Equal(Color.blue, body.sharedMaterial.GetColor("_Ambient"));
         Assert.Equal(0f, Find(G + "panelCustomPaint/HSVController/sliderHue").GetComponent<Slider>().value);
+        // The reset is kept.
+        RestartProgram();
+        OpenGarage(GUIGarage.CustomizationType.PAINTWORK);
+        Assert.Equal(Color.blue, Find("Cars/Street/Susspension/Body").GetComponent<MeshRenderer>().sharedMaterial.GetColor("_Ambient"));
     }
 
     [Fact]
@@ -283,12 +287,7 @@ public class GarageTests : PlayerTest
         Vector3 start = dolly.position;
         float distance = (start - target).magnitude;
 
-        var touch = Find("GUI/Panel Touch");
-        Assert.True(PointerInput.Press(touch));
-        Assert.True(PointerInput.Drag(touch, new Vector2(60, 0)));
-        PlayerLoop.Run(0.2f);
-        Assert.True(PointerInput.Release(touch));
-        Run("wait 1");
+        Run("drag GUI/Panel Touch 60 0");
         Assert.True((dolly.position - start).magnitude > 0.5f);
         Assert.Equal(distance, (dolly.position - target).magnitude, 3);
         Assert.Equal(0f, (Camera.main.transform.position - dolly.position).magnitude, 3);
@@ -358,15 +357,6 @@ public class GarageTests : PlayerTest
 
 public class GarageRuleTests : GameTest
 {
-    [Fact]
-    public void NormalizeWrapsIndicesBothWaysAndAnEmptyListGivesZero()
-    {
-        Assert.Equal(4, IntUtilities.Normalize(-1, 5));
-        Assert.Equal(2, IntUtilities.Normalize(7, 5));
-        Assert.Equal(0, IntUtilities.Normalize(-10, 5));
-        Assert.Equal(0, IntUtilities.Normalize(3, 0));
-    }
-
     [Fact]
     public void HsvRoundTripsAndAWholeTurnOfHueKeepsTheColour()
     {

@@ -105,9 +105,14 @@ public class MessageTests : PlayerTest
         Assert.Equal(2, Find(panel + "messagesHolder").transform.childCount);
         Run("wait 6");
         Assert.Equal("Welcome back", Find(panel + "newestMessage").GetComponent<Text>().text);
+        // The next banner follows once the first has faded out.
+        Run("wait 6");
+        Assert.Equal("Gift received", Find(panel + "newestMessage").GetComponent<Text>().text);
 
         Run("tap " + panel + "guiFold/button");
         Assert.Equal("0", Find(panel + "indicatorValue").GetComponent<Text>().text);
+        Run("tap " + panel + "messagesHolder/Message(Clone)/deleteButton");
+        Assert.Equal(1, Find(panel + "messagesHolder").transform.childCount);
         Run("tap " + panel + "clearMessages");
         Assert.Equal(0, Find(panel + "messagesHolder").transform.childCount);
         Assert.True(Shown(panel + "noMessages"));

@@ -243,13 +243,18 @@ public class RaceTests : RideTest
         Run("tap HUD/cameraButton");
         Assert.Equal(0f, Time.timeScale);
         const string settings = "HUD/PausePanel/settingsPanel/";
-        Run("set " + settings + "cameraSettingsPanel/cameraZoom 0.8");
-        Run("set " + settings + "cameraSettingsPanel/cameraHeight 0.2");
+        Run("set " + settings + "cameraSettingsPanel/cameraZoom 8");
+        Run("set " + settings + "cameraSettingsPanel/cameraHeight 2");
         Assert.Equal(0.8f, GameplayController.autoCam.zOffset, 3);
         Assert.Equal(0.2f, PlayerPrefs.GetFloat("cam_yOffset"), 3);
         Run("tap " + settings + "TAudioSettings");
-        Run("set " + settings + "audioSettingsPanel/musicVolume 0.3");
+        Run("set " + settings + "audioSettingsPanel/musicVolume 3");
         Assert.Equal(0.3f, Settings.Audio.musicVolume, 3);
+        // A quality change in the race reaches the race's scenery.
+        Run("tap " + settings + "TGfxSettings");
+        Run("set " + settings + "gfxSettingsPanel/gfxSlider 1");
+        Assert.Equal(Settings.GFXSettings.Quality.LOW, Settings.GFXSettings.quality);
+        Assert.InRange(GameObject.Find("Scenery").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf), 1, 5);
         Run("tap " + settings + "backButton");
         Assert.True(Shown("HUD/PausePanel/mainPanel"));
 

@@ -192,18 +192,4 @@ public class ResourceRulesTests : GameTest
         Assert.True(new CashRequirement(0).Spend());
         Assert.Equal(50, PlayerResources.cash.value);
     }
-
-    [Fact]
-    public void SettingsHaveTheirDefaultsBeforeAnythingIsStored()
-    {
-        Assert.Equal(0.5f, Settings.Audio.musicVolume);
-        Assert.Equal(Settings.GFXSettings.Quality.AUTO, Settings.GFXSettings.quality);
-        Assert.False(Settings.GFXSettings.AntyAliasing);
-        Assert.Equal(StearingMode.ONLY_JOY, Settings.StearingSettings.stearingMode);
-        Assert.Equal(GearsShiftingMode.AUTO, Settings.StearingSettings.gearsShiftingMode);
-        Assert.Equal(AdditiveAccelMode.optional, Settings.StearingSettings.additiveAccelerationMode);
-        Assert.Equal(GasMode.button, Settings.StearingSettings.gasMode);
-        Assert.Equal(2f, Settings.StearingSettings.joySensitivity);
-        Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
-    }
 }

@@ -86,6 +86,15 @@ public class ShopTests : PlayerTest
         {
             diamond.LocalPrice = price;
         }
+
+        // Back: the shop fades out, then hides.
+        var shop = Find("GUI/Panel Shop");
+        GUIManager.instance.BackAction();
+        PlayerLoop.RunFrame();
+        Assert.True(shop.activeSelf);
+        Assert.InRange(shop.GetComponent<CanvasGroup>().alpha, 0.01f, 0.99f);
+        Run("wait 1");
+        Assert.False(shop.activeSelf);
     }
 
     [Fact]

@@ -150,6 +150,7 @@ public class CarpaintsGrid : GridLayoutGroup
   void ResetCurrent()
   {
     m_hvsController.targetPaint.Reset();
+    m_hvsController.targetPaint.SaveColorSample(null);
     // Setup resyncs the HSV controls to the reset paint before the icons redraw.
     m_hvsController.Setup();
 

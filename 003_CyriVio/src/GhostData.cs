@@ -13,7 +13,6 @@ public class GhostData : MonoBehaviour
 	public List<float> frames = new List<float>();
 
 	public int Count { get { return frames.Count / stride; } }
-	public float Duration { get { return Count > 0 ? frames[frames.Count - stride] : 0; } }
 
 	public void Clear()
 	{

@@ -125,15 +125,16 @@ namespace UnityEngine.EventSystems
             return took;
         }
 
-        // A drag across the object by delta (screen pixels): initialize-potential-drag and begin drag
-        // at the start, one drag step to start + delta, end drag. It goes on from a held finger's
-        // position when the object is pressed.
+        // A drag across the object by delta (screen pixels), as a finger does it: put down unless the
+        // object is already held, initialize-potential-drag and begin drag at the start, one drag
+        // step to start + delta, end drag, and lifted again if it was put down here. It goes on
+        // from a held finger's position when the object is pressed.
         public static bool Drag(GameObject go, Vector2 delta)
         {
             if (!CanReach(go)) return false;
-            PointerEventData d;
-            if (!s_Held.TryGetValue(go, out d)) d = NewData(go);
-            bool took = false;
+            bool held = s_Held.ContainsKey(go);
+            bool took = !held && Press(go);
+            var d = s_Held[go];
             d.pointerDrag = go;
             d.delta = Vector2.zero;
             took |= ExecuteEvents.Execute(go, d, ExecuteEvents.initializePotentialDrag);
@@ -147,6 +148,7 @@ namespace UnityEngine.EventSystems
             took |= ExecuteEvents.Execute(go, d, ExecuteEvents.endDragHandler);
             d.dragging = false;
             d.pointerDrag = null;
+            if (!held) took |= Release(go);
             return took;
         }
 
