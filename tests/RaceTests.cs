@@ -65,6 +65,19 @@ public abstract class RideTest : PlayerTest
         Run("release " + Pads + "Handbrake");
     }
 
+    /// <summary>Races Fuji 1 with one drift to its end and continues to the menu; the race's score.</summary>
+    protected static int DriftFujiToTheMenu()
+    {
+        Race("toggleTracks", "panelTracks", "track_Fuji_1");
+        Drift();
+        int score = PointsCollector.instance.segmentScore;
+        Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
+        Run("wait 2");
+        Run("tap HUD/SummaryPanel/continueButton");
+        Run("wait 2");
+        return score;
+    }
+
 }
 
 public class RaceTests : RideTest
@@ -209,13 +222,7 @@ public class RaceTests : RideTest
     public void ALoggedInRacesBestReachesTheServersLevelBoard()
     {
         Run("tap GUI/Panel Main Menu/buttonFacebook");
-        Race("toggleTracks", "panelTracks", "track_Fuji_1");
-        Drift();
-        int score = Points.segmentScore;
-        Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
-        Run("wait 2");
-        Run("tap HUD/SummaryPanel/continueButton");
-        Run("wait 2");
+        int score = DriftFujiToTheMenu();
 
         var manager = Find("PHPBinding").GetComponent("LeaderboardManager");
         LeaderboardData board = null;
@@ -316,13 +323,7 @@ public class RaceTests : RideTest
     public void AGhostRecordsTheBestTrackRaceAndRidesTheNextAsTheRival()
     {
         GhostController.Enabled = true;
-        Race("toggleTracks", "panelTracks", "track_Fuji_1");
-        Drift();
-        int score = Points.segmentScore;
-        Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
-        Run("wait 2");
-        Run("tap HUD/SummaryPanel/continueButton");
-        Run("wait 2");
+        int score = DriftFujiToTheMenu();
 
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
         Assert.Equal("Ghost", Text("HUD/hudRanks/rivalName"));
