@@ -69,6 +69,7 @@ public abstract class RideTest : PlayerTest
     protected static int DriftFujiToTheMenu()
     {
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
+        Assert.Equal("Personal Best", Text("HUD/hudRanks/rivalName"));
         Drift();
         int score = PointsCollector.instance.segmentScore;
         Assert.True(PlayerLoop.RunUntil(() => GameplayController.gameplayState == GameplayState.ENDOFLIFE, 15));
@@ -196,6 +197,7 @@ public class RaceTests : RideTest
         level.freeRides = 2;
         int cash = PlayerResources.cash.value;
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
+        Assert.Equal("Personal Best", Text("HUD/hudRanks/rivalName"));
         Drift();
         int score = Points.segmentScore;
         Assert.InRange(score, level.starsInfo.stars[0], level.starsInfo.stars[1] - 1);
@@ -322,8 +324,12 @@ public class RaceTests : RideTest
     [Fact]
     public void AGhostRecordsTheBestTrackRaceAndRidesTheNextAsTheRival()
     {
-        GhostController.Enabled = true;
         int score = DriftFujiToTheMenu();
+        Race("toggleZones", "panelZones", "zone_Spring_1");
+        Assert.Equal("Personal Best", Text("HUD/hudRanks/rivalName"));
+        Run("tap HUD/pauseButton");
+        Run("tap HUD/PausePanel/exitButton");
+        Run("wait 2");
 
         Race("toggleTracks", "panelTracks", "track_Fuji_1");
         Assert.Equal("Ghost", Text("HUD/hudRanks/rivalName"));

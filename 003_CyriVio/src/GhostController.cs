@@ -9,10 +9,18 @@ using UnityEngine;
 /// </summary>
 public class GhostController : SingletonBehaviour<GhostController>
 {
+	/// <summary>
+	/// This race has a ghost to ride: one loaded from the server, or one kept for the current level.
+	/// Only track races record one (a zone level shares its track's key).
+	/// </summary>
 	public static bool Enabled
 	{
-		get { return PlayerPrefs.GetInt("ghost_enabled", 0) == 1; }
-		set { PlayerPrefs.SetInt("ghost_enabled", value ? 1 : 0); }
+		get
+		{
+			GhostController controller = instance;
+			return controller != null && level != null && level.careerMode == CareerMode.TRACK
+				&& (controller.ghostLoaded || controller.ghost.Load((int)level.levelType, level.priority));
+		}
 	}
 
 	public BoardUser Rival;

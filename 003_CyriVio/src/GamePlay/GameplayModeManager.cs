@@ -2,7 +2,7 @@ namespace GamePlay
 {
 	/// <summary>
 	/// The mode of the race being started; the ranks name the rival after it. A single race with
-	/// the ghost on (GhostController.Enabled) is a ghost race.
+	/// a ghost to ride (GhostController.Enabled) is a ghost race.
 	/// </summary>
 	public static class GameplayModeManager
 	{
