@@ -34,11 +34,17 @@ public class AIUnityToolsTests : GameTest
         Assert.Equal("ace", loaded.nick);
         Assert.False(loaded.music);
         Assert.Equal(5, loaded.editorOnly);
-        // Key naming: explicit name, TypeName.field, path.field; editor prefs are never written.
+        // Key naming: explicit name, TypeName.field, path.field; editor prefs are not written outside the editor.
         Assert.Equal(9, PlayerPrefs.GetInt("explicit.count"));
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("Options.volume"));
         Assert.Equal(4, PlayerPrefs.GetInt("ui.volume"));
         Assert.False(PlayerPrefs.HasKey("Options.editorOnly"));
+
+        // A null string is kept as an empty one, and the fields after it are still saved.
+        new Options { nick = null, music = true }.SavePrefs();
+        loaded.LoadPrefs();
+        Assert.Equal("", loaded.nick);
+        Assert.True(loaded.music);
     }
 
     [Fact]
@@ -64,7 +70,7 @@ public class AIUnityToolsTests : GameTest
         Assert.Equal(12, PrefsExtension.Get("n", 0));
         Assert.Null(PrefsExtension.Get("n", 0L));
         PrefsExtension.SetInt("e", 1, editor: true);
-        Assert.False(PlayerPrefs.HasKey("e"));
+        Assert.Equal(1, PrefsExtension.GetInt("e", 0, editor: true));
     }
 
     [Fact]

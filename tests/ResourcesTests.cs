@@ -40,7 +40,7 @@ public class ResourcesTests : FreshProgramTest
     public void TimeShiftIsUsedWhileOnRefillsAlsoWhileClosedAndTheBarsShowIt()
     {
         var timeShift = PlayerResources.timeShift;
-        timeShift.maxTimeInSec = 5;
+        Assert.Equal(TimeShift.defaultMaxTimeInSec, timeShift.maxTimeInSec);
         timeShift.TurnOn();
         Run("wait 3");
         // Half speed while on, and a third of that is used: 3 s take 0.5 s of 5.
@@ -191,5 +191,53 @@ public class ResourceRulesTests : GameTest
         Assert.False(dear.Spend());
         Assert.True(new CashRequirement(0).Spend());
         Assert.Equal(50, PlayerResources.cash.value);
+    }
+
+    [Fact]
+    public void SteeringReadsTheStoredModesAndTheTiltCameraEasesOnceAndOnlyWithTilt()
+    {
+        PlayerPrefs.SetInt("s_sta", (int)AdditiveAccelMode.off);
+        Assert.False(Settings.StearingSettings.useAcceleration);
+
+        Input.acceleration = new Vector3(0.1f, 0f, 0f);
+        AccelerationSteering.cameraTilt = false;
+        new GameObject("tilt").AddComponent<AccelerationSteering>();
+        PlayerLoop.RunFrame();
+        PlayerLoop.RunFrame();
+        Assert.Equal(0f, AccelerationSteering.cameraRotation);
+        AccelerationSteering.cameraTilt = true;
+        PlayerLoop.RunFrame();
+        Assert.Equal(Mathf.Lerp(0f, -10f * AccelerationSteering.steering, Time.deltaTime * 2f), AccelerationSteering.cameraRotation, 4);
+        AccelerationSteering.steering = AccelerationSteering.cameraRotation = 0f;
+    }
+
+    [Fact]
+    public void DebugRideSlidersTuneTheHandlingAndThePanelHidesWithoutDebugPanels()
+    {
+        var handling = new GameObject("handling").AddComponent<GameplayPsychicsSettings>();
+        var options = new GameObject("options").AddComponent<GlobalOptions>();
+        options.debugPanels = true;
+        var panel = DebugRidePanel();
+        panel.slider_maxDriftAngle.value = 45f;
+        Assert.Equal(45f, handling.maxDriftAngle);
+        Assert.Equal(45f, PlayerPrefs.GetFloat("gps_maxDriftAngle"));
+        Assert.Equal("45.00", panel.maxDriftValue.text);
+
+        options.debugPanels = false;
+        Assert.False(DebugRidePanel().gameObject.activeSelf);
+    }
+
+    static DebugRideOptions DebugRidePanel()
+    {
+        var go = new GameObject("debugRide");
+        go.SetActive(false);
+        var panel = go.AddComponent<DebugRideOptions>();
+        panel.slider_maxDriftAngle = new GameObject("drift").AddComponent<Slider>();
+        panel.slider_maxDriftAngle.maxValue = 90f;
+        panel.slider_limitSpinForce = new GameObject("spin").AddComponent<Slider>();
+        panel.maxDriftValue = new GameObject("driftText").AddComponent<Text>();
+        panel.limitSpinForceValue = new GameObject("spinText").AddComponent<Text>();
+        go.SetActive(true);
+        return panel;
     }
 }

@@ -8,14 +8,10 @@ public static class PrefsExtension
 {
     public static void SetBool(string path, bool value, bool editor = false)
     {
-        // The write happens only when editor is false; the getters ignore the flag and always
-        // read.
-        if (editor == false)
-        {
-            // Bools are stored as the strings "t" and "f". On read, anything other than "t" counts
-            // as false.
-            PlayerPrefs.SetString(path, value ? "t" : "f");
-        }
+        // Editor prefs are written and read like the others; the getters ignore the flag too.
+        // Bools are stored as the strings "t" and "f". On read, anything other than "t" counts
+        // as false.
+        PlayerPrefs.SetString(path, value ? "t" : "f");
     }
     public static bool GetBool(string path, bool defaultValue, bool editor = false)
     {
@@ -23,10 +19,7 @@ public static class PrefsExtension
     }
     public static void SetInt(string path, int value, bool editor = false)
     {
-        if (editor == false)
-        {
-            PlayerPrefs.SetInt(path, value);
-        }
+        PlayerPrefs.SetInt(path, value);
     }
     public static int GetInt(string path, int defaultValue, bool editor = false)
     {
@@ -34,10 +27,7 @@ public static class PrefsExtension
     }
     public static void SetFloat(string path, float value, bool editor = false)
     {
-        if (editor == false)
-        {
-            PlayerPrefs.SetFloat(path, value);
-        }
+        PlayerPrefs.SetFloat(path, value);
     }
     public static float GetFloat(string path, float defaultValue, bool editor = false)
     {
@@ -45,10 +35,7 @@ public static class PrefsExtension
     }
     public static void SetString(string path, string value, bool editor = false)
     {
-        if (editor == false)
-        {
-            PlayerPrefs.SetString(path, value);
-        }
+        PlayerPrefs.SetString(path, value);
     }
     public static string GetString(string path, string defaultValue, bool editor = false)
     {
@@ -56,10 +43,14 @@ public static class PrefsExtension
     }
     /// <summary>
     /// The value's runtime type picks the setter. Types other than int, float, string and bool are
-    /// skipped without storing anything.
+    /// skipped without storing anything. A null value is stored as an empty string.
     /// </summary>
     public static void Set(string path, object value, bool editor = false)
     {
+        if (value == null)
+        {
+            value = string.Empty;
+        }
         var tye = value.GetType();
         if (tye == typeof(int))
         {
@@ -109,8 +100,7 @@ public static class PrefsExtension
     }
 }
 /// <summary>
-/// A field attribute whose default value also fixes the stored type. With editor true, the
-/// constructor returns before setting the name, default and type.
+/// A field attribute whose default value also fixes the stored type.
 /// </summary>
 public class AutoPreff : PropertyAttribute
 {
@@ -124,10 +114,6 @@ public class AutoPreff : PropertyAttribute
     public AutoPreff(string preffName, object defaultValue, bool editor = true)
     {
         this.editor = editor;
-        if (editor)
-        {
-            return;
-        }
         this.prefName = preffName;
         this.defaultValue = defaultValue;
         this.type = defaultValue.GetType();

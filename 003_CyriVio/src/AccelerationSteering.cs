@@ -70,7 +70,6 @@ public class AccelerationSteering: IndependetSingletonBehaviour<AccelerationStee
 		// clamped to 1.
 		input = Mathf.Clamp(15f * Settings.StearingSettings.accelerationSensitivity * simulatedInput, -1f, 1f);
 
-		ComputeCameraRotation();
 		if (useAccelerationSteering) {
 			steering = input;
 		} else {

@@ -12,7 +12,7 @@ public class DebugRideOptions : MonoBehaviour
 
 	public Text limitSpinForceValue;
 
-	private bool on;
+	private bool on = true;
 
 	private void Awake()
 	{

@@ -72,13 +72,12 @@ public class EnumSlider : MonoBehaviour
             slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener((u) =>
             {
-                // Through this listener the handle text changes only when onChangedValue has a
-                // subscriber. ChangeValue updates it directly.
+                // The handle text follows every change; ChangeValue also updates it directly.
                 if (onChangedValue != null)
                 {
                     onChangedValue((int) u);
-                    ChangeTextHandle((int) u);
                 }
+                ChangeTextHandle((int) u);
             });
             awaked = true;
         }

@@ -123,6 +123,7 @@ namespace Settings
 		{
 			get
 			{
+				Init();
 				// True when the additive mode is the enum's zero value, or when steering is
 				// ONLY_ACCEL.
 				return (_additiveAccelerationMode == default(AdditiveAccelMode) 

@@ -105,7 +105,7 @@ namespace GamePlay.Resources
         public virtual void Load(string path)
         {
             serializedValue = PlayerPrefs.GetInt(path, defaultValue);
-            totalAdditiveValue = PlayerPrefs.GetInt(path + "_ta",100);
+            totalAdditiveValue = PlayerPrefs.GetInt(path + "_ta",defaultValue);
             totalSubstractValue = PlayerPrefs.GetInt(path + "_ts", 0);
         }
         public virtual void Save(string path)

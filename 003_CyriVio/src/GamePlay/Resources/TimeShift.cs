@@ -266,9 +266,9 @@ namespace GamePlay.Resources
 
         public void Load(string path)
         {
-            // Missing keys give a full charge and a cap of 1 s, not defaultMaxTimeInSec.
+            // Missing keys give a full charge and a cap of defaultMaxTimeInSec.
             serializedValue = PlayerPrefs.GetFloat(path, 1);
-            maxTimeInSec = PlayerPrefs.GetInt(path + "_time", 1);
+            maxTimeInSec = PlayerPrefs.GetInt(path + "_time", defaultMaxTimeInSec);
             // The last save time is stored under "LOL". A missing key means now, so there is no
             // offline refill. Being away 2 h adds 7200 / 18000 = 0.4.
             var lastTime = AiUtilities.Preffs.GetTime("LOL", DateTime.Now);
