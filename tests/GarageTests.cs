@@ -228,6 +228,90 @@ public class GarageTests : PlayerTest
     }
 
     [Fact]
+    public void SetAndGroupingSetByDefaultPickTheDefaultPartOnceAndAMissingAutoItemIsPassedOver()
+    {
+        OpenGarage();
+        var spoiler = Find("Cars/Street/[ccc_i] Spoiler").GetComponent<CCC_MonoPlayerItem>();
+        int changes = 0;
+        spoiler.OnChange += item => changes++;
+        spoiler.Set(1);
+        changes = 0;
+        spoiler.Set();
+        Assert.Equal((0, 1), (spoiler.preffId, changes));
+        spoiler.GroupingSet(1);
+        changes = 0;
+        spoiler.GroupingSet();
+        Assert.Equal((0, 1), (spoiler.preffId, changes));
+        Assert.True(Shown("Cars/Street/[ccc_i] Spoiler/Spoiler_None"));
+
+        // A missing entry before the chosen one: the chosen item is still the one shown.
+        spoiler.autoContainer.Insert(0, null);
+        spoiler.Set(2);
+        Assert.True(Shown("Cars/Street/[ccc_i] Spoiler/Spoiler_Duckbill"));
+        Assert.False(Shown("Cars/Street/[ccc_i] Spoiler/Spoiler_GT_Wing"));
+    }
+
+    [Fact]
+    public void SavePlayerWritesTheSetupAndTheFactoryLoadsTheGivenSource()
+    {
+        Car.editItemRoot.ccc_paintAllItemList.Single().actual.paintCustomization.ambientColor.Offset_S = -0.5f;
+        LoadSaveController.SavePlayer();
+        RestartProgram();
+        Assert.Equal(-0.5f, Car.editItemRoot.ccc_paintAllItemList.Single().actual.paintCustomization.ambientColor.Offset_S);
+
+        // The factory (a copy of the cars, with keys of its own) loads what a source holds.
+        var factory = DriveCustomizationRoot.factory;
+        var tire = factory.currentCustomizableCar.susspensionGeometry.parametrs.tireDiemeter;
+        var source = new SourcePreff();
+        tire._uniform = 0.75f;
+        LoadSaveController.currentProcess = new LoadSaveController.CurrentProcess { sourcePreffTarget = source };
+        factory.customizationController.Save(string.Empty);
+        LoadSaveController.currentProcess = null;
+        tire._uniform = 0.25f;
+        LoadSaveController.LoadToFactory(source);
+        Assert.Equal(0.75f, tire.uniformValue);
+    }
+
+    [Fact]
+    public void APaintControllerWithSamplesOfItsOwnKeepsTheirColoursApartFromTheSharedPaints()
+    {
+        var copy = PaintCopy();
+        copy.Load("copy");
+        copy.Set(2);
+        copy.actual.paintCustomization.ambientColor.Offset_S = -0.5f;
+        copy.Save(null);
+        RestartProgram();
+        copy = PaintCopy();
+        copy.Load("copy");
+        Assert.Equal(2, copy.preffId);
+        Assert.Equal(-0.5f, copy.actual.paintCustomization.ambientColor.Offset_S);
+        Assert.Equal(0f, copy.container.items[2].paintCustomization.ambientColor.Offset_S);
+    }
+
+    /// <summary>A second controller of the Street's body paints, with its own sample id.</summary>
+    static CCC_Paint PaintCopy()
+    {
+        var copy = new GameObject("Paint copy").AddComponent<CCC_Paint>();
+        copy.container = Car.editItemRoot.ccc_paintAllItemList.Single().container;
+        copy.uniqueSamplesId = "1";
+        return copy;
+    }
+
+    [Fact]
+    public void SwitchingToNoVinylClearsTheVinylOnTheBody()
+    {
+        var container = Car.editItemRoot.ccc_paintAllItemList.Single().container;
+        var body = Find("Cars/Street/Susspension/Body");
+        var stripes = new Texture2D(64, 64) { name = "stripes" };
+        var pair = new VinylPair { aoTex = body.GetComponent<PaintableMesh>().texture, vinylTex = stripes };
+        container.vinyls.items = new System.Collections.Generic.List<Vinyl> { new Vinyl(), new Vinyl { pairs_tex_vinyl = { pair } } };
+        container.AsignVinyl(1);
+        Assert.Equal(stripes, body.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_VinylTex"));
+        container.AsignVinyl(0);
+        Assert.Null(body.GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_VinylTex"));
+    }
+
+    [Fact]
     public void TheSetupIsKeptAfterARestartAndTryingARandomOneIsUndoneOnLeaving()
     {
         Run(AddCash);

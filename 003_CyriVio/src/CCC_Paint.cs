@@ -133,18 +133,18 @@ public class CCC_Paint : CollectionCustomizationController<Paint>, IItemContaine
     {
         for (int i = 0; i < Count; i++)
         {
-            container.items[i].LoadColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + i, true);
+            GetItem(i).LoadColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + i, true);
         }
     }
 
     public void LoadSample()
     {
-        actual.LoadColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + container.IndexOf(actual), false);
+        actual.LoadColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + preffId, false);
     }
     
     public void SaveSample()
     {
-        actual.SaveColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + container.IndexOf(actual));
+        actual.SaveColorSample("colorsamp:" + uniqueSamplesId + ":" + container.containerName + "_" + preffId);
     }
 
     public override void OnLoadRandom()

@@ -213,7 +213,7 @@ public class Paint : ILoadSavePath, ILoadSaveRandom, IPlayerItem, IPossesion
 
     /// <summary>
     /// In play mode a texture's clone is reused. A new clone gets the current colours before it is
-    /// cached.
+    /// cached, and outside play mode it replaces the cached one.
     /// </summary>
     public Material GetTexturedMaterial(Texture2D texture)
     {
@@ -233,7 +233,7 @@ public class Paint : ILoadSavePath, ILoadSaveRandom, IPlayerItem, IPossesion
 
 
 
-        materialsCache.Add(texture, material);
+        materialsCache[texture] = material;
 
 
         return material;
@@ -461,10 +461,18 @@ public class C_Paint : C_PlayerItem<Paint>
     }
 
     /// <summary>
-    /// Clears the vinyl texture on every cached material of the copied paints in uniqueTabs.
+    /// Clears the vinyl texture on every cached material of the paints in items and of the copied
+    /// paints in uniqueTabs.
     /// </summary>
     public void ReleaseVinyll()
     {
+        foreach (var paint in items)
+        {
+            foreach (var tex in paint.allAoTextures)
+            {
+                paint.GetTexturedMaterial(tex).SetTexture("_VinylTex", null);
+            }
+        }
 
         foreach (var paintlist in uniqueTabs.Values)
         {

@@ -110,6 +110,7 @@ public abstract class CollectionCustomizationController<T> : CollectionCustomiza
         if (id == -1)
         {
             ListNavigate(ListNavigateAction.DEFAULT);
+            return actual;
         }
         preffId = GetNormalized(id);
 
@@ -167,7 +168,7 @@ public abstract class CollectionCustomizationController<T> : CollectionCustomiza
     {
         if (id == -1)
         {
-            Set(defaultId);
+            return Set(defaultId);
         }
 
         preffId = GetNormalized(id);

@@ -90,7 +90,8 @@ public class MaterialPropertyBlockChanger : MonoBehaviour
 	public void ClonePropertyBlock()
 	{
 		m_presetId = 0L;
-		// Turns the shared library preset into a private copy that is no longer linked by id.
-		m_propertyBlockPreset = m_propertyBlockPreset.Clone();
+		// Turns the shared library preset into a private copy that is no longer linked by id, or
+		// into an empty one when there is no preset.
+		m_propertyBlockPreset = m_propertyBlockPreset == null ? new MaterialPropertyBlockPreset() : m_propertyBlockPreset.Clone();
 	}
 }

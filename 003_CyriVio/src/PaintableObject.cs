@@ -21,6 +21,7 @@ public class PaintableObject : MonoBehaviour, ISceneGuiAnchorsOwner
 
 	public CCC_Paint target;
 	CCC_Paint m_Target;
+	CCC_Paint m_enabledTarget;
 
 	public List<MeshRenderer> paintableGfxs;
 
@@ -194,6 +195,7 @@ public class PaintableObject : MonoBehaviour, ISceneGuiAnchorsOwner
 	{
 		if (Target != null)
 		{
+			m_enabledTarget = Target;
 			Target.OnChange += ChangePaint;
 			ChangePaint(Target.actual);
 			foreach (SceneGuiAnchor item in sceneGuiAnchors)
@@ -232,17 +234,20 @@ public class PaintableObject : MonoBehaviour, ISceneGuiAnchorsOwner
 
 	void OnDisable()
 	{
-		if (Target != null)
+		// Unsubscribes from the target OnEnable subscribed to, even if Target resolves to another
+		// one by now (in edit mode).
+		if (m_enabledTarget != null)
 		{
-			Target.OnChange -= ChangePaint;
+			m_enabledTarget.OnChange -= ChangePaint;
 
-			if (Target != null)
+			if (m_enabledTarget != null)
 			{
 				foreach (SceneGuiAnchor item in sceneGuiAnchors)
 				{
-					Target.AnchorUnregistr(item, this);
+					m_enabledTarget.AnchorUnregistr(item, this);
 				}
 			}
+			m_enabledTarget = null;
 		}
 	}
 

@@ -107,7 +107,7 @@ namespace GamePlay
         public static void SavePlayer()
         {
             currentProcess = null;
-            DriveCustomizationRoot.playerCustomization.customizationController.Load(string.Empty);
+            DriveCustomizationRoot.playerCustomization.customizationController.Save(string.Empty);
         }
 
         public static void LoadToFactory(SourcePreff source = null)
@@ -117,7 +117,7 @@ namespace GamePlay
             currentProcess = new CurrentProcess();
            
             currentProcess.writeToPreffs = false;
-
+            currentProcess.sourcePreffTarget = source;
             
             DriveCustomizationRoot.factory.customizationController.Load(string.Empty);
 

@@ -56,7 +56,9 @@ namespace GamePlay.Items
 		void SetMaterial()
 		{
 			// A material of its own keeps this plate's offset and texture from changing other
-			// plates that use the original.
+			// plates that use the original. The previous one is released.
+			if (actualMaterial != null)
+				DestroyImmediate (actualMaterial);
 			actualMaterial = new Material (orginalMaterial);
 			meshRenderer.sharedMaterial = actualMaterial;
 			actualMaterial.SetTextureOffset ("_MainTex", offset);
@@ -85,6 +87,12 @@ namespace GamePlay.Items
 		public void Refresh()
 		{
 			Awake ();
+		}
+
+		void OnDestroy()
+		{
+			if (actualMaterial != null)
+				DestroyImmediate (actualMaterial);
 		}
 
 		protected override void Update()
