@@ -293,6 +293,19 @@ public class GarageTests : PlayerTest
         Assert.Equal(0f, (Camera.main.transform.position - dolly.position).magnitude, 3);
 
         var ts = GUITouchSystem.instance;
+        // Fingers held still after a small spread zoom by that spread only.
+        var left = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(100, 100) };
+        var right = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 100) };
+        ts.OnPointerDown(left);
+        ts.OnPointerDown(right);
+        right.position = new Vector2(210, 100);
+        ts.OnDrag(right);
+        PlayerLoop.Run(0.5f);
+        Assert.InRange(distance - (dolly.position - target).magnitude, 0.05f, 0.3f);
+        ts.OnPointerUp(right);
+        ts.OnPointerUp(left);
+        PlayerLoop.Run(0.5f);
+
         var first = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(100, 100) };
         var second = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 100) };
         ts.OnPointerDown(first);
@@ -308,8 +321,13 @@ public class GarageTests : PlayerTest
         Rotator(GUIGarage.CustomizationType.PERFORMACE);
         Assert.True(Shown(G + "panelPerformace"));
         Assert.False(Shown(G + "Panel On Car"));
+        // A stance panel without a tyre width slider still sets the others.
+        GUIStanceWorks.instance.sliderTireWidth = null;
         Rotator(GUIGarage.CustomizationType.STANCE_WORK);
         Assert.True(Shown(G + "panelStanceWorks"));
+        var geometry = Find("Cars/Street/Geometry").GetComponent<CC_SusspensionGeometry>();
+        Assert.NotEqual(0f, geometry.parametrs.tireDiemeter.uniformValue);
+        Assert.Equal(geometry.parametrs.tireDiemeter.uniformValue, GUIStanceWorks.instance.sliderTireDiemeter.value);
         Assert.False(Shown(G + "panelPerformace"));
         Rotator(GUIGarage.CustomizationType.BODY_PARTS);
         Assert.True(Shown(Plate));
@@ -317,6 +335,66 @@ public class GarageTests : PlayerTest
         Rotator(GUIGarage.CustomizationType.PAINTWORK);
         Assert.True(Shown(Rims));
         Assert.False(Shown(Spoiler));
+
+        // A tap on the current option, then a turn of the wheel by one slot, switches the mode.
+        Rotator(GUIGarage.CustomizationType.PAINTWORK);
+        string slot = G + "panelRotator/rotator/content/Slot2/Holder/Button";
+        Run("press " + slot);
+        Run("drag " + slot + " -69.1 95.1");
+        Run("release " + slot);
+        Assert.Equal(GUIGarage.CustomizationType.PERFORMACE, GUIGarage.instance.customizationType);
+        Assert.True(Shown(G + "panelPerformace"));
+    }
+
+    [Fact]
+    public void CarButtonsOutsideTheChooserStepTheCarAndTheChooserShowsItsLock()
+    {
+        OpenGarage(GUIGarage.CustomizationType.PERFORMACE);
+        GUIGarage.instance.ButtonCarNext.onClick.Invoke();
+        Assert.Equal("Rally", Car.name);
+        Assert.True(Find(Nav + "panelOnNoPoseession").activeSelf);
+        Rotator(GUIGarage.CustomizationType.SELECTING_CAR);
+        Assert.True(Shown(Chooser + "locker"));
+        Assert.Equal("1500", Text(Chooser + "locker/priceValue"));
+        Assert.True(Shown(Chooser + "bottomPanel/buttonBuyCar"));
+    }
+
+    [Fact]
+    public void APaintMarkerAfterALockedPartIsPlainAndShowsItsGearWhenPicked()
+    {
+        OpenGarage();
+        Run("tap " + Rims);
+        Run("tap " + Nav + "ButtonItemPrevious");
+        var marker = Find(Rims).GetComponent<GUI_OnCarButton>();
+        GUIGarage.instance.SetCustomizationAndRotator(GUIGarage.CustomizationType.PAINTWORK);
+        Run("wait 1");
+        Run("tap " + Rims);
+        Assert.True(marker.GearImage.enabled);
+        Assert.True(marker.IsSelected);
+    }
+
+    [Fact]
+    public void RotatorSlotsWithoutAShownButtonAreLeftOut()
+    {
+        OpenGarage();
+        var rotator = GUIGarage.instance.rotator;
+        // A slot whose holder and label carry no button, and a copy of a slot with its holder hidden.
+        var noButton = new GameObject("NoButton", typeof(RectTransform)).transform;
+        noButton.SetParent(rotator.content, false);
+        var holder = new GameObject("Holder", typeof(RectTransform)).transform;
+        holder.SetParent(noButton, false);
+        new GameObject("Label", typeof(RectTransform)).transform.SetParent(holder, false);
+        noButton.SetSiblingIndex(1);
+        var hidden = Object.Instantiate(Find(G + "panelRotator/rotator/content/Slot4"), rotator.content);
+        hidden.transform.GetChild(0).gameObject.SetActive(false);
+        hidden.transform.SetSiblingIndex(2);
+
+        rotator.Inicialize(rotator.terms);
+        Assert.Equal(5, rotator.rotatorButtons.Length);
+        Assert.Equal(Find(G + "panelRotator/rotator/content/Slot4/Holder/Button").GetComponent<GUI_RotatorButton>(), rotator.rotatorButtons[4]);
+        rotator.Reset(1);
+        Run("tap " + G + "panelRotator/rotator/content/Slot3/Holder/Button");
+        Assert.Equal(GUIGarage.CustomizationType.PERFORMACE, GUIGarage.instance.customizationType);
     }
 
     [Fact]

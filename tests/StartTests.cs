@@ -166,4 +166,24 @@ public class ToggleGroupTests : GameTest
         Assert.False(b.state);
         Assert.Equal(1, auto.currentEnumValue);
     }
+
+    class Tabs
+    {
+        [AutoGToogleGroupSetup("tabs")] public AutoGToggleGroup group = new AutoGToggleGroup();
+        [AutoGToogleIndexer("tabs", 0)] public GToggle first;
+        [AutoGToogleIndexer("tabs", 1)] public GToggle missing;
+        [AutoGToogleIndexer("tabs", 2)] public GToggle last;
+    }
+
+    [Fact]
+    public void TheGroupSetupSkipsAnUnassignedToggleAndSetsUpTheRest()
+    {
+        var tabs = new Tabs { first = new GameObject("first").AddComponent<GToggle>(), last = new GameObject("last").AddComponent<GToggle>() };
+        AutoGToogleGroupSetup.Setup(tabs);
+        Assert.Equal(new[] { tabs.first, tabs.last }, tabs.group.toggles);
+        Assert.Equal(2, tabs.last.enumIndex);
+        tabs.group.Select(2);
+        Assert.True(tabs.last.state);
+        Assert.Equal(2, tabs.group.currentEnumValue);
+    }
 }

@@ -119,7 +119,7 @@ public class AutoGToogleGroupSetup : System.Attribute
                     AutoGToggleGroup or = owners[t.owner];
                     GToggle o=(GToggle)f.GetValue(target);
                     if (o == null)
-                        return;
+                        continue;
                     o.AttachToToggleGroup(or);
                     o.enumIndex = t.enumIndexer;
                 }
@@ -168,13 +168,14 @@ public class AutoGToggleGroup
     /// <summary>
     /// A toggle's state setter calls this after it turns on, and the else branch then turns every
     /// other toggle off. Passing a toggle that is off sets its state, which re-enters Select and
-    /// does the deselecting there.
+    /// does the deselecting and reporting there; one that stays off reports nothing.
     /// </summary>
     public void Select(GToggle toggle)
     {
         if (!toggle.state)
 {
             toggle.state = true;
+            return;
 }
         else
         {
@@ -250,6 +251,7 @@ public class GToggleGroup : MonoBehaviour
         if (!toggle.state)
         {
             toggle.state = true;
+            return;
         }
         else
         {

@@ -100,7 +100,7 @@ using UnityEngine.UI;
 
         navigationPanel.Activate(instant);
         m_bottomPanel.Activate(instant);
-        locker.SetActive(false, true);
+        locker.SetActive(!currentCar.possession, true);
     }
 
     public override void Deactivate(bool instant = false)

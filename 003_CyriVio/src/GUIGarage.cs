@@ -311,7 +311,7 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 		switch (customizationType.Value) {
 		case CustomizationType.SELECTING_CAR:
 			DriveCustomizationRoot.playerCustomization.customizationController.ListNavigate(navigateAction);
-			ItemPossesion_RefreshPanel(currentItem as IPossesion); 
+			ItemPossesion_RefreshPanel(currentCar); 
 			break;
 		case CustomizationType.BODY_PARTS:
 			carEditRoot.currentEdited_MPI.ListNavigate(navigateAction);

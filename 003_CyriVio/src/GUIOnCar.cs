@@ -129,8 +129,8 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
     }
 
     /// <summary>
-    /// Deploys at the end of the current frame. deployed stays false until then, so no marker can
-    /// show in the meantime.
+    /// Deploys after the delay, at the end of that frame. deployed stays false until then, so no
+    /// marker can show in the meantime.
     /// </summary>
     public void DeployButtons(float delay)
     {
@@ -140,6 +140,7 @@ public class GUIOnCar : GUIPanelSingleton<GUIOnCar>
 
     IEnumerator deployButtonsWithDelay(float delay)
     {
+        yield return new WaitForSeconds(delay);
         yield return new WaitForEndOfFrame();
         DeployButtons();
     }

@@ -20,19 +20,27 @@ public class GUIStanceWorks : GUIPanelSingleton<GUIStanceWorks>
         // CC_SusspensionGeometry child.
         susspension = SingletonBehaviour<GUIManager>.instance.carChooser.actual.GetComponentInChildren<CC_SusspensionGeometry>();
         // Setting a slider's value fires its listener once Start has added them, which writes the
-        // value back and refreshes.
-        sliderTireWidth.value = susspension.parametrs.tireWidth.uniformValue;
-        sliderTireDiemeter.value = susspension.parametrs.tireDiemeter.uniformValue;
-        sliderRimDiemeter.minValue = susspension.parametrs.tireMinDiemeterOnRim;
-        // The rim slider spans five units above tireMinDiemeterOnRim, and Unity clamps any value
-        // outside that range.
-        sliderRimDiemeter.maxValue = sliderRimDiemeter.minValue + 5;
-        // Maps the stored value to the slider as value*5-2.5; for example, 0.5 maps to 0 and 1.0
-        // maps to 2.5.
-        sliderRimDiemeter.value = susspension.parametrs.rimDiemeter.uniformValue * 5 - 2.5f;
-        sliderNegativeCamber.value = susspension.parametrs.negativeCamber.uniformValue;
-        sliderNegativeCamberBalance.value = susspension.parametrs.negativeCamberBalance.uniformValue;
-        sliderSusspensionHeight.value = susspension.parametrs.susspensionHeight.uniformValue;
+        // value back and refreshes. Unassigned sliders are skipped, as in Start.
+        if (sliderTireWidth)
+            sliderTireWidth.value = susspension.parametrs.tireWidth.uniformValue;
+        if (sliderTireDiemeter)
+            sliderTireDiemeter.value = susspension.parametrs.tireDiemeter.uniformValue;
+        if (sliderRimDiemeter)
+        {
+            sliderRimDiemeter.minValue = susspension.parametrs.tireMinDiemeterOnRim;
+            // The rim slider spans five units above tireMinDiemeterOnRim, and Unity clamps any value
+            // outside that range.
+            sliderRimDiemeter.maxValue = sliderRimDiemeter.minValue + 5;
+            // Maps the stored value to the slider as value*5-2.5; for example, 0.5 maps to 0 and 1.0
+            // maps to 2.5.
+            sliderRimDiemeter.value = susspension.parametrs.rimDiemeter.uniformValue * 5 - 2.5f;
+        }
+        if (sliderNegativeCamber)
+            sliderNegativeCamber.value = susspension.parametrs.negativeCamber.uniformValue;
+        if (sliderNegativeCamberBalance)
+            sliderNegativeCamberBalance.value = susspension.parametrs.negativeCamberBalance.uniformValue;
+        if (sliderSusspensionHeight)
+            sliderSusspensionHeight.value = susspension.parametrs.susspensionHeight.uniformValue;
 
         // The camera shifts by -0.25 while the panel is open and returns to 0 on close.
         SingletonBehaviour<MenuCameraControler>.instance.Offset(-0.25f, instant, 0, 1);

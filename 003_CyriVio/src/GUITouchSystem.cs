@@ -19,6 +19,8 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
     int pointerCount = 0;
     float lerp = 2f;
     public bool pressed, pinch;
+    // Set by a pinch's drag, so a pinch held still stops zooming.
+    bool pinchMoved;
     [HideInInspector]
     public Vector2 direction;
     Vector2 origin;
@@ -74,6 +76,9 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        // A pointer that is not tracked (a third finger) changes nothing.
+        if (pointerCount > 0 && eventData.pointerId != pointerData[0].pointerId && (pointerCount == 1 || eventData.pointerId != pointerData[1].pointerId))
+            return;
         if (pointerCount == 2)
         {
             // If the first finger lifts, the second takes its slot. Origin is reset so the orbit
@@ -107,6 +112,7 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
             // fingers spread.
             zoom = currMag - lastzoom;
             lastzoom = currMag;
+            pinchMoved = true;
         }
 
 
@@ -136,6 +142,10 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
     }
     void Update()
     {
+        // While both fingers rest, the last spacing change is not applied again.
+        if (pinch && !pinchMoved)
+            zoom = 0;
+        pinchMoved = false;
 
         diff = zoom < 0 ? -zoom : zoom;
         if (diff>0.1f)

@@ -67,6 +67,8 @@ public class GUI_OnCarButton : MonoBehaviour
         {
             Button.image.sprite = SingletonBehaviour<GlobalAssets>.instance.paintIcon;
             checkPossesion = false;
+            // A paint marker is never locked, whatever item the pooled marker showed before.
+            possesionState = true;
         }
         iActualItemPossesion = targetController as IActualItemPossesion;
 

@@ -42,7 +42,8 @@ public class GUI_Rotator : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
 	int currOption;
 	/// <summary>
 	/// A click that changes the option raises only OnValueChanged. A click on the current option
-	/// raises only OnClick and sets inOnClick, so the next change is not reported.
+	/// raises only OnClick; inOnClick is set while OnClick runs, so a change made by it is not
+	/// reported.
 	/// </summary>
 	public int CurrOption
 	{
@@ -107,19 +108,24 @@ public class GUI_Rotator : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
 		{
 			// Each content child carries its button on its first child, or on that child's first
 			// child.
-			child = content.GetChild(i - notUsed).GetChild(0);
+			child = content.GetChild(i).GetChild(0);
 			if (child.gameObject.activeSelf) {
 				rotatorButtons[i - notUsed] = child.GetComponent<GUI_RotatorButton>();
 				if (!rotatorButtons[i - notUsed]) {
 					rotatorButtons[i - notUsed] = child.GetChild(0).GetComponent<GUI_RotatorButton>();
 				}
-				rotatorButtons[i - notUsed].rotator =  this;
+				if (rotatorButtons[i - notUsed])
+					rotatorButtons[i - notUsed].rotator =  this;
 				if (!rotatorButtons[i - notUsed]) {
 					notUsed++;
 				}
+			} else {
+				notUsed++;
 			}
 		}
 		btnCount -= notUsed;
+		// Slots without a button are dropped, so every entry left is a button.
+		Array.Resize(ref rotatorButtons, btnCount);
 		// Option numbers are indices into names. The neighbour lookups below rely on nums[i] == i.
 		nums = new List<int>();
 		for (int i = 0; i < terms.Count; i++)
@@ -196,6 +202,7 @@ public class GUI_Rotator : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
 			{
 				inOnClick = true;
 				OnClick();
+				inOnClick = false;
 			}
 			else
 			{
