@@ -199,6 +199,93 @@ public class OnlineTests : PlayerTest
         Assert.DoesNotContain(FacebookBackend.Requests, r => r.ToId == "1001");
     }
 
+    /// <summary>
+    /// A log-in with an expired token reports the failure; a turned-down publish permission is
+    /// answered once, so a collected gift pays once; a request sent through the Graph API returns
+    /// its recipients.
+    /// </summary>
+    [Fact]
+    public void FacebookCallsAnswerOnceWithTheFailureOrTheRecipients()
+    {
+        var logins = new List<bool>();
+        FacebookPlatform.Instance.ConnectToPlatform(new PlatformConnector.PlatformConnectorConfig { FacebookToken = "expired" }, (ok, id) => logins.Add(ok));
+        Assert.Equal(new[] { false }, logins);
+
+        Receive("1003", "gft");
+        Run("tap GUI/Panel Main Menu/buttonFacebook");
+        int cash = PlayerResources.cash.value;
+        var posted = new List<bool>();
+        var sent = new List<List<string>>();
+        var me = FacebookBackend.Me;
+        try
+        {
+            // No user to sign in: the log-in prompt for the publish permission is turned down.
+            FacebookBackend.Me = null;
+            FacebookSocialUtil.SentScreenshot("drift", new Texture2D(8, 8), posted.Add);
+            FacebookSocialUtil.SendGift(new List<string> { "1002" }, (request, ids) => sent.Add(ids));
+            FacebookSocialUtil.ProcessRequest(FacebookSocialUtil.requestsToAccept.Single(), FacebookSocialUtil.RewardChoice.GoldRep);
+        }
+        finally
+        {
+            FacebookBackend.Me = me;
+        }
+        Assert.Equal(new[] { false }, posted);
+        Assert.Empty(Assert.Single(sent));
+        Assert.Equal(cash + 50, PlayerResources.cash.value);
+
+        List<string> recipients = null;
+        FacebookPlatform.Instance.SendAppRequestThroughApi("1002", "Gift", "{\"rt\":\"gft\"}", (request, ids) => recipients = ids);
+        Assert.Equal(new[] { "1002" }, recipients);
+    }
+
+    /// <summary>
+    /// The friends screen opens again on the first page of each list, a full last page offers no
+    /// next page, and a row switched to another friend while the first one's picture loads keeps
+    /// the default picture.
+    /// </summary>
+    [Fact]
+    public void TheFriendsScreenReopensOnTheFirstPagesAndARowShowsOnlyItsOwnFriendsPicture()
+    {
+        FacebookBackend.InvitableFriends.Add(new FacebookUser { Id = "1005", Name = "Lia Turn" });
+        try
+        {
+            foreach (string from in new[] { "1002", "1002", "1002", "1002", "1003", "1003", "1003", "1003" })
+                Receive(from, "gft");
+            Run("tap GUI/Panel Main Menu/buttonFacebook");
+            typeof(GUIFriends).GetField("m_maxInvitesPerPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GUIFriends.instance, 1);
+            Run("tap GUI/Panel Main Menu/buttonFriends");
+            string gifts = Friends + "giftsPanel/", invitations = Friends + "invitationsPanel/";
+            Run("tap " + Friends + "giftsToggle");
+            Run("tap " + gifts + "giftNext");
+            Assert.Equal(Enumerable.Repeat("Ken Slide", 4), Texts(gifts + "giftsHolder", "userName"));
+            Assert.False(Shown(gifts + "giftNext"));
+            Run("tap " + Friends + "invitationsToggle");
+            Run("tap " + invitations + "invitableNext");
+            Assert.Equal(new[] { "Lia Turn" }, Texts(invitations + "invitableFriendsHolder", "username"));
+            Assert.False(Shown(invitations + "invitableNext"));
+            // Back to Tom and on to Lia, whose picture the host lacks, before Tom's picture arrives.
+            UnityEngine.EventSystems.PointerInput.Click(Find(invitations + "invitablePrev"));
+            UnityEngine.EventSystems.PointerInput.Click(Find(invitations + "invitableNext"));
+            Run("wait 2");
+            var row = Find(invitations + "invitableFriendsHolder/invitableFriendItemPrefab(Clone)");
+            var item = row.GetComponent("GUIInvitableFriendItemBehaviour");
+            Assert.Same(item.GetType().GetField("m_defaultSprite", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item), row.transform.Find("userIcon").GetComponent<Image>().overrideSprite);
+
+            Run("key Escape");
+            Run("tap GUI/Panel Main Menu/buttonFriends");
+            Run("tap " + Friends + "giftsToggle");
+            Assert.Equal(Enumerable.Repeat("Anna Drift", 4), Texts(gifts + "giftsHolder", "userName"));
+            Assert.False(Shown(gifts + "giftPrev"));
+            Run("tap " + Friends + "invitationsToggle");
+            Assert.Equal(new[] { "Tom Grip" }, Texts(invitations + "invitableFriendsHolder", "username"));
+            Assert.False(Shown(invitations + "invitablePrev"));
+        }
+        finally
+        {
+            FacebookBackend.InvitableFriends.RemoveAll(u => u.Id == "1005");
+        }
+    }
+
     [Fact]
     public void TheLeaderboardPopUpShowsTheTopPlayersGloballyAndLocallyAndKeepsAPageUntilItExpires()
     {

@@ -33,6 +33,7 @@ public class FacebookSocialUtil {
 	
 	#region Static fields
 	public static FacebookPlatform.FriendsData chachedFriends;
+	private static string chachedFriendsPage;
 
 	public static List<FacebookPlatform.RequestData> requestsToAccept = new List<FacebookPlatform.RequestData>();
 	
@@ -225,7 +226,8 @@ public class FacebookSocialUtil {
 //Список друзей
     public static void GetFriends(string cursor, int count, FacebookPlatform.GetFriendsListDelegate callback)
 	{
-		if(chachedFriends != null) {
+		string page = cursor + "|" + count;
+		if(chachedFriends != null && chachedFriendsPage == page) {
 			callback(chachedFriends);
 		} else {
 
@@ -233,6 +235,7 @@ public class FacebookSocialUtil {
 			FacebookPlatform.Instance.GetFriendsList(cursor, count, delegate(FacebookPlatform.FriendsData friends)
 			{
 				chachedFriends = friends;
+				chachedFriendsPage = page;
 				callback(friends);
 			});
 		}

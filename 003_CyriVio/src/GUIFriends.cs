@@ -195,14 +195,14 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
         {
             currentView = View.Friends;
             modeGToogleGroup.Select((int)currentView);
+            m_currentInvitePage = 0;
+            m_currentFriendsPage = 0;
+            m_currentGiftsPage = 0;
             // Friends and invitable friends arrive through callbacks. Their lists are built in
             // GetFriendsDelegate and GetInvitableFriendsDelegate, not here.
             FacebookSocialUtil.GetFriends(null, m_maxFriends, GetFriendsDelegate);
             FacebookPlatform.Instance.GetInvitableFriendsList(null, m_maxInviteFriends, GetInvitableFriendsDelegate);
             UpdateGiftsList();
-            m_currentInvitePage = 0;
-            m_currentFriendsPage = 0;
-            m_currentGiftsPage = 0;
             // These run before the callbacks may have returned. While the data fields are still
             // null, the Next and Prev buttons stay hidden.
             UpdateInvitableButtons();
@@ -241,6 +241,8 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
     private void GetFriendsDelegate(FriendsData friends)
     {
         m_friendsInGame = friends;
+        if (friends == null)
+            return;
         Debug.Log(GetFriendIds(m_friendsInGame));
         // Needs m_friendsInGame set first, since GetFriendIds reads its Friends list.
         m_php.FetchFriendsData(GetFriendIds(m_friendsInGame), FacebookSocialUtil.playerId.ToString(), OnFriendsFetched);
@@ -262,6 +264,8 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
     private void GetInvitableFriendsDelegate(FriendsData friends)
     {
         m_invitableFriends = friends;
+        if (friends == null)
+            return;
         Debug.Log(GetFriendIds(m_invitableFriends));
         UpdateInvitableFriendsList();
     }
@@ -387,8 +391,8 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
 
     void UpdateFriendsButtons()
     {
-        // Last page index is floor(Count/size). With 10 friends and 4 per page that is 2, so Next
-        // shows on pages 0 and 1.
+        // Last page index is floor((Count-1)/size). With 10 friends and 4 per page that is 2, so
+        // Next shows on pages 0 and 1.
         m_friendsNext.gameObject.SetActive(m_friendsData != null && m_currentFriendsPage < Mathf.FloorToInt((float)(m_friendsData.Count - 1) / (float)m_maxFriendsPerPage));
         m_friendsPrev.gameObject.SetActive(m_friendsData != null && m_currentFriendsPage > 0);
     }

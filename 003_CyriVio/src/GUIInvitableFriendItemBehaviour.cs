@@ -66,8 +66,14 @@ internal class GUIInvitableFriendItemBehaviour : MonoBehaviour
         m_userIcon.overrideSprite = m_defaultSprite;
         if (m_friend.PictureUrl != null)
         {
-            // The progress callback is ignored. Only the finished texture is used.
-            SingletonBehaviour<PHPBinding>.instance.DownloadPicture(m_friend.PictureUrl, (value)=>{}, OnPictureDownloaded);
+            // The progress callback is ignored. Only the finished texture is used, and only while
+            // the row still shows the friend it was asked for.
+            Friend friend = m_friend;
+            SingletonBehaviour<PHPBinding>.instance.DownloadPicture(m_friend.PictureUrl, (value)=>{}, (success, texture) =>
+            {
+                if (friend == m_friend)
+                    OnPictureDownloaded(success, texture);
+            });
         }
     }
 

@@ -149,7 +149,7 @@ namespace Facebook.Unity
                     if (sent.Count == 0)
                         return Error("No valid recipients");
                     result["request"] = sent[0].Id;
-                    result["to"] = sent.Select(r => r.ToId).ToList();
+                    result["to"] = sent.Select(r => (object)r.ToId).ToList();
                     return new Result(result);
                 case "POST me/feed":
                 case "POST me/photos":

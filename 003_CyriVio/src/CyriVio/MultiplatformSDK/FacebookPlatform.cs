@@ -100,8 +100,12 @@ namespace CyriVio.MultiplatformSDK
                             OnLoginComplete(result, (res, id) =>
                             {
                                 user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission && callback != null)
-                                    callback(null);
+                                if (!user_friend_permission)
+                                {
+                                    if (callback != null)
+                                        callback(null);
+                                    return;
+                                }
                                 FB.API("me/photos", HttpMethod.POST, callback, wwwForm);
                             });
                         }));
@@ -205,6 +209,11 @@ namespace CyriVio.MultiplatformSDK
         }
         void OnGetAppRequestsWithData(IGraphResult result, GetAppRequestsWithDataDelegate callback)
         {
+            if (result == null || result.ResultDictionary == null)
+            {
+                callback(null);
+                return;
+            }
             List<RequestData> requests = new List<RequestData>();
             if (result.ResultDictionary.ContainsKey("data"))
             {
@@ -267,8 +276,12 @@ namespace CyriVio.MultiplatformSDK
                             OnLoginComplete(result, (res, id) =>
                             {
                                 user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission && callback != null)
-                                    callback(null, null);
+                                if (!user_friend_permission)
+                                {
+                                    if (callback != null)
+                                        callback(null, new List<string>());
+                                    return;
+                                }
                                 FB.AppRequest(message, OGActionType.SEND, objectId, to, data, title, (FacebookDelegate<IAppRequestResult>)((appRequestResult) =>
                                 {
                                     OnAppRequest(appRequestResult, callback);
@@ -314,7 +327,7 @@ namespace CyriVio.MultiplatformSDK
                 return;
             Debug.Log(result.RawResult);
             if (result != null && result.ResultDictionary != null && result.ResultDictionary.ContainsKey("request") && result.ResultDictionary.ContainsKey("to"))
-                callback(result.ResultDictionary["request"].ToString(), result.ResultDictionary["to"] as List<string>);
+                callback(result.ResultDictionary["request"].ToString(), (result.ResultDictionary["to"] as List<object>).ConvertAll(id => id as string));
         }
         #endregion
 
@@ -361,8 +374,12 @@ namespace CyriVio.MultiplatformSDK
                             OnLoginComplete(result, (res, id) =>
                             {
                                 user_friend_permission = FindPermission("user_friends");
-                                if (!user_friend_permission && callback != null)
-                                    callback(null);
+                                if (!user_friend_permission)
+                                {
+                                    if (callback != null)
+                                        callback(null);
+                                    return;
+                                }
                                 FB.API("/me/friends?fields=id,picture.width(128).height(128),name,context" + afterCursor + "&limit=" + count, HttpMethod.GET, (IGraphResult graphResult) =>
                                 {
                                     OnGetFriendsList(graphResult, callback);
@@ -400,8 +417,12 @@ namespace CyriVio.MultiplatformSDK
                             OnLoginComplete(result, (res, id) =>
                             {
                                 user_friend_permission = FindPermission("user_friends");
-                                if (!user_friend_permission && callback != null)
-                                    callback(null);
+                                if (!user_friend_permission)
+                                {
+                                    if (callback != null)
+                                        callback(null);
+                                    return;
+                                }
                                 FB.API("/me/invitable_friends?fields=id,picture.width(128).height(128),name" + afterCursor + "&limit=" + count, HttpMethod.GET, (IGraphResult graphResult) =>
                                 {
                                     OnGetInvitableFriendsList(graphResult, callback);
@@ -572,6 +593,7 @@ namespace CyriVio.MultiplatformSDK
             {
                 if (!string.IsNullOrEmpty(graphResult.Error))
                 {
+                    statusAction(false, null);
                     return;
                 }
                 string facebookID = graphResult.ResultDictionary["id"] as string;
@@ -580,6 +602,7 @@ namespace CyriVio.MultiplatformSDK
                     {
                         if (!string.IsNullOrEmpty(permResult.Error))
                         {
+                            statusAction(false, null);
                             return;
                         }
                         var grantedPermissions = new List<string>();
