@@ -298,4 +298,45 @@ public class OnlineTests : PlayerTest
             Server.SecretKey = key;
         }
     }
+
+    /// <summary>
+    /// A ghost asked for with no ride or duel on the server, with a refused request, or before any
+    /// server answered, reports failure to its caller.
+    /// </summary>
+    [Fact]
+    public void AGhostRequestThatGetsNoGhostReportsFailure()
+    {
+        var php = PHPBinding.instance;
+        var answers = new List<string>();
+        Action<bool, string, byte[]> done = (ok, text, data) => answers.Add(ok + " " + (data == null));
+        php.GetLevelGhost("999", 0, 1, done, null);
+        php.GetDuelGhost(1, 999, done);
+        Assert.True(RealTime.Wait(() => answers.Count == 2, 10));
+        string key = Server.SecretKey;
+        try
+        {
+            Server.SecretKey = "changed";
+            php.GetLevelGhost("1", 0, 1, done, null);
+            php.GetDuelGhost(1, 1, done);
+            Assert.True(RealTime.Wait(() => answers.Count == 4, 10));
+        }
+        finally
+        {
+            Server.SecretKey = key;
+        }
+        var address = typeof(PHPBinding).GetField("ActiveServerAddress", BindingFlags.Instance | BindingFlags.NonPublic);
+        object active = address.GetValue(php);
+        try
+        {
+            address.SetValue(php, null);
+            php.GetLevelGhost("1", 0, 1, done, null);
+            php.GetDuelGhost(1, 1, done);
+            php.GetLevelGhost("1", 0, 1, data => answers.Add("data " + (data == null)));
+        }
+        finally
+        {
+            address.SetValue(php, active);
+        }
+        Assert.Equal(Enumerable.Repeat("False True", 6).Concat(new[] { "data True" }), answers);
+    }
 }

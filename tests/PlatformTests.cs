@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CyriVio.MultiplatformSDK;
 using Facebook.Unity;
 using GamePlay;
@@ -31,6 +32,20 @@ public class PlatformTests : FreshProgramTest
         Run("tap " + Menu + "buttonAchievements");
         Run("tap " + Menu + "buttonLeaderboards");
         Assert.Equal(new[] { "achievements", "leaderboards" }, Activity.Instance.shown);
+
+        // The buttons are optional: a menu without the achievements button still sets the other.
+        var menu = GUIMainMenu.instance;
+        var achievements = menu.buttonAchievements;
+        menu.buttonAchievements = null;
+        try
+        {
+            menu.AfterLoginOnStart(false);
+        }
+        finally
+        {
+            menu.buttonAchievements = achievements;
+        }
+        Assert.False(Shown(Menu + "buttonLeaderboards"));
     }
 
     [Fact]
@@ -143,6 +158,28 @@ public class PlatformRulesTests : GameTest
         proxy.ScheduleNotifcation("again", context, 1);
         proxy.CancelNotification(context, true);
         Assert.Equal(new[] { "schedule a=1&b=x& 90125", "schedule plain 0", "cancel a=1&b=x&", "cancel a=1&b=x&", "schedule a=1&b=x& 1", "cancel a=1&b=x&" }, platform.calls);
+    }
+
+    /// <summary>
+    /// A plug-in call that fails (the plug-in did not load) answers its caller with failure at once
+    /// and leaves the next request free to reach the plug-in.
+    /// </summary>
+    [Fact]
+    public void AFailedPluginCallAnswersFailureAndTheNextCallReachesThePlugin()
+    {
+        var sdk = (AndroidSDKCommunicator)typeof(AndroidSDKCommunicator).GetProperty("Instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        var plugin = typeof(AndroidSDKCommunicator).GetField("m_plugin", BindingFlags.Instance | BindingFlags.NonPublic);
+        object loaded = plugin.GetValue(sdk);
+        var answers = new List<string>();
+        var config = new PlatformConnector.PlatformConnectorConfig { GameServices = true };
+        foreach (object state in new[] { null, loaded })
+        {
+            plugin.SetValue(sdk, state);
+            sdk.ConnectToPlatform(config, (ok, id) => answers.Add("connect " + ok));
+            sdk.GetAuthToken((ok, token) => answers.Add("auth " + ok));
+            sdk.GetNotificationToken(token => answers.Add("push " + (token != null)));
+        }
+        Assert.Equal(new[] { "connect False", "auth False", "push False", "connect True", "auth True", "push True" }, answers);
     }
 
     [Fact]

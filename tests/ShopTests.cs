@@ -210,4 +210,13 @@ public class ShopTests : PlayerTest
             Assert.Null(parse.Invoke(null, new object[] { purchase, config }));
         }
     }
+
+    /// <summary>A server list entry with a scheme but no port takes the scheme's port.</summary>
+    [Fact]
+    public void ServerEntriesWithoutAPortTakeTheSchemesPort()
+    {
+        Assert.Equal("https://pay.example.com:443", ServerRequests.HostInfo.FromString("https://pay.example.com/").HostAndPort);
+        Assert.Equal("ws://chat.example.com:80", ServerRequests.HostInfo.FromString("ws://chat.example.com").HostAndPort);
+        Assert.Equal("http://127.0.0.1:8080", ServerRequests.HostInfo.FromString("http://127.0.0.1:8080/").HostAndPort);
+    }
 }

@@ -96,8 +96,14 @@ public class GUIMainMenu : GUIPanelSingleton<GUIMainMenu> {
     }
 	public void AfterLoginOnStart(bool loggedIn)
 	{
-        buttonAchievements.gameObject.SetActive(loggedIn);
-        buttonLeaderboards.gameObject.SetActive(loggedIn);
+        if(buttonAchievements)
+        {
+            buttonAchievements.gameObject.SetActive(loggedIn);
+        }
+        if(buttonLeaderboards)
+        {
+            buttonLeaderboards.gameObject.SetActive(loggedIn);
+        }
     }
 
 }

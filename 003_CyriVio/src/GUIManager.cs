@@ -306,9 +306,10 @@ public class GUIManager : GUIRoot<GUIManager>
                      (bool updated, string text, byte[] data) =>
                             {
                                 Debug.Log("User ID: " + text + ", FBID: " + id);
-                                // The response text must be an integer id, because int.Parse
-                                // throws otherwise.
-                                FacebookSocialUtil.playerId = int.Parse(text);
+                                // Only a successful response holding an integer id sets the player id.
+                                int playerId;
+                                if (updated && int.TryParse(text, out playerId))
+                                    FacebookSocialUtil.playerId = playerId;
                             });
 
               IndependetSingletonBehaviour<PushWooshManager>.instance.SetUserNameAndFBID(FacebookSocialUtil.UserName, FacebookSocialUtil.FBID);

@@ -372,7 +372,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
             (succeed, text, output) => {
                 Debug.Log("GetLevelGhost: " + succeed);
                 Debug.Log("GetLevelGhost content: " + text);
-                Debug.Log("GetLevelGhost: " + output.Length);
+                Debug.Log("GetLevelGhost: " + (output != null ? output.Length : 0));
                 dataCallback(output);
             }
         );
@@ -397,7 +397,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
             (succeed, text, output) => {
                 Debug.Log("GetLevelGhost: " + succeed);
                 Debug.Log("GetLevelGhost content: " + text);
-                Debug.Log("GetLevelGhost: " + output.Length);
+                Debug.Log("GetLevelGhost: " + (output != null ? output.Length : 0));
                 onFinish(succeed, text);
             }
         );
@@ -426,7 +426,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
                 Debug.Log("GetLevelGhost: " + succeed);
                 Debug.Log("GetLevelGhost content: " + text);
 
-                if (string.IsNullOrEmpty(text))
+                if (!succeed || string.IsNullOrEmpty(text) || text.IndexOf('*') < 0)
                 {
                     onFinish(false, string.Empty, null);
                     return;
@@ -603,13 +603,17 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
             (succeed, text, output) => {
                 Debug.Log("GetLevelGhost: " + succeed);
                 Debug.Log("GetLevelGhost content: " + text);
-                Debug.Log("GetLevelGhost: " + output.Length);
-                if (text.Length > 0)
+                Debug.Log("GetLevelGhost: " + (output != null ? output.Length : 0));
+                if (succeed && text.IndexOf('*') >= 0)
                 {
                     int textSize = text.IndexOf('*') + 1;
                     Byte[] carSettings = new Byte[output.Length - textSize];
                     Array.Copy(output, textSize, carSettings, 0, output.Length - textSize);
                     onFinish(succeed, text.Substring(0, textSize - 1), carSettings);
+                }
+                else
+                {
+                    onFinish(false, string.Empty, null);
                 }
             }
         );
@@ -649,7 +653,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
             (succeed, text, output) => {
                 Debug.Log("Update duel: " + succeed);
                 Debug.Log("Update duel: " + text);
-                Debug.Log("Update duel: " + output.Length);
+                Debug.Log("Update duel: " + (output != null ? output.Length : 0));
             }
         );
     }

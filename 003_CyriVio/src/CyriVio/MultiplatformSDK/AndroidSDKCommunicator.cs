@@ -108,7 +108,12 @@ namespace CyriVio.MultiplatformSDK
                 return false;
             }
             m_buttonPressedAction = buttonPressedAction;
-            return CallPluginMethod("ShowAlertView", title, message, buttonTitles, "AlertButtonPressed");
+            if (!CallPluginMethod("ShowAlertView", title, message, buttonTitles, "AlertButtonPressed"))
+            {
+                m_buttonPressedAction = null;
+                return false;
+            }
+            return true;
         }
 
         public bool CanShowAlert()
@@ -144,7 +149,11 @@ namespace CyriVio.MultiplatformSDK
                     return;
                 }
                 m_notificationTokenAction = tokenReceived;
-                CallPluginMethod("GetNotificationToken", m_notifGCMSender, "ReceiveNotificationToken");
+                if (!CallPluginMethod("GetNotificationToken", m_notifGCMSender, "ReceiveNotificationToken"))
+                {
+                    m_notificationTokenAction = null;
+                    tokenReceived(null);
+                }
             }
         }
 
@@ -225,7 +234,11 @@ namespace CyriVio.MultiplatformSDK
                 return;
             }
             m_googleConnectionStatus = connectionStatusAction;
-            CallPluginMethod("ConnectGoogle", config.GameServices, "ConnectGoogleStatus");
+            if (!CallPluginMethod("ConnectGoogle", config.GameServices, "ConnectGoogleStatus"))
+            {
+                m_googleConnectionStatus = null;
+                connectionStatusAction(false, null);
+            }
         }
 
         void ConnectGoogleStatus(string statusString)
@@ -260,7 +273,11 @@ namespace CyriVio.MultiplatformSDK
             }
 
             m_getTokenAction = getTokenAction;
-            CallPluginMethod("GetAuthorizationToken", "AuthTokenResponse");
+            if (!CallPluginMethod("GetAuthorizationToken", "AuthTokenResponse"))
+            {
+                m_getTokenAction = null;
+                getTokenAction(false, null);
+            }
         }
 
         void AuthTokenResponse(string statusString)

@@ -54,8 +54,12 @@ namespace CyriVio.MultiplatformSDK
                     urlParts[0].Equals("http", StringComparison.OrdinalIgnoreCase) ||
                     urlParts[0].Equals("https", StringComparison.OrdinalIgnoreCase))
                 {
-                    urlParts[0] = urlParts[0] + ":" + urlParts[1];
-                    urlParts[1] = urlParts[2];
+                    // Without an explicit port the scheme's default one is taken: 443 for https
+                    // and wss, 80 for http and ws.
+                    bool secure = urlParts[0].Equals("https", StringComparison.OrdinalIgnoreCase) ||
+                        urlParts[0].Equals("wss", StringComparison.OrdinalIgnoreCase);
+                    urlParts[0] = (urlParts[0] + ":" + urlParts[1]).TrimEnd('/');
+                    urlParts[1] = urlParts.Length > 2 ? urlParts[2] : (secure ? "443" : "80");
                     if (urlParts[1].EndsWith("/"))
                     {
                         urlParts[1] = urlParts[1].Remove(urlParts[1].Length - 1);

@@ -92,9 +92,9 @@ namespace CyriVio.MultiplatformSDK
                 {
                     var endpointData = new NameValueCollection();
                     endpointData.Add("Message", message);
-                    // Local device time in "s" format ("yyyy-MM-ddTHH:mm:ss", no offset). It is
-                    // computed when the work item runs, not at the call.
-                    endpointData.Add("SendTime", DateTime.Now.AddSeconds(secondsInterval).ToString("s"));
+                    // UTC time in "s" format ("yyyy-MM-ddTHH:mm:ss", no offset), so the device's
+                    // time zone plays no part. It is computed when the work item runs, not at the call.
+                    endpointData.Add("SendTime", DateTime.UtcNow.AddSeconds(secondsInterval).ToString("s"));
                     PostRequest(rawEndpoint, endpointData);
                 }, endpoint);
         }
