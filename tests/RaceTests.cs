@@ -341,6 +341,30 @@ public class RaceTests : RideTest
     }
 
     [Fact]
+    public void WithoutAGhostTheRivalIsTheBestTotalAndStoredCheckpointTimesOfAnyLengthStartTheRace()
+    {
+        int score = DriftFujiToTheMenu();
+        var level = Level(true, 0, 0);
+        PlayerPrefs.DeleteKey("ghost_" + (int)level.levelType + "_" + level.priority);
+        // Empty fields, and more times than the track has checkpoints.
+        level.CheckPointTimes = "30::90:120:150:180:210:240:270:300:330:360:";
+        var exceptions = new List<string>();
+        Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+        Application.logMessageReceived += log;
+        try
+        {
+            Race("toggleTracks", "panelTracks", "track_Fuji_1");
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+        }
+        Assert.Empty(exceptions);
+        Assert.Equal("Personal Best", Text("HUD/hudRanks/rivalName"));
+        Assert.Equal(score.ToString(), Text("HUD/hudRanks/rivalScore"));
+    }
+
+    [Fact]
     public void TheRaceCarIsThePlayersChosenCarWithItsPartsAndPaint()
     {
         // In the garage: buy the Rally and the deep-dish rims for it.

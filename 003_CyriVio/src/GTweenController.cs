@@ -117,7 +117,7 @@ public class GTweenController : MonoBehaviour
                 if (list.Count > 0)
                 {
                     var newParent = new GTweenNode(item, GroupName, realDepth, list, parent,recreateAllTree);
-                    maxDepth = realDepth;
+                    maxDepth = Mathf.Max(maxDepth, realDepth);
                     FindTweens(item, newParent, realDepth);
                 }
                 else

@@ -46,7 +46,7 @@ public class GUIBottomPopUp : MonoBehaviour
 			// game is paused.
 			recTransform.anchoredPosition = Vector2.up * Mathf.Lerp (recTransform.anchoredPosition.y, yTarget, Time.unscaledDeltaTime * 20);
 		}
-		else if(yTarget == -80f)
+		else if(!poped)
 		{
 			gameObject.SetActive (false);
 		}

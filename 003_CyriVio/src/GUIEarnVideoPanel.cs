@@ -127,7 +127,7 @@ public class GUIEarnVideoPanel : GUIPanel {
                 break;
             case EarnVideoState.LOADING:
                 button.interactable = false;
-                ActivateMainPanel(panelOnBeginVisible);
+                ActivateMainPanel(panelLoading);
                 break;
             case EarnVideoState.CONNECTION_FAIL:
                 if (panelOnConnectionFaild != null)

@@ -137,7 +137,9 @@ public class GUIMessage : GUIPanelSingleton<GUIMessage> {
         }
 
         m_messagesCount = 0;
+        m_messagesToRead = 0;
         RefreshMessagePanel();
+        RefreshMessageIndicator();
     }
 
     #endregion OnButtonActions

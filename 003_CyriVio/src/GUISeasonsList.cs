@@ -111,7 +111,7 @@ public class GUISeasonsList : GUIPanel {
 	}
 	/// <summary>
 	/// Selects the stored level, or the mode's last level when none is stored. If no icon matches,
-	/// the first icon is selected, so allLevelIcons must not be empty.
+	/// the first icon, if there is one, is selected.
 	/// </summary>
 	public void Select()
 	{

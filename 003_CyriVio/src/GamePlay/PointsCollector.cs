@@ -157,15 +157,16 @@ namespace GamePlay
 				
 				TopCheckPointTimes =new float[_track.Track.CheckPointsCount];
 				// Times are colon separated, so "30:60" gives 30 and 60. The array stays all zero
-				// when the first field is not a number.
+				// when the first field is not a number; fields past the track's checkpoints are
+				// dropped, and a field that is not a number (e.g. a trailing empty one) gives 0.
 				if (_currentLevel.CheckPointTimes !=null)
 				{
 					string[] split = _currentLevel.CheckPointTimes.Split(new char[]{':'});
 					float dummy;
 					if(float.TryParse(split[0],out dummy))
-						for (int i=0;i<split.Length;i++)
+						for (int i=0;i<split.Length && i<TopCheckPointTimes.Length;i++)
 						{
-							TopCheckPointTimes[i] = float.Parse(split[i]);
+							float.TryParse(split[i], out TopCheckPointTimes[i]);
 						}
 				}
 				else
@@ -285,7 +286,7 @@ namespace GamePlay
 					case CareerMode.TRACK:
 						// The target is the ghost's score when a ghost plays, otherwise the stored
 						// best total.
-						int currentResult =  SetGhost && SingletonBehaviour<GhostController>.instance != null ?  SingletonBehaviour<GhostController>.instance.PlayerScore: _topResults[0];
+						int currentResult =  SetGhost && SingletonBehaviour<GhostController>.instance != null ?  SingletonBehaviour<GhostController>.instance.PlayerScore: _currentLevel.levelStatistic.BestScore;
 						SingletonBehaviour<CheckPointView>.instance.OponentScore = currentResult;
 						SingletonBehaviour<CheckPointView>.instance.MyRelativeScore = segmentScore - currentResult;
 						_hud.hudRanks.UpdateRank(gameplayScore+segmentScore, currentResult);
