@@ -61,8 +61,13 @@ public class CaptureScreenCamera : SingletonBehaviour<CaptureScreenCamera>
         onScreenTaken = callback;
         if (grabTexture.width != Screen.width || grabTexture.height != Screen.height)
         {
-            // ReadPixels writes from (0, 0) at rt's size, so grabTexture follows the screen size.
+            // ReadPixels writes from (0, 0) at rt's size, so grabTexture and rt follow the screen
+            // size.
             grabTexture.Resize(Screen.width, Screen.height);
+            rt.Release();
+            rt.width = Screen.width;
+            rt.height = Screen.height;
+            rt.Create();
         }
 
         _camera.transform.position = SingletonBehaviour<CameraDollyController>.instance.GarageCamera.transform.position;

@@ -50,7 +50,8 @@ public class CarShadow : MonoBehaviour
 			{
 			}
 		}
-		// A new Mesh is created every frame.
+		// A new Mesh is created every frame; the previous frame's is released.
+		if (mesh != null) DestroyImmediate(mesh);
 		mesh = CreateMesh();
 		meshFilter.mesh = mesh;
 	}

@@ -11,6 +11,7 @@ public class DistanceTool : MonoBehaviour
 
     void Update()
     {
+        if (t == null) return;
         distance = Vector3.Distance(transform.position, t.position);
     }
 }

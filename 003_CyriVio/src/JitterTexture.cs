@@ -27,6 +27,8 @@ public abstract class JitterTexture : ScriptableObject
             // With monochromatic off, only the colour block runs.
             if (_texture == null || isDirty)
             {
+                // The texture about to be replaced is released first.
+                if (_texture != null) DestroyImmediate(_texture);
                 if (monochromatic)
                 {
                     _texture = RenderTextureMono();

@@ -73,8 +73,11 @@ public class MeshUtilities {
             {
                 // Position.
                 combinedVertices[vertexIndex] = vertices[i];
-                // normals must have an entry for every vertex.
-                combinedNormals[vertexIndex] = normals[i];
+                // Normals, if the mesh has them.
+                if (i < normals.Length)
+                {
+                    combinedNormals[vertexIndex] = normals[i];
+                }
 
                 if(usingMatricies) {
                     combinedVertices[vertexIndex] = matrices[matrixIndex].MultiplyPoint3x4(combinedVertices[vertexIndex]);
@@ -172,6 +175,7 @@ public class MeshUtilities {
         // current vertex count.
         mesh_.triangles = combinedIndices;
         mesh_.normals = combinedNormals;
+        mesh_.colors = combinedColors;
         mesh_.uv = combinedUVOne;
         mesh_.uv2 = combinedUVTwo;
         mesh_.uv3 = combinedUVThree;

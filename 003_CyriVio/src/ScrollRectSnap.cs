@@ -60,10 +60,10 @@ public class ScrollRectSnap : ScrollRect, IPointerDownHandler, IDragHandler, IPo
 
         OrganizeElements();
 
-        // Measuring the interval needs at least two active options.
+        // Measuring the interval needs at least two active options; a single option has none.
         if (rects.Length > 0)
         {
-            interval = Mathf.Abs(rects[0].position.x - rects[1].position.x);
+            interval = rects.Length > 1 ? Mathf.Abs(rects[0].position.x - rects[1].position.x) : 0f;
             offset = rects[0].anchoredPosition.x;
             origin = ((RectTransform)transform).position;
         }

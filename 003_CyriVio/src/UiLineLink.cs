@@ -69,9 +69,9 @@ public class UILineLink : MonoBehaviour
     for (int index = 0; index < 4; ++index)
       this.cornerMesh[index] = uiVertex;
     this.cornerMesh[0].position = (Vector3) (new Vector2(0.0f, 100f) + localPoint);
-    this.cornerMesh[1].position = (Vector3) (new Vector2(100f, 0.0f) + localPoint);
-    this.cornerMesh[2].position = (Vector3) (new Vector2(100f, 100f) + localPoint);
-    this.cornerMesh[3].position = (Vector3) (new Vector2(0.0f, 100f) + localPoint);
+    this.cornerMesh[1].position = (Vector3) (new Vector2(100f, 100f) + localPoint);
+    this.cornerMesh[2].position = (Vector3) (new Vector2(100f, 0.0f) + localPoint);
+    this.cornerMesh[3].position = (Vector3) (new Vector2(0.0f, 0.0f) + localPoint);
     this.cornerMesh[0].uv0 = new Vector2(0.0f, 1f);
     this.cornerMesh[1].uv0 = new Vector2(1f, 1f);
     this.cornerMesh[2].uv0 = new Vector2(1f, 0.0f);

@@ -63,9 +63,9 @@ public class VertexColorTuner : MonoBehaviour
     void OnValidate()
     {
 
-        // The copy is rebuilt only when the source reference changes, so curve edits reuse the
-        // same copy.
-        if (previousOrginalMesh != orginalMesh)
+        // The copy is rebuilt only when the source reference changes to a mesh, so curve edits
+        // reuse the same copy.
+        if (previousOrginalMesh != orginalMesh && orginalMesh != null)
         {
             ResetCopyMesh();
             previousOrginalMesh = orginalMesh;

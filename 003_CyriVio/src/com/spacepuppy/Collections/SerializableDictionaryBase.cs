@@ -75,6 +75,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).Keys;
             }
         }
@@ -83,6 +84,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).Values;
             }
         }
@@ -260,6 +262,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).IsFixedSize;
             }
         }
@@ -268,6 +271,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).IsReadOnly;
             }
         }
@@ -276,6 +280,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).IsSynchronized;
             }
         }
@@ -284,6 +289,7 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 return ((IDictionary)_dict).SyncRoot;
             }
         }
@@ -296,10 +302,12 @@ namespace com.spacepuppy.Collections
         {
             get
             {
+                if (_dict == null) return null;
                 return ((IDictionary)_dict)[key];
             }
             set
             {
+                if (_dict == null) _dict = new Dictionary<TKey, TValue>();
                 ((IDictionary)_dict)[key] = value;
             }
         }
@@ -310,7 +318,7 @@ namespace com.spacepuppy.Collections
 
         public Dictionary<TKey, TValue>.Enumerator GetEnumerator()
         {
-            if (_dict == null) return default(Dictionary<TKey, TValue>.Enumerator);
+            if (_dict == null) _dict = new Dictionary<TKey, TValue>();
             return _dict.GetEnumerator();
         }
 
@@ -335,6 +343,7 @@ namespace com.spacepuppy.Collections
 
         public void CopyTo(Array array, int index)
         {
+            if (_dict == null) return;
             ((IDictionary)_dict).CopyTo(array, index);
         }
         #endregion
