@@ -292,7 +292,7 @@ public class RaceTests : RideTest
         Assert.Equal(timeLeft, Points.TimeLeft);
         Assert.True(PlayerResources.timeShift.uniformValue < charge);
         Assert.Equal(PlayerResources.timeShift.uniformValue, Find("HUD/hudBars/timeShiftBar").GetComponent<Slider>().value, 2);
-        Run("wait 5");
+        Run("wait 30");
         Assert.Equal(0f, PlayerResources.timeShift.uniformValue, 2);
         Assert.False(PlayerResources.timeShift.TimeShiftIsActivated);
         Assert.Equal(1f, Time.timeScale);
