@@ -377,28 +377,25 @@ public class GarageTests : PlayerTest
         Assert.Equal(0f, (Camera.main.transform.position - dolly.position).magnitude, 3);
 
         var ts = GUITouchSystem.instance;
+        // Two fingers 100 apart; the second moves to x, both are held half a second and lifted.
+        void Pinch(float x)
+        {
+            var first = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(100, 100) };
+            var second = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 100) };
+            ts.OnPointerDown(first);
+            ts.OnPointerDown(second);
+            second.position = new Vector2(x, 100);
+            ts.OnDrag(second);
+            PlayerLoop.Run(0.5f);
+            ts.OnPointerUp(second);
+            ts.OnPointerUp(first);
+        }
         // Fingers held still after a small spread zoom by that spread only.
-        var left = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(100, 100) };
-        var right = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 100) };
-        ts.OnPointerDown(left);
-        ts.OnPointerDown(right);
-        right.position = new Vector2(210, 100);
-        ts.OnDrag(right);
-        PlayerLoop.Run(0.5f);
+        Pinch(210);
         Assert.InRange(distance - (dolly.position - target).magnitude, 0.05f, 0.3f);
-        ts.OnPointerUp(right);
-        ts.OnPointerUp(left);
         PlayerLoop.Run(0.5f);
 
-        var first = new PointerEventData(EventSystem.current) { pointerId = 0, position = new Vector2(100, 100) };
-        var second = new PointerEventData(EventSystem.current) { pointerId = 1, position = new Vector2(200, 100) };
-        ts.OnPointerDown(first);
-        ts.OnPointerDown(second);
-        second.position = new Vector2(300, 100);
-        ts.OnDrag(second);
-        PlayerLoop.Run(0.5f);
-        ts.OnPointerUp(second);
-        ts.OnPointerUp(first);
+        Pinch(300);
         float zoomed = (dolly.position - target).magnitude;
         Assert.InRange(zoomed, ts.minZoom - 0.1f, distance - 0.3f);
 
