@@ -51,23 +51,23 @@ public static class PrefsExtension
         {
             value = string.Empty;
         }
-        var tye = value.GetType();
-        if (tye == typeof(int))
+        var type = value.GetType();
+        if (type == typeof(int))
         {
             SetInt(path, (int)value, editor);
             return;
         }
-        if (tye == typeof(float))
+        if (type == typeof(float))
         {
             SetFloat(path, (float)value, editor);
             return;
         }
-        if (tye == typeof(string))
+        if (type == typeof(string))
         {
             SetString(path, (string)value, editor);
             return;
         }
-        if (tye == typeof(bool))
+        if (type == typeof(bool))
         {
             SetBool(path, (bool)value, editor);
             return;
@@ -79,20 +79,20 @@ public static class PrefsExtension
     /// </summary>
     public static object Get(string path, object defaultValue, bool editor = false)
     {
-        var tye = defaultValue.GetType();
-        if (tye == typeof(int))
+        var type = defaultValue.GetType();
+        if (type == typeof(int))
         {
             return GetInt(path, (int)defaultValue, editor);
         }
-        if (tye == typeof(float))
+        if (type == typeof(float))
         {
             return GetFloat(path, (float)defaultValue, editor);
         }
-        if (tye == typeof(string))
+        if (type == typeof(string))
         {
             return GetString(path, (string)defaultValue, editor);
         }
-        if (tye == typeof(bool))
+        if (type == typeof(bool))
         {
             return GetBool(path, (bool)defaultValue, editor);
         }
