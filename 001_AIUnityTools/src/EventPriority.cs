@@ -16,12 +16,10 @@ public class EventPriority{
     /// </summary>
     public void AddListener(Action action, int priority, bool removeOnInvoke = false){
         if(removeOnInvoke){
-            PriorityListener selfRemoveListener;
-            Action selfRemove = delegate() { };
-            selfRemoveListener = new PriorityListener();
+            PriorityListener selfRemoveListener = new PriorityListener();
             // The closure captures the variable, so it sees the fully assigned struct below. It
             // removes itself after its first run.
-            selfRemove = delegate()
+            Action selfRemove = delegate()
             {
                 action();
                 listeners.Remove(selfRemoveListener);

@@ -18,19 +18,17 @@ public static class RefreshController{
 	/// Pre-creates lists for the four known contexts, so Refresh on them never misses a key.
 	/// </summary>
 	static RefreshController(){
-		Dictionary<RefreshContext, List<KeyValuePair<object, Action>>> dictionary = new Dictionary<RefreshContext, List<KeyValuePair<object, Action>>>();
+		dictionary = new Dictionary<RefreshContext, List<KeyValuePair<object, Action>>>();
 		dictionary.Add(RefreshContext.All, new List<KeyValuePair<object,Action>>());
 		dictionary.Add(RefreshContext.Editor, new List<KeyValuePair<object,Action>>());
 		dictionary.Add(RefreshContext.Ingame, new List<KeyValuePair<object,Action>>());
 		dictionary.Add(RefreshContext.GameGui, new List<KeyValuePair<object,Action>>());
-		RefreshController.dictionary = dictionary;
 
-		Dictionary<RefreshContext, List<Action>> static_dictionary = new Dictionary<RefreshContext, List<Action>>();
+		static_dictionary = new Dictionary<RefreshContext, List<Action>>();
 		static_dictionary.Add(RefreshContext.All, new List<Action>());
 		static_dictionary.Add(RefreshContext.Editor, new List<Action>());
 		static_dictionary.Add(RefreshContext.Ingame, new List<Action>());
 		static_dictionary.Add(RefreshContext.GameGui, new List<Action>());
-		RefreshController.static_dictionary = static_dictionary;
 	}
     private static Dictionary<RefreshContext, List<KeyValuePair<object, Action>>> dictionary;
 	private static Dictionary<RefreshContext, List<Action>> static_dictionary;
