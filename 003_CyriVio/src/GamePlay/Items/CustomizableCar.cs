@@ -113,9 +113,9 @@ namespace GamePlay.Items
 
 				// Automatic shifting is paired with the Simple throttle and brake mode, and manual
 				// shifting with Velocity4.
-				v.gearbox.type = (Gearbox.Type)(Settings.StearingSettings.gearsShiftingMode == GearsShiftingMode.AUTO ? Gearbox.Type.Automatic : Gearbox.Type.Manual);
+				v.gearbox.type = Settings.StearingSettings.gearsShiftingMode == GearsShiftingMode.AUTO ? Gearbox.Type.Automatic : Gearbox.Type.Manual;
 				v.GetComponent<VPStandartInput_DFII> ().throttleAndBrakeMode =
-					(VPStandartInput_DFII.ThrottleAndBrakeMode)(Settings.StearingSettings.gearsShiftingMode == GearsShiftingMode.AUTO ? VPStandartInput_DFII.ThrottleAndBrakeMode.Simple : VPStandartInput_DFII.ThrottleAndBrakeMode.Velocity4);
+					Settings.StearingSettings.gearsShiftingMode == GearsShiftingMode.AUTO ? VPStandartInput_DFII.ThrottleAndBrakeMode.Simple : VPStandartInput_DFII.ThrottleAndBrakeMode.Velocity4;
 			}
 
 

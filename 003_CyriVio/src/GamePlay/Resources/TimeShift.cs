@@ -230,7 +230,7 @@ namespace GamePlay.Resources
         /// <summary>
         /// Уменьшает ресурс, если активировано со скоростью по умолчанию.
         /// </summary>
-        public void ConsumeTimeShift() { ConsumeTimeShift(Time.deltaTime / (float)(3f)); }
+        public void ConsumeTimeShift() { ConsumeTimeShift(Time.deltaTime / 3f); }
 
         /// <summary>
         ///  Уменьшает ресурс, если активировано со определённой скоростью.
