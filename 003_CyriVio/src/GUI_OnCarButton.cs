@@ -105,22 +105,14 @@ public class GUI_OnCarButton : MonoBehaviour
             {
                 GUIPanelSingleton<GUIGarage>.instance.carEditRoot.currentEdited_MPP = (CCC_Paint)targetController;
 
-                Action done = () =>
-                {
-                    GUIPanelSingleton<GUIGarage>.instance.OnPaintChanged();
-                };
-                done();
+                GUIPanelSingleton<GUIGarage>.instance.OnPaintChanged();
                 
             }
             else
             {
                 GUIPanelSingleton<GUIGarage>.instance.carEditRoot.currentEdited_MPI = (CollectionCustomizationController)targetController;
 
-                Action done = () =>
-                {
-                    GUIPanelSingleton<GUIGarage>.instance.OnMPItemChanged();
-                };
-                done();
+                GUIPanelSingleton<GUIGarage>.instance.OnMPItemChanged();
             }
         }
     }

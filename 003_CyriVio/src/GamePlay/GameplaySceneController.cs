@@ -43,8 +43,7 @@ namespace GamePlay {
                         return levelMaker;
             // With a null name and no active maker, this returns a maker whose seasonName is null,
             // or null.
-            LevelsMaker levelMaker1 = seasones.Find((LevelsMaker u) => u.seasonName == seasonName);
-            return levelMaker1;
+            return seasones.Find((LevelsMaker u) => u.seasonName == seasonName);
         }
     }
 }
