@@ -577,7 +577,7 @@ namespace GamePlay
 				{
 					_driftAngle=diff=0f;
 				}
-				if (_driftAngle >MaxDriftAngle)	{ _driftAngle=0f; { _driftAngle=0f ;}}
+				if (_driftAngle >MaxDriftAngle)	{ _driftAngle=0f; }
 				InDrift = _driftAngle> MinDriftAngle &&speedInKMPH>MinDriftVelocity;
 				// Speed is normalised between 4 and 100 km/h. The 0.01 power pushes almost any
 				// speed above the minimum close to 1, so 0.1 becomes about 0.977.
