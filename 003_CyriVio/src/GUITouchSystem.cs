@@ -31,7 +31,7 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
     float lastzoom, currMag;
     float magnit, diff;
     Vector3 diffV3;
-    Vector2 diffV2;
+    Vector2 absDirection;
 
 
     public override void Awake()
@@ -187,11 +187,11 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
             
         // Vertical orbit speed is clamped to ±100.
         direction.y = direction.y < -100 ? -100 : direction.y > 100 ? 100 : direction.y;
-        diffV2.x = direction.x < 0 ? -direction.x : direction.x;
+        absDirection.x = direction.x < 0 ? -direction.x : direction.x;
         // upDirection ends up true when direction.y is zero or positive.
-        diffV2.y = ( upDirection = direction.y < 0) ?  -direction.y : direction.y;
+        absDirection.y = ( upDirection = direction.y < 0) ?  -direction.y : direction.y;
             upDirection = !upDirection;
-            if (diffV2.x > 0.1f || diffV2.y > 0.1f)
+            if (absDirection.x > 0.1f || absDirection.y > 0.1f)
                 {
             // Below minPos with negative vertical motion, the camera is lifted to minPos, re-aimed
             // at the target, and its vertical motion stopped.
@@ -246,13 +246,13 @@ public class GUITouchSystem : GUIPanelSingleton<GUITouchSystem>, IPointerDownHan
             }
             else
             {
-                diff = diffV2.x - diffV2.y;
+                diff = absDirection.x - absDirection.y;
                  diff = diff < 0 ? -diff : diff;
                 // When one axis leads by more than minDiff, the other is cut to 5%, so a drag
                 // becomes a near-pure orbit or tilt.
                 if (diff > minDiff )
                 {
-                    if (diffV2.y > diffV2.x)
+                    if (absDirection.y > absDirection.x)
                     { direction.x *= 0.05f; }
                     else
                     {

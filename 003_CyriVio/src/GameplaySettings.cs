@@ -98,8 +98,8 @@ public class GameplaySettings : SingletonBehaviour<GameplaySettings>
     /// </summary>
     public float EvaluateZone(float distance,float timer,float levelScaleFactor)
     {
-        float ifTime = (1 / (1 + timer * zoneRationalTimeScale));
-        return globalTimeScale * ifTime * distance * distanceScale * zoneTimeScale* fastTime * (levelScaleFactor+1);
+        float timeFactor = (1 / (1 + timer * zoneRationalTimeScale));
+        return globalTimeScale * timeFactor * distance * distanceScale * zoneTimeScale* fastTime * (levelScaleFactor+1);
         
     }
 

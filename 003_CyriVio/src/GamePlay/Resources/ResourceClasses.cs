@@ -78,10 +78,10 @@ namespace GamePlay.Resources
                 {
                     totalAdditiveValue += value - serializedValue;
                 }
-                var l = serializedValue;
+                var previousValue = serializedValue;
                 serializedValue = value;                
                 // OnChanged fires only when the number differs. Saving happens on every set.
-                if (l != serializedValue&& OnChanged!=null)
+                if (previousValue != serializedValue&& OnChanged!=null)
                 {
                     OnChanged();
                 }
