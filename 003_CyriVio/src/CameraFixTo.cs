@@ -11,10 +11,10 @@ public class CameraFixTo : MonoBehaviour
 	private void LateUpdate()
 	{
 		// This is also false once the target has been destroyed.
-		if ((bool)target)
+		if (target)
 		{
-			base.transform.position = target.position;
-			base.transform.rotation = target.rotation;
+			transform.position = target.position;
+			transform.rotation = target.rotation;
 		}
 	}
 }

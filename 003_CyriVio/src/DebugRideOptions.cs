@@ -23,7 +23,7 @@ public class DebugRideOptions : MonoBehaviour
 		if (!SingletonBehaviour<GlobalOptions>.instance.debugPanels)
 		{
 			// With debug panels off, the panel hides itself before any listener is added.
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			return;
 		}
 		slider_maxDriftAngle.onValueChanged.AddListener(delegate(float u)
