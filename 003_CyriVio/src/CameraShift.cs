@@ -56,8 +56,8 @@ public class CameraShift : MonoBehaviour
 		float y = 2f * near / (top - bottom);
 		float a = (right + left) / (right - left);
 		float b = (top + bottom) / (top - bottom);
-		float c = (0f - (far + near)) / (far - near);
-		float d = (0f - (2f * far * near)) / (far - near);
+		float c = -(far + near) / (far - near);
+		float d = -(2f * far * near) / (far - near);
 		float e = -1f;
 		Matrix4x4 result = default(Matrix4x4);
 		result[0, 0] = x;

@@ -171,7 +171,7 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			Debug.LogError("Failed to GetAsset from request");
 		}
 		float elapsedTime = Time.realtimeSinceStartup - startTime;
-		Debug.Log(assetName + ((!(prefab == null)) ? " was" : " was not") + " loaded successfully in " + elapsedTime + " seconds");
+		Debug.Log(assetName + (prefab != null ? " was" : " was not") + " loaded successfully in " + elapsedTime + " seconds");
 	}
 
 	/// <summary>
@@ -221,7 +221,7 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			if (onUpdate != null)
 			{
 				// Reports upload progress until download progress becomes non-zero.
-				onUpdate((!(request.progress > 0f)) ? request.uploadProgress : request.progress);
+				onUpdate(request.progress > 0f ? request.progress : request.uploadProgress);
 			}
 			yield return null;
 		}
