@@ -508,8 +508,7 @@ public class C_Paint : C_PlayerItem<Paint>
         foreach (var paint in items)
         {
       
-            Paint pnt = new Paint(paint);
-            targetList.Add(pnt);
+            targetList.Add(new Paint(paint));
         }
 
 
