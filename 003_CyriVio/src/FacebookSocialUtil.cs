@@ -65,12 +65,12 @@ public class FacebookSocialUtil {
 		if(!PlayerPrefs.HasKey(key))
 			return true;
 		
-		long myLong = Convert.ToInt64(PlayerPrefs.GetString(key));
-		DateTime dif = DateTime.FromBinary(myLong);
+		long binary = Convert.ToInt64(PlayerPrefs.GetString(key));
+		DateTime lastSendDate = DateTime.FromBinary(binary);
 
 //Возвращает true, если дата подходит
 //Иначе false
-		bool canSendRequest = dif.Date.AddDays(daysDifference) <= DateTime.Now.Date;
+		bool canSendRequest = lastSendDate.Date.AddDays(daysDifference) <= DateTime.Now.Date;
 		
 		if(canSendRequest)
 			PlayerPrefs.DeleteKey(key);
@@ -147,13 +147,13 @@ public class FacebookSocialUtil {
 					ids.Add(sendInvitationGifts[i].FromId);
 				}
 				
-				SendInvitationGift(ids, delegate(string req, List<string> ids2)
+				SendInvitationGift(ids, delegate(string req, List<string> toIds)
 				{
 					List<string> removedIds = new List<string>();
 
-					for (int i = 0; i < ids2.Count; i++) {
+					for (int i = 0; i < toIds.Count; i++) {
 						for (int j = sendInvitationGifts.Count - 1; j >= 0; j--) {
-							if (sendInvitationGifts[j].FromId == ids2[i]) {
+							if (sendInvitationGifts[j].FromId == toIds[i]) {
 								removedIds.Add(sendInvitationGifts[j].Id);
 								sendInvitationGifts.RemoveAt(j);
 							}
