@@ -123,12 +123,12 @@ public class CCC_MonoPlayerItem<T> : CollectionCustomizationController<T> , IIte
 
             var j = 0;
             // The same prefab goes onto every anchor. j numbers the copies in anchor order.
-            var v = (T)container.items[preffId];
+            var prefab = (T)container.items[preffId];
             foreach (var anchor in anchors)
             {
-                if (v != null)
+                if (prefab != null)
                 {
-                    var actualInstantiate = (T)AttachableAnchor3d.ClearAndAttachToTransform(anchor, v);
+                    var actualInstantiate = (T)AttachableAnchor3d.ClearAndAttachToTransform(anchor, prefab);
                     actualInstantiate.creator = this;
                     actualInstantiate.SetupCreator(j);
                     actualInstantiate.gameObject.SetActive(true);
@@ -174,17 +174,17 @@ public class CCC_MonoPlayerItem<T> : CollectionCustomizationController<T> , IIte
         }
         else if (cc.GetType() == typeof (CCC_MonoPlayerItem))
         {
-            var self = ((CCC_MonoPlayerItem)cc);
-            self.GroupingSet(self.preffId);
+            var itemController = ((CCC_MonoPlayerItem)cc);
+            itemController.GroupingSet(itemController.preffId);
             if (actualItems != null)
             {
                 foreach (var actualItem in actualItems)
                 {
                     foreach (var controlContainer in actualItem.controlContainers)
                     {
-                        if (controlContainer.name == self.name)
+                        if (controlContainer.name == itemController.name)
                         {
-                            controlContainer.GroupingSet(self.preffId);
+                            controlContainer.GroupingSet(itemController.preffId);
                         }
                     }
                 }   

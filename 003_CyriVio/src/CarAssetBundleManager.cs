@@ -195,9 +195,9 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			for (int i = 0; i < m_carsAssets.Count; i++)
 			{
 				Debug.Log(m_carsAssets[i].name);
-				CustomizableCar component = Object.Instantiate(m_carsAssets[i]).GetComponent<CustomizableCar>();
-				component.transform.SetParent(m_customizableCarController.transform);
-				m_customizableCarController.autoContainer.Add(component);
+				CustomizableCar car = Object.Instantiate(m_carsAssets[i]).GetComponent<CustomizableCar>();
+				car.transform.SetParent(m_customizableCarController.transform);
+				m_customizableCarController.autoContainer.Add(car);
 			}
 			// Runs only after every car is in autoContainer.
 			LoadSaveController.LoadPlayer();
