@@ -171,7 +171,7 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			Debug.LogError("Failed to GetAsset from request");
 		}
 		float elapsedTime = Time.realtimeSinceStartup - startTime;
-		Debug.Log(assetName + ((!(prefab == null)) ? " was" : " was not") + " loaded successfully in " + elapsedTime + " seconds");
+		Debug.Log(assetName + (prefab != null ? " was" : " was not") + " loaded successfully in " + elapsedTime + " seconds");
 	}
 
 	/// <summary>
@@ -195,9 +195,9 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			for (int i = 0; i < m_carsAssets.Count; i++)
 			{
 				Debug.Log(m_carsAssets[i].name);
-				CustomizableCar component = Object.Instantiate(m_carsAssets[i]).GetComponent<CustomizableCar>();
-				component.transform.SetParent(m_customizableCarController.transform);
-				m_customizableCarController.autoContainer.Add(component);
+				CustomizableCar car = Object.Instantiate(m_carsAssets[i]).GetComponent<CustomizableCar>();
+				car.transform.SetParent(m_customizableCarController.transform);
+				m_customizableCarController.autoContainer.Add(car);
 			}
 			// Runs only after every car is in autoContainer.
 			LoadSaveController.LoadPlayer();
@@ -221,7 +221,7 @@ internal class CarAssetBundleManager : IndependetSingletonBehaviour<CarAssetBund
 			if (onUpdate != null)
 			{
 				// Reports upload progress until download progress becomes non-zero.
-				onUpdate((!(request.progress > 0f)) ? request.uploadProgress : request.progress);
+				onUpdate(request.progress > 0f ? request.progress : request.uploadProgress);
 			}
 			yield return null;
 		}
