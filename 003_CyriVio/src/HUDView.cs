@@ -108,10 +108,9 @@ public class HUDView : SingletonBehaviour<HUDView>
 				case State.EXIT:
 				{
 					bool showRateMeOrAd = false;
-					bool ad = false;
 					bool showRateMe = SingletonBehaviour<UnirateManager>.instance.ShouldShowRateMe();
 
-					ad = SingletonBehaviour<AdsManager>.instance.IsInterstitialAvailable();
+					bool ad = SingletonBehaviour<AdsManager>.instance.IsInterstitialAvailable();
 
 					// The advert needs all of these: an interstitial is ready, no rating prompt is
 					// due, more than 80 s since any rewarded video, more than two gameplays, a

@@ -37,8 +37,7 @@ public class IndependetSingletonBehaviour<T> : MonoBehaviour where T : MonoBehav
             if (_instance == null)
             {
                 var singletonObject = new GameObject("_instance");
-                var component = singletonObject.AddComponent<T>();
-                _instance = component;
+                _instance = singletonObject.AddComponent<T>();
             }
             return _instance;
         }

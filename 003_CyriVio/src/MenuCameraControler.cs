@@ -61,11 +61,9 @@ public class MenuCameraControler : SingletonBehaviour<MenuCameraControler>
             cameraScale = Vector2.zero;
         newMainCameraRect.size = cameraScale;
 
-        var tCamera = worldUiCamera;
-
         Camera.main.rect = newMainCameraRect;
 
-        tCamera.rect = newMainCameraRect;
+        worldUiCamera.rect = newMainCameraRect;
     }
 
     public void TurnOnCamera()

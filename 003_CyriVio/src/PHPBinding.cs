@@ -839,9 +839,7 @@ public class PHPBinding : SingletonBehaviour<PHPBinding>
         byte[] hashBytes = md5.ComputeHash(bytes);
 
         // Convert the hashed bytes back to a string (base 16)
-        string hashString = string.Empty;
-
-        hashString = BitConverter.ToString(hashBytes).Replace("-", string.Empty);
+        string hashString = BitConverter.ToString(hashBytes).Replace("-", string.Empty);
 
         return hashString.ToLower().PadLeft(32, '0');
     }
