@@ -72,7 +72,7 @@ public struct HSV
     /// </summary>
     public static Color FromAhsb(int alpha, float hue, float saturation, float brightness)
     {
-        if (saturation == 0) return new Color() { r = brightness, g = brightness, b = brightness, a = alpha / (float)255 };
+        if (saturation == 0) return new Color() { r = brightness, g = brightness, b = brightness, a = alpha / 255f };
         float c1, c2, c3;
         if (0.5 < brightness)
         {

@@ -82,9 +82,9 @@ public abstract class JitterTexture : ScriptableObject
                         grad += zFunc(x + rand.x * stepX, y + rand.y * stepY) - value;
                     }
                     if (grad > 0)
-                        value = value + (1f / (float)256);
+                        value = value + (1f / 256);
                     else
-                        value = value - (1f / (float)256);
+                        value = value - (1f / 256);
                 }
                 tex.SetPixel(i, j, new Color(value, value, value, 1f));
             }
@@ -126,9 +126,9 @@ public abstract class JitterTexture : ScriptableObject
                     // channels, so the green and blue tests also include the samples taken
                     // earlier.
                     if (grad.x > 0)
-                        value = new Vector3(value.x + (1f / (float)256), value.y, value.z);
+                        value = new Vector3(value.x + (1f / 256), value.y, value.z);
                     else
-                        value = new Vector3(value.x - (1f / (float)256), value.y, value.z);
+                        value = new Vector3(value.x - (1f / 256), value.y, value.z);
                 }
 
                 if (Random.value > (2f / 3f))
@@ -140,9 +140,9 @@ public abstract class JitterTexture : ScriptableObject
                     }
 
                     if (grad.y > 0)
-                        value = new Vector3(value.x, value.y + (1f / (float)256), value.z);
+                        value = new Vector3(value.x, value.y + (1f / 256), value.z);
                     else
-                        value = new Vector3(value.x, value.y - (1f / (float)256), value.z);
+                        value = new Vector3(value.x, value.y - (1f / 256), value.z);
                 }
 
                 if (Random.value > (2f / 3f))
@@ -154,9 +154,9 @@ public abstract class JitterTexture : ScriptableObject
                     }
 
                     if (grad.z > 0)
-                        value = new Vector3(value.x, value.y, value.z + (1f / (float)256));
+                        value = new Vector3(value.x, value.y, value.z + (1f / 256));
                     else
-                        value = new Vector3(value.x, value.y, value.z - (1f / (float)256));
+                        value = new Vector3(value.x, value.y, value.z - (1f / 256));
                 }
                 tex.SetPixel(i, j, new Color(value.x, value.y, value.z, 1f));
             }

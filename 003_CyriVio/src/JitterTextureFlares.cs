@@ -28,7 +28,7 @@ public class FlareProperties
             {
                 // The j * 10 terms add a constant 150 (0+10+...+50); only the Evaluate terms vary
                 // with the curve.
-                curveValue += j * 10 + correctionCurve.Evaluate(j / (float)5);
+                curveValue += j * 10 + correctionCurve.Evaluate(j / 5f);
             }
             return power + scale.x * Mathf.PI + scale.y * Mathf.PI + amount * Mathf.Exp(1) + curveValue + cetner.x + cetner.y + rotationAngle + color.r + color.g + color.b;
         }
@@ -51,7 +51,7 @@ public class JitterTextureFlares : JitterTexture
             float curveValue = 0f;
             for (int j = 0; j <= 5; j++)
             {
-                curveValue += j * 10 + correctionCurve.Evaluate(j / (float)5);
+                curveValue += j * 10 + correctionCurve.Evaluate(j / 5f);
             }
             float sum = power + scale * Mathf.PI + amount * Mathf.Exp(1) + curveValue;
             // Each flare's fingerprint is added in, so editing any single flare also marks the

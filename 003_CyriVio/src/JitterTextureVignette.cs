@@ -18,7 +18,7 @@ public class JitterTextureVignette : JitterTexture
             float curveValue = 0f;
             for (int j = 0; j <= 5; j++)
             {
-                curveValue += j * 10 + correctionCurve.Evaluate(j / (float)5);
+                curveValue += j * 10 + correctionCurve.Evaluate(j / 5f);
             }
 
             return power + scale * Mathf.PI + amount * Mathf.Exp(1) + curveValue;

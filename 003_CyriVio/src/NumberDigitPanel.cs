@@ -79,7 +79,7 @@ public class NumberDigitPanel : MonoBehaviour {
 
                     // True during the first half of each second. With secTenths 1, a fraction of 4
                     // gives 0.4, which is true.
-                    attencionSwitcher = (float)values[0] / (float)tenstepsForSecondTenths < 0.5f;
+                    attencionSwitcher = (float)values[0] / tenstepsForSecondTenths < 0.5f;
 
                     // Written lowest index first: fraction digits, "." at index secTenths, then
                     // seconds units and tens, then ":" and the next group. Example: secTenths 1
