@@ -231,8 +231,8 @@ public class HUDView : SingletonBehaviour<HUDView>
 	{
 		set
 		{
-			string minionsLocal = I2.Loc.ScriptLocalization.Get("gameplay/czas");
-			_timeAdd.Run(10f, minionsLocal + " +" + value + "s");
+			string timeLabel = I2.Loc.ScriptLocalization.Get("gameplay/czas");
+			_timeAdd.Run(10f, timeLabel + " +" + value + "s");
 		}
 	}
 

@@ -29,17 +29,17 @@ public class MulitPlatformLeaderboard
 
         for (int i = 0; i < gameIDs.Length; i++)
         {
-            var playform = new MulitPlatformLeaderboard();
+            var leaderboard = new MulitPlatformLeaderboard();
             if (googleIDs != null)
             {
-                playform.m_googleLeaderboardID = googleIDs[i];
+                leaderboard.m_googleLeaderboardID = googleIDs[i];
             }
             if (iosIDs != null)
             {
-                playform.m_iosLeaderboardID = iosIDs[i];
+                leaderboard.m_iosLeaderboardID = iosIDs[i];
             }
 
-            MultiPlatformLeaderboards.Add(gameIDs[i], playform);
+            MultiPlatformLeaderboards.Add(gameIDs[i], leaderboard);
         }
 
         return MultiPlatformLeaderboards;
