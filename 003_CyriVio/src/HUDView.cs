@@ -238,8 +238,8 @@ public class HUDView : SingletonBehaviour<HUDView>
 
 	private void Awake()
 	{
-		// The "kmph" preference maps true to 1 and false to 0.
-		speedLocalization = (SpeedLocalization)(AiUtilities.Preffs.GetBool("kmph", true) ? 1 : 0);
+		// The "kmph" preference maps true to KMPH and false to MPH.
+		speedLocalization = AiUtilities.Preffs.GetBool("kmph", true) ? SpeedLocalization.KMPH : SpeedLocalization.MPH;
 		int count = transform.childCount;
 		for (int i = 0; i < count; ++i)
 		{
