@@ -108,10 +108,9 @@ public class HUDView : SingletonBehaviour<HUDView>
 				case State.EXIT:
 				{
 					bool showRateMeOrAd = false;
-					bool ad = false;
 					bool showRateMe = SingletonBehaviour<UnirateManager>.instance.ShouldShowRateMe();
 
-					ad = SingletonBehaviour<AdsManager>.instance.IsInterstitialAvailable();
+					bool ad = SingletonBehaviour<AdsManager>.instance.IsInterstitialAvailable();
 
 					// The advert needs all of these: an interstitial is ready, no rating prompt is
 					// due, more than 80 s since any rewarded video, more than two gameplays, a
@@ -232,15 +231,15 @@ public class HUDView : SingletonBehaviour<HUDView>
 	{
 		set
 		{
-			string minionsLocal = I2.Loc.ScriptLocalization.Get("gameplay/czas");
-			_timeAdd.Run(10f, minionsLocal + " +" + value + "s");
+			string timeLabel = I2.Loc.ScriptLocalization.Get("gameplay/czas");
+			_timeAdd.Run(10f, timeLabel + " +" + value + "s");
 		}
 	}
 
 	private void Awake()
 	{
-		// The "kmph" preference maps true to 1 and false to 0.
-		speedLocalization = (SpeedLocalization)(AiUtilities.Preffs.GetBool("kmph", true) ? 1 : 0);
+		// The "kmph" preference maps true to KMPH and false to MPH.
+		speedLocalization = AiUtilities.Preffs.GetBool("kmph", true) ? SpeedLocalization.KMPH : SpeedLocalization.MPH;
 		int count = transform.childCount;
 		for (int i = 0; i < count; ++i)
 		{
