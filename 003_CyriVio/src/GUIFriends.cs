@@ -530,9 +530,9 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
         List<string> ids = new List<string>();
         for (int i = 0; i < m_invitableFriendItems.Count; i++)
         {
-            // The 30 must match GUIInvitableFriendItemBehaviour, which uses the same check for its
+            // The delay must match GUIInvitableFriendItemBehaviour, which uses the same check for its
             // selection and marker.
-            if (m_invitableFriendItems[i].m_isSelected && FacebookSocialUtil.CanSendRequest(m_invitableFriendItems[i].GetFriendId(), 30))
+            if (m_invitableFriendItems[i].m_isSelected && FacebookSocialUtil.CanSendRequest(m_invitableFriendItems[i].GetFriendId(), FacebookSocialUtil.delayBetweenInvitesInDays))
             {
                 Debug.Log(m_invitableFriendItems[i].GetFriendId());
                 ids.Add(m_invitableFriendItems[i].GetFriendId());

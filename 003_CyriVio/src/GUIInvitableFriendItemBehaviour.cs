@@ -81,9 +81,9 @@ internal class GUIInvitableFriendItemBehaviour : MonoBehaviour
     {
         m_isSelected = false;
         UpdateColor();
-        // The 30 must match OnClick and GUIFriends.OnInviteClicked, or the marker and the send
+        // The delay must match OnClick and GUIFriends.OnInviteClicked, or the marker and the send
         // filter disagree.
-        m_alreadyInvited.SetActive(!FacebookSocialUtil.CanSendRequest(m_friend.Id, 30));
+        m_alreadyInvited.SetActive(!FacebookSocialUtil.CanSendRequest(m_friend.Id, FacebookSocialUtil.delayBetweenInvitesInDays));
     }
 
     private void OnPictureDownloaded(bool success, Texture2D texture)
@@ -97,7 +97,7 @@ internal class GUIInvitableFriendItemBehaviour : MonoBehaviour
 
     void OnClick()
     {
-        if (FacebookSocialUtil.CanSendRequest(m_friend.Id, 30))
+        if (FacebookSocialUtil.CanSendRequest(m_friend.Id, FacebookSocialUtil.delayBetweenInvitesInDays))
         {
             m_isSelected = !m_isSelected;
             UpdateColor();
