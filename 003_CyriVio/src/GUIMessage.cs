@@ -88,7 +88,7 @@ public class GUIMessage : GUIPanelSingleton<GUIMessage> {
         m_messagesCount++;
         m_messagesToRead++;
 
-        GameObject newMess = Instantiate(m_messagePrefab) as GameObject;
+        GameObject newMess = Instantiate(m_messagePrefab);
         newMess.GetComponent<GUIMessageItem>().SetupMessage(message);
         newMess.transform.SetParent(m_messagesHolder);
         newMess.transform.localScale = Vector3.one;

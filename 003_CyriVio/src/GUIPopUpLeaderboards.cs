@@ -105,7 +105,7 @@ public class GUIPopUpLeaderboards: GUIPanelSingleton<GUIPopUpLeaderboards>
     {
         while (currentLeaderboard.Count > userItems.Count)
         {
-            GameObject itm = Instantiate(leaderboardItemPrefab) as GameObject;
+            GameObject itm = Instantiate(leaderboardItemPrefab);
             itm.transform.SetParent(itemsHolder.transform);
             // SetParent keeps world scale by default, so local scale is reset to one under the
             // holder.

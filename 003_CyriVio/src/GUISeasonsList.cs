@@ -76,7 +76,7 @@ public class GUISeasonsList : GUIPanel {
 	}
 	void InstantiateTutorialIcons(Level level)
 	{		
-		GUILevelIcon icon = (GUILevelIcon) Instantiate(icon_prefab);
+		GUILevelIcon icon = Instantiate(icon_prefab);
 		RectTransform levelRecTransform = icon.GetComponent<RectTransform>();
 		PutTransfrom(levelRecTransform);
 		allLevelIcons.Add(icon);
@@ -91,7 +91,7 @@ public class GUISeasonsList : GUIPanel {
 	void InstantiateLevelIcons(List<Level> levels){
 		int index = allLevelIcons.Count;
 		foreach(Level level in levels){
-			GUILevelIcon icon = (GUILevelIcon) Instantiate(icon_prefab);
+			GUILevelIcon icon = Instantiate(icon_prefab);
 			RectTransform levelRecTransform = icon.GetComponent<RectTransform>();
 
 			PutTransfrom(levelRecTransform);
@@ -189,21 +189,21 @@ public class GUISeasonsList : GUIPanel {
 	/// Items are appended to content in order: header, level icons, end panel, separator.
 	/// </summary>
 	void SetupSeasonList(Season season) {
-		Text text = (Text) Instantiate(GUIChooseMission.instance.seasonBeginList);
+		Text text = Instantiate(GUIChooseMission.instance.seasonBeginList);
 		text.text = season.seasonName;
 		PutTransfrom(text.GetComponent<RectTransform>());
 		InstantiateLevelIcons(season.pureLevels);
 		
-		GUISeasonListEnd levelGrid = (GUISeasonListEnd) Instantiate(GUIChooseMission.instance.seasonEndList);
+		GUISeasonListEnd levelGrid = Instantiate(GUIChooseMission.instance.seasonEndList);
 		
 		levelGrid.Setup(season);
 		PutTransfrom(levelGrid.recTransform);
 
-		PutTransfrom((Instantiate(GUIChooseMission.instance.separator) as RectTransform));
+		PutTransfrom(Instantiate(GUIChooseMission.instance.separator));
 	}
 	void SetupTutorialList()
 	{
-		Text text = (Text) Instantiate(GUIChooseMission.instance.seasonBeginList);
+		Text text = Instantiate(GUIChooseMission.instance.seasonBeginList);
 		text.text = I2.Loc.ScriptLocalization.Get("tutorial/tutorial").ToUpperInvariant();
 		PutTransfrom(text.GetComponent<RectTransform>());
 		
@@ -211,7 +211,7 @@ public class GUISeasonsList : GUIPanel {
 		InstantiateTutorialIcons(LevelsManager.instance.zoneTutorialLevel);
 
 
-		PutTransfrom((Instantiate(GUIChooseMission.instance.separator) as RectTransform));
+		PutTransfrom(Instantiate(GUIChooseMission.instance.separator));
 	}
 
   void SetupPanels()
@@ -219,10 +219,10 @@ public class GUISeasonsList : GUIPanel {
 		// Cleared while the list is rebuilt so Activate does not select from a partial list.
 		iconsInicialized = false;
 		allLevelIcons = new List<GUILevelIcon>();
-    PutTransfrom((Instantiate(GUIChooseMission.instance.separator) as RectTransform));
+    PutTransfrom(Instantiate(GUIChooseMission.instance.separator));
 		// Levels are loaded before any season or level list is read below.
 		LevelsManager.instance.Load();
-    PutTransfrom((Instantiate(GUIChooseMission.instance.separator) as RectTransform));
+    PutTransfrom(Instantiate(GUIChooseMission.instance.separator));
 
     switch (careerMode)
 		{
@@ -253,7 +253,7 @@ public class GUISeasonsList : GUIPanel {
 				break;
 		}
     
-    	PutTransfrom((Instantiate(GUIChooseMission.instance.separator) as RectTransform));	
+    	PutTransfrom(Instantiate(GUIChooseMission.instance.separator));	
 		iconsInicialized = true;
 		Select();
 	}
