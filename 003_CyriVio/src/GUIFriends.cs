@@ -566,10 +566,10 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
 
         while (requests.Count > m_giftItems.Count)
         {
-            GameObject friendItem = GameObject.Instantiate(m_giftsItemPrefab);
-            friendItem.transform.SetParent(m_giftsHolder.transform);
-            friendItem.transform.localScale = Vector3.one;
-            m_giftItems.Add(friendItem.GetComponent<GUIGiftItemBehaviour>());
+            GameObject giftItem = GameObject.Instantiate(m_giftsItemPrefab);
+            giftItem.transform.SetParent(m_giftsHolder.transform);
+            giftItem.transform.localScale = Vector3.one;
+            m_giftItems.Add(giftItem.GetComponent<GUIGiftItemBehaviour>());
         }
 
         while (requests.Count < m_giftItems.Count)

@@ -16,8 +16,8 @@ public class GUIGFXSettings : GUIPanel
 		base.Start();
 		// The slider index is cast straight to Quality, so slider entries must follow the enum
 		// order.
-		gfxSlider.onChangedValue += delegate(int u) {
-			Settings.GFXSettings.quality = (Settings.GFXSettings.Quality)u;
+		gfxSlider.onChangedValue += delegate(int index) {
+			Settings.GFXSettings.quality = (Settings.GFXSettings.Quality)index;
 		};
     }
 

@@ -209,14 +209,14 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 
 
 	public void OnCustomizationChanged(){
-		System.Action d = null;
+		System.Action showMode = null;
 
 		// Both possession panels are hidden first so each mode starts from a clean state;
 		// SELECTING_CAR then shows the owned panel.
 		RefreshPossesionPanels(PossesionPanelState.HIDE, false);
 		switch (customizationType) {
 		case CustomizationType.SELECTING_CAR :
-			d = ()=>{
+			showMode = ()=>{
 				RefreshPossesionPanels(PossesionPanelState.POSSESION, false);
 				ActivateMainPanel (panelCarChooser, false);
 				panelItemNavigation.Deactivate ();
@@ -230,10 +230,10 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 					LoadSaveController.LoadPlayer ();
 				};
 			}; 
-			d ();
+			showMode ();
 			break;
 		case CustomizationType.BODY_PARTS : 
-			d = ()=>{
+			showMode = ()=>{
 				carEditRoot.Reset ();	
 				DeactivateAllMainPanels (false);
 				panelRotator.Activate ();
@@ -247,13 +247,13 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 					LoadSaveController.LoadPlayer ();
 					// The return action re-runs this closure after reloading, so the car edit root
 					// is reset against the restored save.
-					d ();
+					showMode ();
 				};
 			}; 
-			d ();
+			showMode ();
 			break;
 		case CustomizationType.PAINTWORK : 
-			d = ()=>{
+			showMode = ()=>{
 				carEditRoot.Reset ();	
 				DeactivateAllMainPanels (false);
 				panelRotator.Activate ();
@@ -266,10 +266,10 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 			returnAction = () => {
 				SetCustomizationAndRotator(CustomizationType.PAINTWORK);
 			}; 
-			d ();
+			showMode ();
 			break;
 		case CustomizationType.PERFORMACE :
-			d = ()=>{
+			showMode = ()=>{
 				ActivateMainPanel (panelPerformace, false);
 				GUIOnCar.instance.Deactivate ();
 				panelRotator.Activate ();
@@ -281,12 +281,12 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 			returnAction = () => {
 				SetCustomizationAndRotator(CustomizationType.BODY_PARTS);
 			}; 
-			d ();
+			showMode ();
 			
 			break;
 			
 		case CustomizationType.STANCE_WORK :
-			d = ()=>{
+			showMode = ()=>{
 				ActivateMainPanel (panelStanceWorks, false);
 				panelRotator.Activate ();
 				panelItemNavigation.Deactivate ();
@@ -297,7 +297,7 @@ public class GUIGarage : GUIPanelSingleton<GUIGarage> {
 			returnAction = () => {
 				SetCustomizationAndRotator(CustomizationType.BODY_PARTS);
 			}; 
-			d ();
+			showMode ();
 			
 			break;
 		}

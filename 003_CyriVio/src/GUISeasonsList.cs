@@ -194,10 +194,10 @@ public class GUISeasonsList : GUIPanel {
 		PutTransfrom(text.GetComponent<RectTransform>());
 		InstantiateLevelIcons(season.pureLevels);
 		
-		GUISeasonListEnd levelGrid = Instantiate(GUIChooseMission.instance.seasonEndList);
+		GUISeasonListEnd seasonEnd = Instantiate(GUIChooseMission.instance.seasonEndList);
 		
-		levelGrid.Setup(season);
-		PutTransfrom(levelGrid.recTransform);
+		seasonEnd.Setup(season);
+		PutTransfrom(seasonEnd.recTransform);
 
 		PutTransfrom(Instantiate(GUIChooseMission.instance.separator));
 	}
