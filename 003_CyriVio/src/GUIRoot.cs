@@ -59,10 +59,10 @@ public class GUIRoot<T> : SingletonBehaviour<T> where T : MonoBehaviour
         {
             if (field.FieldType == typeof(GUIPanel))
             {
-                GUIPanel p= ((GUIPanel)field.GetValue(panels));
-                if (p != null)
-                    if(!(p is GUIMainBar) && !(p is GUITouchSystem))
-                        panelsList.Add(((GUIPanel)field.GetValue(panels)));
+                GUIPanel panel = (GUIPanel)field.GetValue(panels);
+                if (panel != null)
+                    if(!(panel is GUIMainBar) && !(panel is GUITouchSystem))
+                        panelsList.Add(panel);
             }
         }
 
