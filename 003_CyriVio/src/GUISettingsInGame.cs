@@ -103,7 +103,7 @@ public class GUISettingsInGame : GUIPanelSingleton<GUISettingsInGame>
 		autoGToogleGroupSettings.instant = true;
 		// Opens on index 1 (the audio toggle) in the main menu and on index 0 (the camera toggle)
 		// elsewhere.
-		state = (Settings.SettingsType)(ScenesController.isMainMenu ? 1 : 0);// trick to show first 
+		state = ScenesController.isMainMenu ? Settings.SettingsType.AUDIO : Settings.SettingsType.CAMERA;// trick to show first 
 		Debug.Log("SELECT: " + state);
 		autoGToogleGroupSettings.Select((int)state);
 		autoGToogleGroupSettings.instant = false;
