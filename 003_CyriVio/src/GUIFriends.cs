@@ -530,9 +530,9 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
         List<string> ids = new List<string>();
         for (int i = 0; i < m_invitableFriendItems.Count; i++)
         {
-            // The 30 must match GUIInvitableFriendItemBehaviour, which uses the same check for its
+            // The delay must match GUIInvitableFriendItemBehaviour, which uses the same check for its
             // selection and marker.
-            if (m_invitableFriendItems[i].m_isSelected && FacebookSocialUtil.CanSendRequest(m_invitableFriendItems[i].GetFriendId(), 30))
+            if (m_invitableFriendItems[i].m_isSelected && FacebookSocialUtil.CanSendRequest(m_invitableFriendItems[i].GetFriendId(), FacebookSocialUtil.delayBetweenInvitesInDays))
             {
                 Debug.Log(m_invitableFriendItems[i].GetFriendId());
                 ids.Add(m_invitableFriendItems[i].GetFriendId());
@@ -566,10 +566,10 @@ public class GUIFriends : GUIPanelSingleton<GUIFriends>
 
         while (requests.Count > m_giftItems.Count)
         {
-            GameObject friendItem = GameObject.Instantiate(m_giftsItemPrefab);
-            friendItem.transform.SetParent(m_giftsHolder.transform);
-            friendItem.transform.localScale = Vector3.one;
-            m_giftItems.Add(friendItem.GetComponent<GUIGiftItemBehaviour>());
+            GameObject giftItem = GameObject.Instantiate(m_giftsItemPrefab);
+            giftItem.transform.SetParent(m_giftsHolder.transform);
+            giftItem.transform.localScale = Vector3.one;
+            m_giftItems.Add(giftItem.GetComponent<GUIGiftItemBehaviour>());
         }
 
         while (requests.Count < m_giftItems.Count)
