@@ -262,12 +262,12 @@ public class SROptions
     /// </summary>
     void OnLeaderboardFetched(LeaderboardData leaderboard)
     {
-        string ttt = string.Empty;
+        string text = string.Empty;
         for (int i = 0; i < leaderboard.Count;i++) {
             BoardUser user = leaderboard[i];
-            ttt += (i + 1).ToString() + " - " + user.Name + " " + user.Score + '\n';
+            text += (i + 1).ToString() + " - " + user.Name + " " + user.Score + '\n';
         }
-        Debug.Log(ttt);
+        Debug.Log(text);
     }
 
     [Category("Asset bundle")]

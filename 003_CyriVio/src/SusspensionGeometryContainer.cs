@@ -200,11 +200,11 @@ public class SusspensionGeometryProperties
     public Vector2 ContactPoint(SusspensionGeometryParametrs parametrs,bool rear)
     {
         Vector2 contactPoint = new Vector2(parametrs.tireWidth.value / 2, parametrs.radius);
-        float tremp = contactPoint.x;
+        float unrotatedX = contactPoint.x;
         float angle = parametrs.balancedCamberScalar(rear) *Mathf.PI * parametrs.negativeCamber.value / 180;
         
         contactPoint.x = Mathf.Cos(angle) * contactPoint.x - Mathf.Sin(angle) * contactPoint.y;
-        contactPoint.y = Mathf.Sin(angle) * tremp+Mathf.Cos(angle)*contactPoint.y;
+        contactPoint.y = Mathf.Sin(angle) * unrotatedX+Mathf.Cos(angle)*contactPoint.y;
 
 
         contactPoint.y = 1.5f * parametrs.radius - contactPoint.y * 0.5f;

@@ -25,14 +25,14 @@ public class WheelController : MonoBehaviour
 
 	public void CollectAllTransforms()
 	{
-		var errorTransform = transform.FindChild( "180" );
+		var searchRoot = transform.FindChild( "180" );
 		// Without a "180" child the search starts from the wheel itself.
-		if (errorTransform == null)
+		if (searchRoot == null)
 		{
-			errorTransform = transform;
+			searchRoot = transform;
 		}
-		tire = errorTransform.GetComponentInChildren<Tire>();
-		rimAnchor = errorTransform.FindChild( "Rim_Anchor" );
+		tire = searchRoot.GetComponentInChildren<Tire>();
+		rimAnchor = searchRoot.FindChild( "Rim_Anchor" );
 	}
 
 	/// <summary>
