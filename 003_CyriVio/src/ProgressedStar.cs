@@ -17,7 +17,7 @@ public class ProgressedStar : ProgressedIconOnProgressBar {
         this.starNumber = starNumber;
         // starNumber is 1-based. A star score of 600 with maxValue 1000 sits at 0.6. A maxValue of
         // 0 divides by zero.
-        this.uniformedPosition = (float)(info.stars[starNumber - 1]) / (float)maxValue;
+        this.uniformedPosition = (float)info.stars[starNumber - 1] / maxValue;
         scoreText.text = info.stars[starNumber - 1].ToString();
         // A reward of 0 shows the star's reputation; anything else shows coins.
         if(reward == 0)

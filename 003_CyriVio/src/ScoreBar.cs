@@ -32,7 +32,7 @@ public class ScoreBar : GUIPanel
 		// the bar to 0.5.
 		int maxScore = info.stars[2]+info.stars[0]/2;
 
-		targetValue = (float)score/(float)maxScore;
+		targetValue = (float)score/maxScore;
 		this.value = 0;
 		// The bar restarts from zero and is drawn once right away, so it never shows the previous
 		// result's fill.

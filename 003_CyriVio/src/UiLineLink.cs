@@ -29,13 +29,13 @@ public class UILineLink : MonoBehaviour
   {
     get
     {
-      if (this.rectFromParent && (Object) this.transform.parent != (Object) null)
-        return this._rect = (Object) this._rect != (Object) null ? this._rect : this.transform.parent.GetComponent<RectTransform>();
-      return this._rect = (Object) this._rect != (Object) null ? this._rect : this.GetComponent<RectTransform>();
+      if (this.rectFromParent && this.transform.parent != null)
+        return this._rect = this._rect != null ? this._rect : this.transform.parent.GetComponent<RectTransform>();
+      return this._rect = this._rect != null ? this._rect : this.GetComponent<RectTransform>();
     }
   }
 
-  private CanvasRenderer canvasRenderer => this._canvasRenderer = (Object) this._canvasRenderer != (Object) null ? this._canvasRenderer : this.GetComponent<CanvasRenderer>();
+  private CanvasRenderer canvasRenderer => this._canvasRenderer = this._canvasRenderer != null ? this._canvasRenderer : this.GetComponent<CanvasRenderer>();
 
   private void Awake()
   {
@@ -45,10 +45,10 @@ public class UILineLink : MonoBehaviour
 
   private void UpdateMaterial()
   {
-    if ((Object) this.sprite != (Object) null)
-      this.canvasRenderer.SetMaterial(SingletonBehaviour<GlobalAssets>.instance.defaultUIMaterial, (Texture) this.sprite.texture);
+    if (this.sprite != null)
+      this.canvasRenderer.SetMaterial(SingletonBehaviour<GlobalAssets>.instance.defaultUIMaterial, this.sprite.texture);
     else
-      this.canvasRenderer.SetMaterial(SingletonBehaviour<GlobalAssets>.instance.defaultUIMaterial, (Texture) null);
+      this.canvasRenderer.SetMaterial(SingletonBehaviour<GlobalAssets>.instance.defaultUIMaterial, null);
     this.canvasRenderer.SetColor(this.color);
   }
 
@@ -59,25 +59,25 @@ public class UILineLink : MonoBehaviour
     this.halfRectSize = this.rect.sizeDelta / 2f + Vector2.one * this.offset / 2f;
     Vector2 localPoint;
     // Screen origin mapped into the rect's local space anchors the quad.
-    RectTransformUtility.ScreenPointToLocalPointInRectangle(this.rect, Vector2.zero, (Camera) null, out localPoint);
+    RectTransformUtility.ScreenPointToLocalPointInRectangle(this.rect, Vector2.zero, null, out localPoint);
     this.wholeMesh = new List<UIVertex>();
     this.cornerMesh = new UIVertex[4];
     UIVertex uiVertex = new UIVertex();
     uiVertex.normal = new Vector3(0f, 0f, 1f);
-    uiVertex.color = (Color32) new Color(1f, 1f, 1f, 1f);
+    uiVertex.color = new Color(1f, 1f, 1f, 1f);
     // Each corner starts as a copy of the white, forward-facing vertex.
     for (int index = 0; index < 4; ++index)
       this.cornerMesh[index] = uiVertex;
-    this.cornerMesh[0].position = (Vector3) (new Vector2(0.0f, 100f) + localPoint);
-    this.cornerMesh[1].position = (Vector3) (new Vector2(100f, 100f) + localPoint);
-    this.cornerMesh[2].position = (Vector3) (new Vector2(100f, 0.0f) + localPoint);
-    this.cornerMesh[3].position = (Vector3) (new Vector2(0.0f, 0.0f) + localPoint);
+    this.cornerMesh[0].position = new Vector2(0.0f, 100f) + localPoint;
+    this.cornerMesh[1].position = new Vector2(100f, 100f) + localPoint;
+    this.cornerMesh[2].position = new Vector2(100f, 0.0f) + localPoint;
+    this.cornerMesh[3].position = new Vector2(0.0f, 0.0f) + localPoint;
     this.cornerMesh[0].uv0 = new Vector2(0.0f, 1f);
     this.cornerMesh[1].uv0 = new Vector2(1f, 1f);
     this.cornerMesh[2].uv0 = new Vector2(1f, 0.0f);
     this.cornerMesh[3].uv0 = new Vector2(0.0f, 0.0f);
     this.wholeMesh.Clear();
-    this.wholeMesh.AddRange((IEnumerable<UIVertex>) this.cornerMesh);
+    this.wholeMesh.AddRange(this.cornerMesh);
   }
 
   private void OnValidate()
@@ -85,7 +85,7 @@ public class UILineLink : MonoBehaviour
     if (!this.gameObject.activeInHierarchy)
       return;
     // Dropping the cached rect lets a changed rectFromParent take effect.
-    this._rect = (RectTransform) null;
+    this._rect = null;
     this.Awake();
   }
 
