@@ -82,8 +82,7 @@ public class ProxyPopulation : PerformaceControllers.PerformaceController
 
     public int Rand(int seed)
     {
-        seed = 1103515245 * seed + 12345;
-        return seed;
+        return 1103515245 * seed + 12345;
     }
     
     /// <summary>

@@ -27,8 +27,7 @@ public class RimParameterController : MonoBehaviour
 	void Resize()
 	{
 		Vector3 scaleVec = Vector3.one;
-		float dimeterCoefficient = xyRescale;
-		scaleVec.y = scaleVec.x = dimeterCoefficient;
+		scaleVec.y = scaleVec.x = xyRescale;
 		transform.localScale = scaleVec;
 	}
 

@@ -73,8 +73,7 @@ public class WheelController : MonoBehaviour
 		param.AutoCorrectSizes(prop);
 
 		var locScale = Vector3.one;
-		var uni = param.xyScale;
-		locScale.y = locScale.x = uni;
+		locScale.y = locScale.x = param.xyScale;
 		// Rear parts are 1.1 deep and front parts 0.8. For example, tireWidth 0.2 gives a rear
 		// tire of 0.22 and a front tire of 0.16.
 		var scaleRear = ((rear) ? 1.1f : 0.8f);
