@@ -40,7 +40,7 @@ public class PurchaseEntity {
         if(gold > 0)
             GamePlay.PlayerResources.cash.value += gold;
         if(timeShift > 0)
-            GamePlay.PlayerResources.timeShift.SetMaxTime(timeShift * GamePlay.Resources.TimeShift.defaultMaxTimeInSec);
+            GamePlay.PlayerResources.timeShift.SetMaxTime(timeShift * 5);
         if(unlockAllRimes)
             ShopManager.all_rims_unlocked = true;
     }
