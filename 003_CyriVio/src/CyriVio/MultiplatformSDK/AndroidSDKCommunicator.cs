@@ -250,8 +250,7 @@ namespace CyriVio.MultiplatformSDK
                 // id. The id is passed on even when the connect fails. For example, "1abc" gives
                 // (true, "abc") and "0" gives (false, ""). An empty string throws.
                 bool status = statusString[0].ToString() == "1";
-                string id = null;
-                id = statusString.Substring(1);
+                string id = statusString.Substring(1);
                 m_googleConnectionStatus(status, id);
                 m_googleConnectionStatus = null;
             }

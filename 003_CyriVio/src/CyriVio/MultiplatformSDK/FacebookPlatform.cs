@@ -619,8 +619,7 @@ namespace CyriVio.MultiplatformSDK
                         var resultDictionary = (IDictionary<string, object>)Json.Deserialize(this.AccessToken.ToJson());
                         resultDictionary.Add("granted_permissions", grantedPermissions);
                         resultDictionary.Add("declined_permissions", declinedPermissions);
-                        IFacebookImplementation fbimpl;
-                        fbimpl = new Facebook.Unity.Editor.EditorFacebook();
+                        IFacebookImplementation fbimpl = new Facebook.Unity.Editor.EditorFacebook();
                         fbimpl.OnLoginComplete(Json.Serialize(resultDictionary));
                         var queryParams = new Dictionary<string, string> { { "fields", "locale,name,email,picture.width(128).height(128)" } };
                         FB.API("me", HttpMethod.GET, (IGraphResult detailsResult) =>
