@@ -226,13 +226,13 @@ namespace CyriVio.MultiplatformSDK
                     RequestData req = new RequestData();
                     if(dataEntry.ContainsKey("data"))
                     {
-                        IDictionary<string, object> data2 = Json.Deserialize(dataEntry["data"] as string) as IDictionary<string, object>;
-                        Dictionary<string, string> data3 = new Dictionary<string, string>();
-                        foreach(var x in data2)
+                        IDictionary<string, object> parsedData = Json.Deserialize(dataEntry["data"] as string) as IDictionary<string, object>;
+                        Dictionary<string, string> requestData = new Dictionary<string, string>();
+                        foreach(var x in parsedData)
                         {
-                            data3.Add(x.Key, x.Value as string);
+                            requestData.Add(x.Key, x.Value as string);
                         }
-                        req.Data = data3;
+                        req.Data = requestData;
                     }
                     if(dataEntry.ContainsKey("from"))
                     {
@@ -700,9 +700,9 @@ namespace CyriVio.MultiplatformSDK
                 var dict = result.ResultDictionary["picture"] as Dictionary<string, object>;
                 if (dict != null && dict.ContainsKey("data"))
                 {
-                    var dict2 = dict["data"] as Dictionary<string, object>;
-                    if (dict2 != null && dict2.ContainsKey("url"))
-                        PlatformConnector.PictureURL = dict2["url"] as string;
+                    var pictureData = dict["data"] as Dictionary<string, object>;
+                    if (pictureData != null && pictureData.ContainsKey("url"))
+                        PlatformConnector.PictureURL = pictureData["url"] as string;
                 }
                 DalviVanLog.Log("Received FB picture: {0}", PlatformConnector.PictureURL);
             }
