@@ -91,16 +91,16 @@ namespace CyriVio.MultiplatformSDK
             var wwwForm = new WWWForm();
             wwwForm.AddField("message", caption);
             wwwForm.AddBinaryData("image", imageBytes, "InteractiveConsole.png");
-            bool user_friend_permission = FindPermission("publish_actions");
-            if (!user_friend_permission)
+            bool publish_actions_permission = FindPermission("publish_actions");
+            if (!publish_actions_permission)
             {
                 FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" },
                         (FacebookDelegate<ILoginResult>)((result) =>
                         {
                             OnLoginComplete(result, (res, id) =>
                             {
-                                user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission)
+                                publish_actions_permission = FindPermission("publish_actions");
+                                if (!publish_actions_permission)
                                 {
                                     if (callback != null)
                                         callback(null);
@@ -267,16 +267,16 @@ namespace CyriVio.MultiplatformSDK
                     OnAppRequest(null, callback);
                 return;
             }
-            bool user_friend_permission = FindPermission("publish_actions");
-            if (!user_friend_permission)
+            bool publish_actions_permission = FindPermission("publish_actions");
+            if (!publish_actions_permission)
             {
                 FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" },
                         (FacebookDelegate<ILoginResult>)((result) =>
                         {
                             OnLoginComplete(result, (res, id) =>
                             {
-                                user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission)
+                                publish_actions_permission = FindPermission("publish_actions");
+                                if (!publish_actions_permission)
                                 {
                                     if (callback != null)
                                         callback(null, new List<string>());
