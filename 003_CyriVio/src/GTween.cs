@@ -36,14 +36,14 @@ public abstract class GTween:MonoBehaviour
 {
         get
         {
-            var t = GetComponents<GTween>();
-            float m = 0;
-            foreach (var f in t)
+            var tweens = GetComponents<GTween>();
+            float maxTime = 0;
+            foreach (var tween in tweens)
 {
-                m = Mathf.Max(m, f.time + f.totalDelay);
+                maxTime = Mathf.Max(maxTime, tween.time + tween.totalDelay);
 }
 
-            return m;
+            return maxTime;
 
 }
 }
@@ -57,10 +57,10 @@ public abstract class GTween:MonoBehaviour
         set
 {
             // Writes the delay to every GTween on this object, not just this one.
-            var t = GetComponents<GTween>();
-            foreach (var f in t)
+            var tweens = GetComponents<GTween>();
+            foreach (var tween in tweens)
 {
-                f._groupDelay = value;
+                tween._groupDelay = value;
 }
 }
    }
@@ -74,10 +74,10 @@ public abstract class GTween:MonoBehaviour
 {
         if (node != null)
 {
-            var comps = node.GetComponents<GTweenController>();
-            foreach (var ct in comps)
+            var controllers = node.GetComponents<GTweenController>();
+            foreach (var controller in controllers)
             {
-                if (ct.GroupName == GroupName)
+                if (controller.GroupName == GroupName)
                 { 
                     return 0;
                 }
@@ -85,12 +85,12 @@ public abstract class GTween:MonoBehaviour
 
             if (searchFromLeaf == false)
             {
-                var t = node.GetComponents<GTween>();
-                foreach (var f in t)
+                var tweens = node.GetComponents<GTween>();
+                foreach (var tween in tweens)
                 {
-                    if (f.GroupName == GroupName)
+                    if (tween.GroupName == GroupName)
                     {
-                        return f.groupDelay;
+                        return tween.groupDelay;
                     }
                 }
             }

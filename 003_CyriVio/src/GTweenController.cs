@@ -56,12 +56,12 @@ public class GTweenController : MonoBehaviour
     /// </summary>
     public void OnFinishedActionAdd( Action action)
     {
-        Action b = null;
+        Action runOnce = null;
         Action clear = null;
-        clear = () => { this.OnFinished -= b;};
-        b = () => { this.OnFinished_StackToClear -= clear; this.OnFinished -= b; action(); };
+        clear = () => { this.OnFinished -= runOnce;};
+        runOnce = () => { this.OnFinished_StackToClear -= clear; this.OnFinished -= runOnce; action(); };
         OnFinished_StackToClear += clear;
-        OnFinished += b;
+        OnFinished += runOnce;
 
     }
 
@@ -106,10 +106,10 @@ public class GTweenController : MonoBehaviour
             if (controller ==null || (controller != null && controller.GroupName != this.GroupName))
             {
                 var list = new List<GTween>();
-                foreach (var a in item.GetComponents<GTween>())
+                foreach (var tween in item.GetComponents<GTween>())
                 {
-                    if (a.GroupName == GroupName)
-                        list.Add(a);
+                    if (tween.GroupName == GroupName)
+                        list.Add(tween);
 				}
 
                 // Transforms with no matching tweens get no node. Their children attach to the

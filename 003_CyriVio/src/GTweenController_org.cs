@@ -63,11 +63,11 @@ public class GTweenController_org : MonoBehaviour
     void OnAnimationTimeChange()
     {
         // Independent tweens keep their own timing.
-        foreach (var f in tweens)
+        foreach (var tween in tweens)
         {
-            if (f.independent)
+            if (tween.independent)
                 continue;
-            f.animationTime = animationTime;
+            tween.animationTime = animationTime;
         }
 
     }
