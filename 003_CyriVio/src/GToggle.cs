@@ -31,10 +31,10 @@ public class EnumIndexer : System.Attribute
             types.AddRange(f.FieldType.GetInterfaces());
             if (types.Contains(typeof (IEnumIndex)))
             {
-                var eis= f.GetCustomAttributes(typeof(EnumIndexer), true);
-                foreach (var e in eis)
+                var indexers= f.GetCustomAttributes(typeof(EnumIndexer), true);
+                foreach (var indexer in indexers)
                 {
-                    ((IEnumIndex) f.GetValue(target)).enumIndex = ((EnumIndexer) e).enumIndexer;
+                    ((IEnumIndex) f.GetValue(target)).enumIndex = ((EnumIndexer) indexer).enumIndexer;
                     break;
                 }
 
@@ -112,16 +112,16 @@ public class AutoGToogleGroupSetup : System.Attribute
         {
             if (f.FieldType == typeof(GToggle))
             {
-                var ti = f.GetCustomAttributes(typeof(AutoGToogleIndexerAttribute), true);
-                if (ti.Length > 0)
+                var indexers = f.GetCustomAttributes(typeof(AutoGToogleIndexerAttribute), true);
+                if (indexers.Length > 0)
                 {
-                    var t = (AutoGToogleIndexerAttribute)ti[0];
-                    AutoGToggleGroup or = owners[t.owner];
-                    GToggle o=(GToggle)f.GetValue(target);
-                    if (o == null)
+                    var indexer = (AutoGToogleIndexerAttribute)indexers[0];
+                    AutoGToggleGroup group = owners[indexer.owner];
+                    GToggle toggle=(GToggle)f.GetValue(target);
+                    if (toggle == null)
                         continue;
-                    o.AttachToToggleGroup(or);
-                    o.enumIndex = t.enumIndexer;
+                    toggle.AttachToToggleGroup(group);
+                    toggle.enumIndex = indexer.enumIndexer;
                 }
             }
         }
