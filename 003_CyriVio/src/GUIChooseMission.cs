@@ -197,8 +197,8 @@ public class GUIChooseMission : GUIPanelSingleton<GUIChooseMission>
                 panelRidesAvailable_start.SetActive(true, false);
 
                 // Every linked label shows the same free ride count.
-                foreach (var f in textFreeRidesAvailable)
-                    f.text = (level).freeRidesAmount.ToString();
+                foreach (var label in textFreeRidesAvailable)
+                    label.text = level.freeRidesAmount.ToString();
 
                 GUIPanelSingleton<GUIRide>.instance.ShowContinueButton(false);
             }
