@@ -326,7 +326,7 @@ public class GTweenController : MonoBehaviour
             Transform = transform;
             RealDepth = realDepth;
             GroupName = groupName;
-            Tweens =  tweens == null ? Tweens = new List<GTween> () : tweens;
+            Tweens =  tweens == null ? new List<GTween> () : tweens;
             Childs = new List<GTweenNode>();
             
             if (parent != null)
