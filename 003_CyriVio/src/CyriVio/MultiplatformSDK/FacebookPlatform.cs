@@ -91,16 +91,16 @@ namespace CyriVio.MultiplatformSDK
             var wwwForm = new WWWForm();
             wwwForm.AddField("message", caption);
             wwwForm.AddBinaryData("image", imageBytes, "InteractiveConsole.png");
-            bool user_friend_permission = FindPermission("publish_actions");
-            if (!user_friend_permission)
+            bool publish_actions_permission = FindPermission("publish_actions");
+            if (!publish_actions_permission)
             {
                 FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" },
                         (FacebookDelegate<ILoginResult>)((result) =>
                         {
                             OnLoginComplete(result, (res, id) =>
                             {
-                                user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission)
+                                publish_actions_permission = FindPermission("publish_actions");
+                                if (!publish_actions_permission)
                                 {
                                     if (callback != null)
                                         callback(null);
@@ -226,13 +226,13 @@ namespace CyriVio.MultiplatformSDK
                     RequestData req = new RequestData();
                     if(dataEntry.ContainsKey("data"))
                     {
-                        IDictionary<string, object> data2 = Json.Deserialize(dataEntry["data"] as string) as IDictionary<string, object>;
-                        Dictionary<string, string> data3 = new Dictionary<string, string>();
-                        foreach(var x in data2)
+                        IDictionary<string, object> parsedData = Json.Deserialize(dataEntry["data"] as string) as IDictionary<string, object>;
+                        Dictionary<string, string> requestData = new Dictionary<string, string>();
+                        foreach(var x in parsedData)
                         {
-                            data3.Add(x.Key, x.Value as string);
+                            requestData.Add(x.Key, x.Value as string);
                         }
-                        req.Data = data3;
+                        req.Data = requestData;
                     }
                     if(dataEntry.ContainsKey("from"))
                     {
@@ -267,16 +267,16 @@ namespace CyriVio.MultiplatformSDK
                     OnAppRequest(null, callback);
                 return;
             }
-            bool user_friend_permission = FindPermission("publish_actions");
-            if (!user_friend_permission)
+            bool publish_actions_permission = FindPermission("publish_actions");
+            if (!publish_actions_permission)
             {
                 FB.LogInWithPublishPermissions(new List<string>() { "publish_actions" },
                         (FacebookDelegate<ILoginResult>)((result) =>
                         {
                             OnLoginComplete(result, (res, id) =>
                             {
-                                user_friend_permission = FindPermission("publish_actions");
-                                if (!user_friend_permission)
+                                publish_actions_permission = FindPermission("publish_actions");
+                                if (!publish_actions_permission)
                                 {
                                     if (callback != null)
                                         callback(null, new List<string>());
@@ -619,8 +619,7 @@ namespace CyriVio.MultiplatformSDK
                         var resultDictionary = (IDictionary<string, object>)Json.Deserialize(this.AccessToken.ToJson());
                         resultDictionary.Add("granted_permissions", grantedPermissions);
                         resultDictionary.Add("declined_permissions", declinedPermissions);
-                        IFacebookImplementation fbimpl;
-                        fbimpl = new Facebook.Unity.Editor.EditorFacebook();
+                        IFacebookImplementation fbimpl = new Facebook.Unity.Editor.EditorFacebook();
                         fbimpl.OnLoginComplete(Json.Serialize(resultDictionary));
                         var queryParams = new Dictionary<string, string> { { "fields", "locale,name,email,picture.width(128).height(128)" } };
                         FB.API("me", HttpMethod.GET, (IGraphResult detailsResult) =>
@@ -701,9 +700,9 @@ namespace CyriVio.MultiplatformSDK
                 var dict = result.ResultDictionary["picture"] as Dictionary<string, object>;
                 if (dict != null && dict.ContainsKey("data"))
                 {
-                    var dict2 = dict["data"] as Dictionary<string, object>;
-                    if (dict2 != null && dict2.ContainsKey("url"))
-                        PlatformConnector.PictureURL = dict2["url"] as string;
+                    var pictureData = dict["data"] as Dictionary<string, object>;
+                    if (pictureData != null && pictureData.ContainsKey("url"))
+                        PlatformConnector.PictureURL = pictureData["url"] as string;
                 }
                 DalviVanLog.Log("Received FB picture: {0}", PlatformConnector.PictureURL);
             }
