@@ -14,7 +14,7 @@ public class GlobalAssets : SingletonBehaviour<GlobalAssets>
     public Sprite lockedIcon;
     [SerializeField]
     Material m_defaultUICarpaintSample;
-    /// <summary>The material UI meshes drawn by hand (UiLineLink) render with.</summary>
+    /// <summary>The material UI meshes drawn by hand (UILineLink) render with.</summary>
     public Material defaultUIMaterial;
 
     [Header("race")]
