@@ -91,7 +91,7 @@ public class UILineLink : MonoBehaviour
 
   private void Update()
   {
-    if (!(this.halfRectSize != this.rect.sizeDelta / 2f + Vector2.one * this.offset / 2f))
+    if (this.halfRectSize == this.rect.sizeDelta / 2f + Vector2.one * this.offset / 2f)
       return;
     this.Awake();
   }
