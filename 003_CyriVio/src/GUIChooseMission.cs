@@ -266,8 +266,7 @@ public class GUIChooseMission : GUIPanelSingleton<GUIChooseMission>
         {
             case GamePlay.CareerMode.FREESTYLE:
                 {
-                    // Assigned twice in one statement; the result is FREESTYLE.
-                    CareerModeManager.careerMode = CareerModeManager.careerMode = GamePlay.CareerMode.FREESTYLE;
+                    CareerModeManager.careerMode = GamePlay.CareerMode.FREESTYLE;
                     ActivateMainPanel(panelFreeStyle, instant, firstActivateMark);
 
                     // The leaderboard button is only touched when signed in; otherwise it keeps
